@@ -32,6 +32,8 @@ public class StageInfo : MonoBehaviour
     public List<HexCell> Arrows = new List<HexCell>();
     private int CurrentClickTileIndex = 99;
     public int RoundCounter = 1;
+    // Index into Players of the unit whose turn it is.
+    public int roundActionPlayerNumber;
 
     public int MoveNeedAP
     {

@@ -1,0 +1,6 @@
+/// <summary>
+/// Asset bundle loading; not used while GameMain.UseAssetBundles is off.
+/// </summary>
+public class BundleManager
+{
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Whose turn it is in a battle. A battle starts on the player's turn; Ending stops every input
+/// and turn handler.
+/// </summary>
+public enum TurnEnum
+{
+    Player,
+    Enemy,
+    Ending,
+}

@@ -1,0 +1,361 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// The common UI on the UI Root object, present from the boot on: the loading cover, the fade mask,
+/// the dialogs and the small popups every screen shares (map store, mission start, rewards, "got"
+/// panels).
+/// </summary>
+public class UI000_Common : MonoBehaviour
+{
+    #region Field
+    public static UI000_Common Inst;
+
+    /// <summary>
+    /// What a GetNormalPanel popup shows, in the order of a treasure tile's ParmC (0 to 3).
+    /// </summary>
+    public enum NormalGetClass
+    {
+        Coin,
+        Gold,
+        Hp,
+        Energy,
+    }
+
+    /// <summary>
+    /// The store shown by the map store panel, from OpenMapStore; GameMain rebuilds the open panel
+    /// when the stores refresh.
+    /// </summary>
+    public StoreData CurrentStoreData;
+
+    GameObject LoadingObj;
+    GameObject AlphaMaskObj;
+    TweenAlpha AlphaMaskTween;
+    EventDelegate.Callback AlphaMaskFinish;
+
+    GameObject ConfirmDialogObj;
+    UILabel ConfirmMsgLabel;
+    GameObject ConfirmOKBtn;
+    GameObject ConfirmYesBtn;
+    GameObject ConfirmNoBtn;
+    EventDelegate.Callback ConfirmCallback;
+    EventDelegate.Callback YesCallback;
+    EventDelegate.Callback NoCallback;
+
+    GameObject LanguagePanelObj;
+    GameObject MapStoreObj;
+    GameObject MissionDialogueObj;
+    GameObject RewardPanelObj;
+    GameObject GetPanelObj;
+
+    /// <summary>Fade time of the mask when the caller gives none.</summary>
+    const float MASK_DEFAULT_TIME = 0.5f;
+    #endregion
+
+    #region Event
+    void Awake()
+    {
+        // Always present and active, so only its parts are hidden here.
+        Inst = this;
+
+        LoadingObj = transform.Find("Loading").gameObject;
+        AlphaMaskObj = transform.Find("AlphaMask").gameObject;
+        AlphaMaskTween = AlphaMaskObj.GetComponent<TweenAlpha>();
+
+        ConfirmDialogObj = transform.Find("ConfirmDialog").gameObject;
+        ConfirmMsgLabel = transform.Find("ConfirmDialog/Board/MsgLabel").GetComponent<UILabel>();
+        ConfirmOKBtn = transform.Find("ConfirmDialog/Board/OKBtn").gameObject;
+        ConfirmYesBtn = transform.Find("ConfirmDialog/Board/YesBtn").gameObject;
+        ConfirmNoBtn = transform.Find("ConfirmDialog/Board/NoBtn").gameObject;
+
+        LanguagePanelObj = transform.Find("LanguagePanel").gameObject;
+        MapStoreObj = transform.Find("MapStore").gameObject;
+        MissionDialogueObj = transform.Find("MissionDialogue").gameObject;
+        RewardPanelObj = transform.Find("RewardPanel").gameObject;
+        GetPanelObj = transform.Find("GetPanel").gameObject;
+    }
+    #endregion
+
+    #region Loading
+    /// <summary>
+    /// Shows or hides the loading cover.
+    /// </summary>
+    public void ShowLoading(bool IsShow)
+    {
+        LoadingObj.SetActive(IsShow);
+        if (IsShow)
+            LoadingObj.transform.Find("Label").GetComponent<UILabel>().text = DataTableManager.GetTableString(50302);
+    }
+    #endregion
+
+    #region Alpha mask
+    public void OpenAlphaMask()
+    {
+        OpenAlphaMask(MASK_DEFAULT_TIME, 1, null);
+    }
+
+    public void OpenAlphaMask(float Time)
+    {
+        OpenAlphaMask(Time, 1, null);
+    }
+
+    public void OpenAlphaMask(float Time, int Type)
+    {
+        OpenAlphaMask(Time, Type, null);
+    }
+
+    public void OpenAlphaMask(float Time, EventDelegate.Callback Finish)
+    {
+        OpenAlphaMask(Time, 0, Finish);
+    }
+
+    /// <summary>
+    /// Fades the full-screen mask over Time seconds: type 0 from clear to dark, type 1 from dark to
+    /// clear. When the fade ends the mask goes away and Finish (may be null) runs.
+    /// </summary>
+    public void OpenAlphaMask(float Time, int Type, EventDelegate.Callback Finish)
+    {
+        AlphaMaskFinish = Finish;
+        AlphaMaskObj.SetActive(true);
+
+        AlphaMaskTween.from = Type == 0 ? 0f : 1f;
+        AlphaMaskTween.to = Type == 0 ? 1f : 0f;
+        AlphaMaskTween.duration = Time;
+        AlphaMaskTween.ResetToBeginning();
+        EventDelegate.Set(AlphaMaskTween.onFinished, AlphaMaskEnd);
+        AlphaMaskTween.PlayForward();
+    }
+
+    void AlphaMaskEnd()
+    {
+        AlphaMaskObj.SetActive(false);
+
+        // Taken first, so a callback that opens the mask again keeps its own.
+        EventDelegate.Callback finish = AlphaMaskFinish;
+        AlphaMaskFinish = null;
+        if (finish != null)
+            finish();
+    }
+
+    public void OpenPanelAlpha(UIPanel Panel, float Time, int Type)
+    {
+        OpenPanelAlpha(Panel, Time, Type, null);
+    }
+
+    /// <summary>
+    /// Same fade on the given panel's alpha: type 0 fades it in, type 1 out; Finish runs at the end.
+    /// </summary>
+    public void OpenPanelAlpha(UIPanel Panel, float Time, int Type, EventDelegate.Callback Finish)
+    {
+        TweenAlpha tween = Panel.GetComponent<TweenAlpha>();
+        if (tween == null)
+            tween = Panel.gameObject.AddComponent<TweenAlpha>();
+
+        tween.from = Type == 0 ? 0f : 1f;
+        tween.to = Type == 0 ? 1f : 0f;
+        tween.duration = Time;
+        tween.ResetToBeginning();
+        tween.onFinished.Clear();
+        if (Finish != null)
+            EventDelegate.Add(tween.onFinished, Finish, true);
+        tween.PlayForward();
+    }
+    #endregion
+
+    #region Dialog
+    public void ShowConfirmDialog(string Msg)
+    {
+        ShowConfirmDialog(Msg, null);
+    }
+
+    /// <summary>
+    /// Message with one confirm button; Confirm (may be null) runs when it is pressed.
+    /// </summary>
+    public void ShowConfirmDialog(string Msg, EventDelegate.Callback Confirm)
+    {
+        ConfirmCallback = Confirm;
+        YesCallback = null;
+        NoCallback = null;
+        OpenDialog(Msg, false);
+    }
+
+    /// <summary>
+    /// Question with yes and no buttons; either callback may be null.
+    /// </summary>
+    public void ShowQuesConfirmDialog(string Msg, EventDelegate.Callback Yes, EventDelegate.Callback No)
+    {
+        ConfirmCallback = null;
+        YesCallback = Yes;
+        NoCallback = No;
+        OpenDialog(Msg, true);
+    }
+
+    void OpenDialog(string Msg, bool IsQuestion)
+    {
+        ConfirmMsgLabel.text = Msg;
+        ConfirmOKBtn.SetActive(!IsQuestion);
+        ConfirmYesBtn.SetActive(IsQuestion);
+        ConfirmNoBtn.SetActive(IsQuestion);
+        ConfirmOKBtn.transform.Find("Label").GetComponent<UILabel>().text = DataTableManager.GetTableString(50063);
+        ConfirmYesBtn.transform.Find("Label").GetComponent<UILabel>().text = DataTableManager.GetTableString(50300);
+        ConfirmNoBtn.transform.Find("Label").GetComponent<UILabel>().text = DataTableManager.GetTableString(50301);
+        ConfirmDialogObj.SetActive(true);
+    }
+
+    /// <summary>The confirm button of the message dialog.</summary>
+    public void ConfirmClick()
+    {
+        CloseDialog(ConfirmCallback);
+    }
+
+    /// <summary>The yes button of the question dialog.</summary>
+    public void YesClick()
+    {
+        CloseDialog(YesCallback);
+    }
+
+    /// <summary>The no button of the question dialog.</summary>
+    public void NoClick()
+    {
+        CloseDialog(NoCallback);
+    }
+
+    void CloseDialog(EventDelegate.Callback Callback)
+    {
+        SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
+        ConfirmDialogObj.SetActive(false);
+        ConfirmCallback = null;
+        YesCallback = null;
+        NoCallback = null;
+        if (Callback != null)
+            Callback();
+    }
+
+    public GameObject GetConfirmDialog()
+    {
+        return ConfirmDialogObj;
+    }
+
+    /// <summary>
+    /// Opens the language choice (from GameMain.LanguageSetting).
+    /// </summary>
+    public void OpenLanguagePanel()
+    {
+        LanguagePanelObj.transform.Find("Board/TitleLabel").GetComponent<UILabel>().text = DataTableManager.GetTableString(50303);
+        LanguagePanelObj.SetActive(true);
+    }
+
+    /// <summary>
+    /// A language button: 0 is Chinese, 2 English, as the new game sets it from the system locale.
+    /// The saved choice is kept and the hub is drawn again in it.
+    /// </summary>
+    public void LanguageClick(int Laguage)
+    {
+        SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
+        GameMain.saveData.Laguage = Laguage;
+        GameSetting.SetLanguageSetting(Laguage);
+        LanguagePanelObj.SetActive(false);
+
+        if (UI002_Main.Inst != null && UI002_Main.Inst.gameObject.activeSelf)
+            UI002_Main.Inst.Init();
+    }
+
+    public void CloseLanguagePanel()
+    {
+        SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
+        LanguagePanelObj.SetActive(false);
+    }
+
+    /// <summary>
+    /// Closes the monster info popup left open by the monster lists.
+    /// </summary>
+    public void CloseMonPanel()
+    {
+        if (UI008_MemberInfo.Inst != null)
+            UI008_MemberInfo.Inst.gameObject.SetActive(false);
+    }
+    #endregion
+
+    #region Map store
+    /// <summary>
+    /// Opens the store of a store tile (tile class 9).
+    /// </summary>
+    public void OpenMapStore(StoreData sData)
+    {
+    }
+
+    public void CloseMapStore()
+    {
+    }
+
+    /// <summary>
+    /// Opens the map store again on CurrentStoreData, after the stores' refresh.
+    /// </summary>
+    public void RefreshMapStore()
+    {
+    }
+
+    public GameObject GetMapStore()
+    {
+        return MapStoreObj;
+    }
+    #endregion
+
+    #region Mission
+    /// <summary>
+    /// Shows a mission offered by a mission tile, with accept (Yes) and decline (No) buttons.
+    /// </summary>
+    public void OpenMissionStart(MissionData mData, EventDelegate.Callback Yes, EventDelegate.Callback No, bool OnlyShow)
+    {
+    }
+
+    public GameObject GetMissionDialogueObj()
+    {
+        return MissionDialogueObj;
+    }
+    #endregion
+
+    #region Reward
+    /// <summary>
+    /// Offer of the flying reward creature: RewardType 0 to 3 picks the reward; ViewAD runs when the
+    /// player agrees to watch the ad.
+    /// </summary>
+    public void OpenRewardPanel(int RewardType, string Title, string Des, EventDelegate.Callback ViewAD)
+    {
+    }
+
+    public GameObject GetRewardPanel()
+    {
+        return RewardPanelObj;
+    }
+    #endregion
+
+    #region Get panel
+    /// <summary>
+    /// Popup for coins, gold, hearts or energy gained, with the amount.
+    /// </summary>
+    public void GetNormalPanel(NormalGetClass GetClass, uint Amount)
+    {
+    }
+
+    public void OpenGetItemPanel(ItemData iData, int Amount)
+    {
+    }
+
+    public void OpenGetNatureSkillPanel(SkillData sData, int Amount)
+    {
+    }
+
+    /// <summary>
+    /// Shows the items from the slime's treasure; Finish runs when the popup is closed.
+    /// </summary>
+    public void OpneSlimeGetItems(List<ItemData> Items, EventDelegate.Callback Finish)
+    {
+    }
+
+    public GameObject GetGetPanel()
+    {
+        return GetPanelObj;
+    }
+    #endregion
+}

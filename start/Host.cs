@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The host's part: boots the game as Unity would and runs the start's commands
+/// (call, tap, wait, show, quit). Tests use it the same way.
+/// </summary>
+public static class Host
+{
+    #region Boot
+    /// <summary>Builds the boot scene, wakes it and runs the first frame.</summary>
+    public static void Boot()
+    {
+        Engine.Reset();
+        Engine.BuildScene = Scenes.BuildLoaded;
+        Engine.Build(Scenes.BuildBoot);
+        Engine.Step();
+    }
+
+    /// <summary>What closing the game does.</summary>
+    public static void Quit()
+    {
+        Application.Quit();
+    }
+    #endregion
+
+    #region Commands
+    /// <summary>Runs one command line; false once the game has quit.</summary>
+    public static bool Execute(string line)
+    {
+        string[] words = line.Trim().Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#"))
+            return true;
+        string rest = words.Length > 1 ? words[1].Trim() : string.Empty;
+        switch (words[0])
+        {
+            case "call":
+                Call(rest);
+                break;
+            case "tap":
+                Tap(rest);
+                break;
+            case "wait":
+                Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture));
+                break;
+            case "show":
+                Console.Write(Show(rest.Length > 0 ? rest : "UI Root"));
+                break;
+            case "quit":
+                Quit();
+                return false;
+            default:
+                Console.WriteLine("unknown command: " + words[0]);
+                break;
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// call Component.Method [arg ...]: calls the handler on the active instance of the component.
+    /// An argument is a number, a word, or a path under the component's object ("." for the object
+    /// itself) for a GameObject or component parameter. One frame runs after the call.
+    /// </summary>
+    public static void Call(string text)
+    {
+        List<string> args = SplitArgs(text);
+        string target = args[0];
+        args.RemoveAt(0);
+        int dot = target.LastIndexOf('.');
+        string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+        Component c = FindActive(typeName);
+        if (c == null)
+        {
+            Console.WriteLine("call: no active " + typeName);
+            return;
+        }
+        MethodInfo m = null;
+        for (Type t = c.GetType(); t != null && m == null; t = t.BaseType)
+            foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (mi.Name == methodName && mi.GetParameters().Length == args.Count)
+                    m = mi;
+        if (m == null)
+        {
+            Console.WriteLine("call: " + typeName + " has no " + methodName + " with " + args.Count + " arguments");
+            return;
+        }
+        ParameterInfo[] ps = m.GetParameters();
+        object[] values = new object[ps.Length];
+        for (int i = 0; i < ps.Length; i++)
+        {
+            values[i] = Argument(c, args[i], ps[i].ParameterType);
+            if (values[i] == null && args[i] != "null")
+            {
+                Console.WriteLine("call: no " + ps[i].ParameterType.Name + " at " + args[i]);
+                return;
+            }
+        }
+        Engine.Guard(() => m.Invoke(c, values));
+        Engine.Step();
+    }
+
+    static List<string> SplitArgs(string text)
+    {
+        // A quoted argument may hold spaces, e.g. a path like "ClickToStart/Text (1)".
+        List<string> list = new List<string>();
+        StringBuilder cur = new StringBuilder();
+        bool quoted = false, any = false;
+        foreach (char ch in text)
+        {
+            if (ch == '"')
+            {
+                quoted = !quoted;
+                any = true;
+            }
+            else if (char.IsWhiteSpace(ch) && !quoted)
+            {
+                if (any)
+                    list.Add(cur.ToString());
+                cur.Clear();
+                any = false;
+            }
+            else
+            {
+                cur.Append(ch);
+                any = true;
+            }
+        }
+        if (any)
+            list.Add(cur.ToString());
+        return list;
+    }
+
+    static object Argument(Component c, string arg, Type type)
+    {
+        if (arg == "null")
+            return null;
+        if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+        {
+            Transform t = arg == "." ? c.transform : c.transform.Find(arg);
+            if (t == null)
+                return null;
+            return type == typeof(GameObject) ? (object)t.gameObject : t.GetComponent(type);
+        }
+        return PrefabView.Parse(arg, type, c.gameObject);
+    }
+
+    /// <summary>The first active, enabled instance of a component type in the scene.</summary>
+    public static Component FindActive(string typeName)
+    {
+        Type type = PrefabView.FindType(typeName);
+        if (type == null)
+            return null;
+        foreach (Object o in Object.FindObjectsOfType<Component>())
+        {
+            Component c = (Component)o;
+            if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled))
+                return c;
+        }
+        return null;
+    }
+
+    /// <summary>tap path: puts the pointer on a scene object, presses and releases over two frames.</summary>
+    public static void Tap(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go == null)
+        {
+            Console.WriteLine("tap: no active " + path);
+            return;
+        }
+        Input.pointerTarget = go;
+        Input.SetMouse(true);
+        Engine.Step();
+        Input.SetMouse(false);
+        Engine.Step();
+    }
+
+    /// <summary>The active labels (path: text) and sprites (path: [spriteName]) under an object.</summary>
+    public static string Show(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go == null)
+            return "show: no active " + path + "\n";
+        StringBuilder sb = new StringBuilder();
+        ShowTree(go.transform, string.Empty, sb);
+        return sb.ToString();
+    }
+
+    static void ShowTree(Transform t, string path, StringBuilder sb)
+    {
+        if (!t.gameObject.activeSelf)
+            return;
+        UILabel label = t.GetComponent<UILabel>();
+        if (label != null && label.enabled && label.text.Length > 0)
+            sb.Append(path).Append(": ").Append(label.text.Replace("\n", "\\n")).Append('\n');
+        UISprite sprite = t.GetComponent<UISprite>();
+        if (sprite != null && sprite.enabled && sprite.spriteName.Length > 0)
+            sb.Append(path).Append(": [").Append(sprite.spriteName).Append("]\n");
+        for (int i = 0; i < t.childCount; i++)
+        {
+            Transform c = t.GetChild(i);
+            ShowTree(c, path.Length > 0 ? path + "/" + c.name : c.name, sb);
+        }
+    }
+    #endregion
+}
