@@ -15,7 +15,32 @@ public sealed class Game : IDisposable
     {
         SaveDir = saveDir ?? Path.Combine(Path.GetTempPath(), "slime-test-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", SaveDir);
+        // A new process starts in language 0.
+        GameSetting.SetLanguageSetting(0);
         Host.Boot();
+    }
+
+    /// <summary>Quits as closing the game does and boots again on the same save.</summary>
+    public Game Restart()
+    {
+        Host.Quit();
+        Engine.Reset();
+        return new Game(SaveDir);
+    }
+
+    /// <summary>Taps to start and waits for the lobby to be built.</summary>
+    public string Enter()
+    {
+        return Run("call UI001_Login.ClickToStart", "wait 2");
+    }
+
+    /// <summary>Changes the save file on disk, as if it had been written so.</summary>
+    public void EditSave(Action<PlayerSaveData> edit)
+    {
+        string path = Path.Combine(SaveDir, "save.json");
+        PlayerSaveData data = Newtonsoft.Json.JsonConvert.DeserializeObject<PlayerSaveData>(File.ReadAllText(path));
+        edit(data);
+        File.WriteAllText(path, Newtonsoft.Json.JsonConvert.SerializeObject(data));
     }
 
     /// <summary>Runs start commands, one a line, and gives back what they printed.</summary>
