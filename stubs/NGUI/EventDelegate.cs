@@ -8,14 +8,10 @@ public class EventDelegate
     Callback mCallback;
     public bool oneShot;
 
-    public EventDelegate() { }
-
     public EventDelegate(Callback call)
     {
         mCallback = call;
     }
-
-    public bool isValid { get { return mCallback != null; } }
 
     public bool Execute()
     {
@@ -70,11 +66,6 @@ public class EventDelegate
         return ed;
     }
 
-    public static void Add(List<EventDelegate> list, EventDelegate ev)
-    {
-        Add(list, ev, ev.oneShot);
-    }
-
     public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
     {
         if (list == null || ev == null || list.Contains(ev))
@@ -89,12 +80,5 @@ public class EventDelegate
             return;
         list.Clear();
         list.Add(new EventDelegate(callback));
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null)
-            return false;
-        return list.RemoveAll(d => d != null && d.mCallback == callback) > 0;
     }
 }

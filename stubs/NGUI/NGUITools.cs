@@ -17,23 +17,6 @@ public static class NGUITools
         }
         return go;
     }
-
-    public static GameObject AddChild(GameObject parent)
-    {
-        GameObject go = new GameObject();
-        if (parent != null)
-        {
-            go.transform.SetParent(parent.transform, false);
-            go.layer = parent.layer;
-        }
-        return go;
-    }
-
-    public static void SetActive(GameObject go, bool state)
-    {
-        if (go)
-            go.SetActive(state);
-    }
 }
 
 /// <summary>NGUI's event camera. The pointer is fed by the start.</summary>

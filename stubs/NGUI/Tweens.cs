@@ -35,12 +35,6 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
-
     protected virtual void Start()
     {
         Update();
@@ -101,16 +95,6 @@ public abstract class UITweener : MonoBehaviour
             Sample(mFactor, false);
     }
 
-    public void SetOnFinished(EventDelegate.Callback del)
-    {
-        EventDelegate.Set(onFinished, del);
-    }
-
-    public void AddOnFinished(EventDelegate.Callback del)
-    {
-        EventDelegate.Add(onFinished, del);
-    }
-
     void OnDisable()
     {
         mStarted = false;
@@ -150,15 +134,6 @@ public abstract class UITweener : MonoBehaviour
         mStarted = false;
         mFactor = amountPerDelta < 0f ? 1f : 0f;
         Sample(mFactor, false);
-    }
-
-    public void Toggle()
-    {
-        if (mFactor > 0f)
-            mAmountPerDelta = -amountPerDelta;
-        else
-            mAmountPerDelta = Mathf.Abs(amountPerDelta);
-        enabled = true;
     }
 
     protected abstract void OnUpdate(float factor, bool isFinished);

@@ -57,8 +57,6 @@ public class UIGrid : MonoBehaviour
 public class UIScrollView : MonoBehaviour
 {
     public bool isDragging { get { return false; } }
-
-    public void ResetPosition() { }
 }
 
 public class UIDragScrollView : MonoBehaviour

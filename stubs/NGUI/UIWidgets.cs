@@ -10,9 +10,6 @@ public abstract class UIRect : MonoBehaviour
 public class UIWidget : UIRect
 {
     [SerializeField] protected Color mColor = Color.white;
-    [SerializeField] protected int mWidth = 100;
-    [SerializeField] protected int mHeight = 100;
-    [SerializeField] protected int mDepth;
 
     public Color color
     {
@@ -24,24 +21,6 @@ public class UIWidget : UIRect
     {
         get { return mColor.a; }
         set { mColor.a = value; }
-    }
-
-    public int width
-    {
-        get { return mWidth; }
-        set { mWidth = value; }
-    }
-
-    public int height
-    {
-        get { return mHeight; }
-        set { mHeight = value; }
-    }
-
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
     }
 
     public virtual void MakePixelPerfect() { }
@@ -86,18 +65,11 @@ public class UISprite : UIWidget
 public class UITexture : UIWidget
 {
     [SerializeField] Texture mTexture;
-    [SerializeField] Material mMat;
 
     public Texture mainTexture
     {
         get { return mTexture; }
         set { mTexture = value; }
-    }
-
-    public Material material
-    {
-        get { return mMat; }
-        set { mMat = value; }
     }
 }
 
@@ -109,18 +81,11 @@ public class UIPanel : UIRect
     public OnClippingMoved onClipMove;
 
     [SerializeField] float mAlpha = 1f;
-    [SerializeField] int mDepth;
 
     public override float alpha
     {
         get { return mAlpha; }
         set { mAlpha = Mathf.Clamp01(value); }
-    }
-
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
     }
 }
 

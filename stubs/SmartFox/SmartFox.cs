@@ -10,8 +10,6 @@ namespace Sfs2X
     {
         readonly Dictionary<string, List<EventListenerDelegate>> listeners = new Dictionary<string, List<EventListenerDelegate>>();
 
-        public bool IsConnected { get; private set; }
-
         public void AddEventListener(string eventType, EventListenerDelegate listener)
         {
             if (!listeners.ContainsKey(eventType))
@@ -19,23 +17,12 @@ namespace Sfs2X
             listeners[eventType].Add(listener);
         }
 
-        public void RemoveAllEventListeners()
-        {
-            listeners.Clear();
-        }
-
         public void Connect(string host, int port)
         {
             UnityEngine.Debug.Log("SmartFox: connecting to " + host + ":" + port);
-            IsConnected = false;
             Hashtable args = new Hashtable();
             args["success"] = false;
             Dispatch(new BaseEvent(SFSEvent.CONNECTION, args));
-        }
-
-        public void Disconnect()
-        {
-            IsConnected = false;
         }
 
         void Dispatch(BaseEvent e)
@@ -67,7 +54,6 @@ namespace Sfs2X.Core
     public class SFSEvent : BaseEvent
     {
         public const string CONNECTION = "connection";
-        public const string CONNECTION_LOST = "connectionLost";
 
         public SFSEvent(string type, IDictionary args) : base(type, args) { }
     }

@@ -21,12 +21,6 @@ namespace UnityEngine.Advertisements
             ready = true;
         }
 
-        public static bool isInitialized { get { return true; } }
-        public static bool isShowing { get { return false; } }
-
-        public static void Initialize(string gameId, bool testMode) { }
-
-        public static bool IsReady() { return ready; }
         public static bool IsReady(string placementId) { return ready; }
 
         public static void Show(string placementId, ShowOptions showOptions)
@@ -35,11 +29,6 @@ namespace UnityEngine.Advertisements
             ready = false;
             if (showOptions != null && showOptions.resultCallback != null)
                 showOptions.resultCallback(r);
-        }
-
-        public static void Show(ShowOptions showOptions)
-        {
-            Show(null, showOptions);
         }
     }
 }

@@ -25,12 +25,6 @@ namespace UnityEngine
             this.keys = keys;
         }
 
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float t = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
-        }
-
         public float Evaluate(float time)
         {
             if (keys == null || keys.Length == 0)

@@ -17,22 +17,11 @@ namespace UnityEngine
             set { if (gameObjectField != null) gameObjectField.name = value; else base.name = value; }
         }
 
-        public string tag
-        {
-            get { return gameObjectField.tag; }
-            set { gameObjectField.tag = value; }
-        }
-
-        public bool CompareTag(string t) { return gameObjectField.CompareTag(t); }
-
         public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
-        public Component GetComponent(string type) { return gameObjectField.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObjectField.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObjectField.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return gameObjectField.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return gameObjectField.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectField.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObjectField.GetComponentInParent<T>(); }
 
         /// <summary>Copies state that is not held in serialized fields when the object is instantiated.</summary>
@@ -92,8 +81,6 @@ namespace UnityEngine
     {
         internal bool awakened, enableCalled, started;
 
-        public bool useGUILayout = true;
-
         public static void print(object message)
         {
             Debug.Log(message);
@@ -104,12 +91,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            System.Reflection.MethodInfo m = Engine.FindMessage(GetType(), methodName, 0);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
-
         public void StopCoroutine(IEnumerator routine)
         {
             Engine.StopCoroutine(this, routine, null);
@@ -118,22 +99,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine)
         {
             Engine.StopCoroutine(this, null, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            StartCoroutine(InvokeLater(methodName, time));
-        }
-
-        IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Engine.Send(this, methodName);
         }
     }
 }

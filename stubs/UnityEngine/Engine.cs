@@ -12,7 +12,7 @@ namespace UnityEngine
         static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Routine> routines = new List<Routine>();
-        static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+        static readonly List<Object> destroyQueue = new List<Object>();
         static readonly Dictionary<string, MethodInfo> messageCache = new Dictionary<string, MethodInfo>();
         static int deferWake;
         static string pendingScene;
@@ -280,17 +280,17 @@ namespace UnityEngine
             return !mb.destroyed && mb.enabledField && mb.gameObject.activeInHierarchy && mb.gameObject.InScene;
         }
 
-        internal static void QueueDestroy(Object obj, float t)
+        internal static void QueueDestroy(Object obj)
         {
-            destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+            destroyQueue.Add(obj);
         }
 
         static void FlushDestroys()
         {
-            List<KeyValuePair<Object, float>> due = destroyQueue.FindAll(p => p.Value <= Time.time + 0.0001f);
-            destroyQueue.RemoveAll(p => p.Value <= Time.time + 0.0001f);
-            foreach (KeyValuePair<Object, float> p in due)
-                Guard(() => p.Key.DestroyNow());
+            List<Object> due = new List<Object>(destroyQueue);
+            destroyQueue.Clear();
+            foreach (Object o in due)
+                Guard(() => o.DestroyNow());
         }
         #endregion
 
@@ -311,7 +311,6 @@ namespace UnityEngine
             foreach (GameObject root in Roots())
                 if (!root.keepOnLoad)
                     Guard(() => root.DestroyNow());
-            SceneManagement.SceneManager.SetActive(name);
             if (BuildScene != null)
                 Build(() => BuildScene(name));
             SceneManagement.SceneManager.FireLoaded(name);
@@ -375,8 +374,6 @@ namespace UnityEngine
                 return ((AsyncOperation)r.wait).isDone;
             if (r.wait is Coroutine)
                 return ((Coroutine)r.wait).done;
-            if (r.wait is CustomYieldInstruction)
-                return !((CustomYieldInstruction)r.wait).keepWaiting;
             return true;
         }
 
@@ -453,26 +450,11 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         bool mDone;
 
         public bool isDone { get { return mDone; } }
-        public float progress { get { return mDone ? 1f : 0f; } }
-        public bool allowSceneActivation = true;
-        public int priority;
 
         internal void Complete()
         {

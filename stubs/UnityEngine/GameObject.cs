@@ -16,17 +16,9 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, true)
         {
             EnterScene();
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-                AddComponent(t);
         }
 
         internal GameObject(string name, bool detached)
@@ -54,11 +46,6 @@ namespace UnityEngine
         internal bool InScene
         {
             get { return !destroyed && mTransform.root.gameObject.rootInScene; }
-        }
-
-        public bool CompareTag(string t)
-        {
-            return tag == t;
         }
 
         #region Scene
@@ -91,12 +78,6 @@ namespace UnityEngine
                 if (activeInHierarchy && InScene)
                     Engine.Wake(this);
             }
-        }
-
-        [Obsolete("gameObject.SetActiveRecursively() is obsolete. Use GameObject.SetActive(), which is now inherited by children.")]
-        public void SetActiveRecursively(bool state)
-        {
-            SetActive(state);
         }
 
         internal override void DestroyNow()
@@ -153,29 +134,12 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-                if (!c.destroyed && c.GetType().Name == type)
-                    return c;
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
             foreach (Component c in components)
                 if (!c.destroyed && c is T)
                     list.Add((T)(object)c);
-            return list.ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in components)
-                if (!c.destroyed && type.IsInstanceOfType(c))
-                    list.Add(c);
             return list.ToArray();
         }
 
@@ -263,11 +227,6 @@ namespace UnityEngine
                 if (go.name == name && go.activeInHierarchy)
                     return go;
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
         }
 
         public static GameObject FindGameObjectWithTag(string tag)

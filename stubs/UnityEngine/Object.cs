@@ -93,18 +93,6 @@ namespace UnityEngine
             return copy;
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object o = Instantiate(original);
-            GameObject go = o as GameObject ?? (o as Component)?.gameObject;
-            if (go != null)
-            {
-                go.transform.position = position;
-                go.transform.rotation = rotation;
-            }
-            return o;
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Instantiate((Object)original);
@@ -124,17 +112,12 @@ namespace UnityEngine
         #endregion
 
         #region Destroy
+        /// <summary>Destroyed at the end of the frame.</summary>
         public static void Destroy(Object obj)
-        {
-            Destroy(obj, 0f);
-        }
-
-        /// <summary>Destroyed at the end of the frame, or once t seconds of game time have passed.</summary>
-        public static void Destroy(Object obj, float t)
         {
             if (IsNull(obj))
                 return;
-            Engine.QueueDestroy(obj, t);
+            Engine.QueueDestroy(obj);
         }
 
         public static void DestroyImmediate(Object obj)
@@ -254,7 +237,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0)
+                    if (f.IsInitOnly)
                         continue;
                     if (f.IsPublic || f.IsDefined(typeof(SerializeField), true))
                         list.Add(f);

@@ -16,7 +16,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; private set; }
-        public string storeSpecificId { get { return id; } }
         public ProductType type { get; private set; }
 
         public ProductDefinition(string id, ProductType type)
@@ -26,23 +25,15 @@ namespace UnityEngine.Purchasing
         }
     }
 
-    public class ProductMetadata
-    {
-        public string localizedPriceString = string.Empty;
-        public string localizedTitle = string.Empty;
-    }
-
     public class Product
     {
         public ProductDefinition definition { get; private set; }
         public bool availableToPurchase { get { return true; } }
-        public ProductMetadata metadata { get; private set; }
         public string transactionID { get; internal set; }
 
         internal Product(ProductDefinition d)
         {
             definition = d;
-            metadata = new ProductMetadata();
         }
     }
 

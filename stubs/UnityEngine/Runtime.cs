@@ -16,7 +16,6 @@ namespace UnityEngine
         public static float deltaTime { get { return FrameTime * timeScale; } }
         public static float unscaledDeltaTime { get { return FrameTime; } }
         public static float fixedDeltaTime = FrameTime;
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get { return Engine.frameCount; } }
 
         internal static void Advance()
@@ -37,7 +36,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
@@ -100,7 +98,6 @@ namespace UnityEngine
         public float distance;
         public Collider collider;
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.GetComponent<Rigidbody>() : null; } }
     }
 
     public static class Physics
@@ -144,11 +141,6 @@ namespace UnityEngine
             return Array.IndexOf(names, layerName);
         }
 
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < 32 ? names[layer] : string.Empty;
-        }
-
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;
@@ -167,14 +159,11 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message); }
         public static void LogWarning(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.WriteLine(message); }
-        public static void LogException(Exception e) { Engine.LogException(e); }
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
-
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
     public enum SystemLanguage
     {
@@ -191,8 +180,6 @@ namespace UnityEngine
         public static int targetFrameRate = -1;
         public static bool runInBackground;
         public static ThreadPriority backgroundLoadingPriority = ThreadPriority.BelowNormal;
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isMobilePlatform { get { return false; } }
 
         /// <summary>PERSISTENT_DATA_PATH, else ./persistent.</summary>
         public static string persistentDataPath
@@ -253,56 +240,17 @@ namespace UnityEngine
     {
         public static int width { get { return 1280; } }
         public static int height { get { return 720; } }
-        public static bool fullScreen;
-        public static int sleepTimeout;
     }
 
     public static class QualitySettings
     {
-        static int level = 2;
-
-        public static int GetQualityLevel() { return level; }
-        public static void SetQualityLevel(int index) { level = index; }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
+        public static void SetQualityLevel(int index) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
 
     public sealed class HideInInspector : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HeaderAttribute : Attribute
-    {
-        public HeaderAttribute(string header) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float min, float max) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public RequireComponent(Type type) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ExecuteInEditMode : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class AddComponentMenu : Attribute
-    {
-        public AddComponentMenu(string menuName) { }
-    }
 }
 
 namespace UnityEngine.UI

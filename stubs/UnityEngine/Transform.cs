@@ -42,52 +42,9 @@ namespace UnityEngine
             return children[index];
         }
 
-        public int GetSiblingIndex()
-        {
-            return mParent != null ? mParent.children.IndexOf(this) : 0;
-        }
-
-        public void SetAsFirstSibling()
-        {
-            if (mParent == null)
-                return;
-            mParent.children.Remove(this);
-            mParent.children.Insert(0, this);
-        }
-
-        public void SetAsLastSibling()
-        {
-            if (mParent == null)
-                return;
-            mParent.children.Remove(this);
-            mParent.children.Add(this);
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (mParent == null)
-                return;
-            mParent.children.Remove(this);
-            mParent.children.Insert(Mathf.Clamp(index, 0, mParent.children.Count), this);
-        }
-
         public IEnumerator GetEnumerator()
         {
             return new List<Transform>(children).GetEnumerator();
-        }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.mParent)
-                if (t == p)
-                    return true;
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in children.ToArray())
-                c.SetParent(null, true);
         }
 
         /// <summary>Finds a child by name or path; inactive children are found too.</summary>
@@ -112,11 +69,6 @@ namespace UnityEngine
                 t = next;
             }
             return t;
-        }
-
-        public Transform FindChild(string n)
-        {
-            return Find(n);
         }
 
         public void SetParent(Transform p)
@@ -225,21 +177,6 @@ namespace UnityEngine
             Vector3 s = lossyScale;
             Vector3 v = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
-        }
-
-        public Vector3 TransformDirection(Vector3 d)
-        {
-            return rotation * d;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            localPosition += mParent == null ? rotation * translation : Quaternion.Inverse(mParent.rotation) * (rotation * translation);
         }
 
         public void Rotate(Vector3 eulers)
