@@ -117,13 +117,7 @@ public class UI000_Common : MonoBehaviour
     {
         AlphaMaskFinish = Finish;
         AlphaMaskObj.SetActive(true);
-
-        AlphaMaskTween.from = Type == 0 ? 0f : 1f;
-        AlphaMaskTween.to = Type == 0 ? 1f : 0f;
-        AlphaMaskTween.duration = Time;
-        AlphaMaskTween.ResetToBeginning();
-        EventDelegate.Set(AlphaMaskTween.onFinished, AlphaMaskEnd);
-        AlphaMaskTween.PlayForward();
+        PlayFade(AlphaMaskTween, Time, Type, AlphaMaskEnd);
     }
 
     void AlphaMaskEnd()
@@ -151,14 +145,20 @@ public class UI000_Common : MonoBehaviour
         if (tween == null)
             tween = Panel.gameObject.AddComponent<TweenAlpha>();
 
-        tween.from = Type == 0 ? 0f : 1f;
-        tween.to = Type == 0 ? 1f : 0f;
-        tween.duration = Time;
-        tween.ResetToBeginning();
-        tween.onFinished.Clear();
-        if (Finish != null)
-            EventDelegate.Add(tween.onFinished, Finish, true);
-        tween.PlayForward();
+        PlayFade(tween, Time, Type, Finish);
+    }
+
+    /// <summary>
+    /// Plays a fade: type 0 from alpha 0 to 1, type 1 from 1 to 0; Finish runs at its end.
+    /// </summary>
+    void PlayFade(TweenAlpha Tween, float Time, int Type, EventDelegate.Callback Finish)
+    {
+        Tween.from = Type == 0 ? 0f : 1f;
+        Tween.to = Type == 0 ? 1f : 0f;
+        Tween.duration = Time;
+        Tween.ResetToBeginning();
+        EventDelegate.Set(Tween.onFinished, Finish);
+        Tween.PlayForward();
     }
     #endregion
 
