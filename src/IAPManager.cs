@@ -108,7 +108,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 
     /// <summary>
     /// A paid product: gold or coins by the amount in its name, or the refill of energy and hearts
-    /// (as the level up gives), then onIAPComplete.
+    /// (as the ad reward in LocalCampStage gives), then onIAPComplete.
     /// </summary>
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
     {
@@ -153,9 +153,13 @@ public class IAPManager : MonoBehaviour, IStoreListener
         return PurchaseProcessingResult.Complete;
     }
 
+    /// <summary>
+    /// Nothing is granted; the player is told the purchase did not go through.
+    /// </summary>
     public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
     {
         print("IAP 購買失敗 : " + product.definition.id + " , " + failureReason);
+        UI000_Common.Inst.ShowConfirmDialog(DataTableManager.GetTableString(52000), null);
     }
     #endregion
 }

@@ -64,7 +64,8 @@ public static class Host
     /// <summary>
     /// call Component.Method [arg ...]: calls the handler on the active instance of the component.
     /// An argument is a number, a word, or a path under the component's object ("." for the object
-    /// itself) for a GameObject or component parameter. One frame runs after the call.
+    /// itself) for a GameObject or component parameter, or for another a field of its type there.
+    /// One frame runs after the call.
     /// </summary>
     public static void Call(string text)
     {
@@ -146,6 +147,13 @@ public static class Host
                 return null;
             return type == typeof(GameObject) ? (object)t.gameObject : t.GetComponent(type);
         }
+        // As NGUI's EventDelegate parameter: a field of that type on a component at the path.
+        Transform at = c.transform.Find(arg);
+        if (at != null && type.IsClass && type != typeof(string))
+            foreach (Component k in at.GetComponents<Component>())
+                foreach (FieldInfo f in k.GetType().GetFields())
+                    if (f.FieldType == type)
+                        return f.GetValue(k);
         return PrefabView.Parse(arg, type, c.gameObject);
     }
 
