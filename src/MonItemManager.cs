@@ -60,6 +60,8 @@ public class MonItemManager : MonoBehaviour
         _ItemGrid = transform.Find("Item/Scroll View/Grid").GetComponent<UIGrid>();
         transform.Find("Item/Scroll View").GetComponent<UIPanel>().onClipMove = DragPanelOnMove;
         _DragAreaScrollView = transform.Find("Item/DragArea").GetComponent<UIDragScrollView>();
+        _ChooseLight = transform.Find("Item/ChooseLight");
+        _ItemHint = transform.Find("Item/ItemHint");
 
         gameObject.SetActive(false);
     }

@@ -84,6 +84,7 @@ public class MonItemSlot : MonoBehaviour {
         _PlusValue.text = string.Empty;
         _Attri.spriteName = string.Empty;       
         _TierIcon.gameObject.SetActive(false);
+        _Frame.spriteName = "bg_43";
         
         UID = 0;
         ID = 0;

@@ -73,6 +73,9 @@ public class UI000_Common : MonoBehaviour
         MissionDialogueObj = transform.Find("MissionDialogue").gameObject;
         RewardPanelObj = transform.Find("RewardPanel").gameObject;
         GetPanelObj = transform.Find("GetPanel").gameObject;
+
+        // The monster list lives here; it is woken once, before any screen uses it.
+        transform.Find("MonPanel").GetComponent<MonItemManager>().Wake();
     }
     #endregion
 
@@ -273,6 +276,8 @@ public class UI000_Common : MonoBehaviour
     {
         if (UI008_MemberInfo.Inst != null)
             UI008_MemberInfo.Inst.gameObject.SetActive(false);
+        if (MonItemManager.Inst != null)
+            MonItemManager.Inst.Close();
     }
     #endregion
 

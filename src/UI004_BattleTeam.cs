@@ -695,9 +695,6 @@ public class UI004_BattleTeam : MonoBehaviour
     /// </summary>
     IEnumerator ChangeTeamRightBehevior()
     {
-        //每次隊伍更新都要歸零
-        CurrentInfoCharacterIndex = 0;
-
         int beforeIndex = CurrentPartyIndex;
 
         //是否讓目前隨成員不動
@@ -709,6 +706,8 @@ public class UI004_BattleTeam : MonoBehaviour
         else
         {
             CurrentPartyIndex++;
+            //每次隊伍更新都要歸零
+            CurrentInfoCharacterIndex = 0;
 
             int InsertPartyIndex = 0;
             for (int i = 0; i < CharacModels.Count; i++)
@@ -815,9 +814,6 @@ public class UI004_BattleTeam : MonoBehaviour
     /// </summary>
     IEnumerator ChangeTeamLeftBehevior()
     {
-        //每次隊伍更新都要歸零
-        CurrentInfoCharacterIndex = 0;
-
         int beforeIndex = CurrentPartyIndex;
         //是否讓目前隨成員不動
         if (CurrentPartyIndex - 1 < 0)
@@ -828,6 +824,8 @@ public class UI004_BattleTeam : MonoBehaviour
         else
         {
             CurrentPartyIndex--;
+            //每次隊伍更新都要歸零
+            CurrentInfoCharacterIndex = 0;
 
             int InsertPartyIndex = 0;
             for (int i = 0; i < CharacModels.Count; i++)

@@ -207,7 +207,7 @@ public class UI007_TeamEdit : MonoBehaviour {
 		SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
 		
 		//檢查是否為空張
-		List<UInt32> tRandomList = GameMain.Inst.Partys[GameMain.saveData.NowPartyIndex];
+		List<UInt32> tRandomList = GameMain.Inst.Partys[GameMain.Inst.NowPartyIndex];
 		bool has = false;
 		for (int i=0; i<tRandomList.Count; i++)
 		{

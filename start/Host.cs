@@ -45,6 +45,9 @@ public static class Host
             case "tap":
                 Tap(rest);
                 break;
+            case "touch":
+                Touch(rest);
+                break;
             case "wait":
                 Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture));
                 break;
@@ -162,6 +165,14 @@ public static class Host
                 return c;
         }
         return null;
+    }
+
+    /// <summary>touch dx dy: one finger held, moving by (dx, dy) a frame; touch alone lifts it.</summary>
+    public static void Touch(string text)
+    {
+        string[] d = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        Input.SetTouch(d.Length == 0 ? (Vector2?)null
+            : new Vector2(float.Parse(d[0], CultureInfo.InvariantCulture), d.Length > 1 ? float.Parse(d[1], CultureInfo.InvariantCulture) : 0f));
     }
 
     /// <summary>tap path: puts the pointer on a scene object, presses and releases over two frames.</summary>

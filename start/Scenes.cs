@@ -32,6 +32,7 @@ public static class Scenes
         new GameObject("UIDialogue3DCamera").AddComponent<Camera>();
         new GameObject("UI3DSlimeEatCamera").AddComponent<Camera>();
         GameObject uiCamera = new GameObject("UICameraCom");
+        uiCamera.transform.SetParent(uiRoot.transform);  // NGUI's camera sits under UI Root, so it outlives scene loads
         uiCamera.AddComponent<Camera>();
         uiCamera.AddComponent<UICamera>();
         new GameObject("UICamReward").AddComponent<Camera>();

@@ -72,11 +72,21 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-        public static int touchCount { get { return 0; } }
+        static Touch? finger;
+
+        /// <summary>Puts one finger down, moving by delta each frame (null lifts it); set by the start.</summary>
+        public static void SetTouch(Vector2? delta)
+        {
+            finger = delta.HasValue ? new Touch { deltaPosition = delta.Value, phase = delta.Value == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved } : (Touch?)null;
+        }
+
+        public static int touchCount { get { return finger.HasValue ? 1 : 0; } }
 
         public static Touch GetTouch(int index)
         {
-            throw new ArgumentException("Index out of bounds.");
+            if (index != 0 || !finger.HasValue)
+                throw new ArgumentException("Index out of bounds.");
+            return finger.Value;
         }
 
         internal static void EndFrame()
@@ -89,6 +99,7 @@ namespace UnityEngine
         {
             held = down = up = false;
             pointed = null;
+            finger = null;
         }
     }
 
