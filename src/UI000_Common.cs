@@ -346,11 +346,49 @@ public class UI000_Common : MonoBehaviour
     {
     }
 
+    /// <summary>Runs when the treasure popup is closed.</summary>
+    EventDelegate.Callback SlimeGetItemsFinish;
+
     /// <summary>
     /// Shows the items from the slime's treasure; Finish runs when the popup is closed.
     /// </summary>
     public void OpneSlimeGetItems(List<ItemData> Items, EventDelegate.Callback Finish)
     {
+        SlimeGetItemsFinish = Finish;
+        Transform board = transform.Find("SlimeGetItems/Board");
+        board.Find("TitleLabel").GetComponent<UILabel>().text = DataTableManager.GetTableString(51850);
+        board.Find("OKBtn/Label").GetComponent<UILabel>().text = DataTableManager.GetTableString(50063);
+
+        // One row per item, copied from the hidden template; rows of an earlier treasure go.
+        Transform grid = board.Find("Grid");
+        GameObject slot = grid.Find("Slot").gameObject;
+        for (int i = 0; i < grid.childCount; i++)
+        {
+            if (grid.GetChild(i).gameObject != slot)
+                Destroy(grid.GetChild(i).gameObject);
+        }
+        for (int i = 0; i < Items.Count; i++)
+        {
+            GameObject row = NGUITools.AddChild(grid.gameObject, slot);
+            row.name = "Item_" + i;
+            row.transform.Find("Icon").GetComponent<UISprite>().spriteName = Items[i].Art2D;
+            row.transform.Find("NameLabel").GetComponent<UILabel>().text = DataTableManager.GetTableString(Items[i].NameID);
+            row.SetActive(true);
+        }
+        grid.GetComponent<UIGrid>().repositionNow = true;
+        transform.Find("SlimeGetItems").gameObject.SetActive(true);
+    }
+
+    /// <summary>The OK button of the treasure popup: hides it, then runs the opener's callback.</summary>
+    public void CloseSlimeGetItems()
+    {
+        SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
+        transform.Find("SlimeGetItems").gameObject.SetActive(false);
+
+        EventDelegate.Callback finish = SlimeGetItemsFinish;
+        SlimeGetItemsFinish = null;
+        if (finish != null)
+            finish();
     }
 
     public GameObject GetGetPanel()

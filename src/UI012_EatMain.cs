@@ -1077,7 +1077,7 @@ public class UI012_EatMain : MonoBehaviour {
 		//經驗轉換
 		var oldLevel = GameMain.Inst.ExpTransLevel (GameMain.saveData.Exp) ;
 		//天賦  4  增生 經驗值 提升
-		addExp += Mathf.RoundToInt (pab.MData.Exp * ((float)(TDataCollect.GetTalentPercect(GameMain.saveData.TalentLevel[5])/100f)));
+		addExp += Mathf.RoundToInt (pab.MData.Exp * ((float)(DataTableManager.GetTalentData (5).GetTalentPercect(GameMain.saveData.TalentLevel[5])/100f)));
 		//吸收的魔獸經驗值
 		GameMain.Inst.AddSlimeExp ((uint)addExp);
 		PlayerExp.fillAmount = UI002_Main.Inst.getExpLine ();

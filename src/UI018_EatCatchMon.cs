@@ -1,16 +1,35 @@
 using UnityEngine;
 
 /// <summary>
-/// Screen where the slime eats a caught monster, opened from UI012_EatMain; UI009_MemberDetials
-/// returns here when it was opened from it.
+/// Screen where the slime eats a caught monster, opened from UI012_EatMain: it lists the rescue
+/// box (GameMain.CatchPack), shows a chosen one's details through UI009_MemberDetials, and hands
+/// the choice to UI012_EatMain.ToRetrive. UI009_MemberDetials returns here when it was opened from it.
 /// </summary>
 public class UI018_EatCatchMon : MonoBehaviour
 {
     public static UI018_EatCatchMon Inst;
 
+    UILabel TitleLabel;
+    UILabel AmountLabel;
+    UILabel DetailBtnLabel;
+    UILabel EatBtnLabel;
+    UILabel BackBtnLabel;
+    Transform ListGrid;
+    GameObject ListSlot;
+
+    /// <summary>UID of the chosen monster, 0 for none; kept while the details are shown.</summary>
+    uint SelectUID;
+
     void Awake()
     {
         Inst = this;
+        TitleLabel = transform.Find("UpPanel/TitleLabel").GetComponent<UILabel>();
+        AmountLabel = transform.Find("UpPanel/AmountLabel").GetComponent<UILabel>();
+        DetailBtnLabel = transform.Find("UnderObj/DetailBtn/Label").GetComponent<UILabel>();
+        EatBtnLabel = transform.Find("UnderObj/EatBtn/Label").GetComponent<UILabel>();
+        BackBtnLabel = transform.Find("BackObj/BackLabel").GetComponent<UILabel>();
+        ListGrid = transform.Find("List/Grid");
+        ListSlot = transform.Find("List/Grid/Slot").gameObject;
         // Hidden until opened; Inst is already set, so other screens can reach it while inactive.
         gameObject.SetActive(false);
     }
@@ -20,5 +39,83 @@ public class UI018_EatCatchMon : MonoBehaviour
     /// </summary>
     public void Open()
     {
+        TitleLabel.text = DataTableManager.GetTableString(51853);
+        DetailBtnLabel.text = DataTableManager.GetTableString(51854);
+        EatBtnLabel.text = DataTableManager.GetTableString(50039);
+        BackBtnLabel.text = DataTableManager.GetTableString(50027);
+        AmountLabel.text = GameMain.Inst.CatchPack.Count + " / " + GameMain.PLAYER_CATCH_LIMIT;
+        // A choice eaten or gone since is dropped.
+        if (!GameMain.Inst.CatchPack.ContainsKey(SelectUID))
+            SelectUID = 0;
+        UI000_Common.Inst.OpenAlphaMask(0.3f, 1, null);
+        ShowList();
+    }
+
+    /// <summary>
+    /// One row per rescued monster, named by its UID; the chosen one is lit.
+    /// </summary>
+    void ShowList()
+    {
+        for (int i = 0; i < ListGrid.childCount; i++)
+        {
+            if (ListGrid.GetChild(i).gameObject != ListSlot)
+                Destroy(ListGrid.GetChild(i).gameObject);
+        }
+        foreach (PlayerBaseUnit unit in GameMain.Inst.CatchPack.Values)
+        {
+            GameObject row = NGUITools.AddChild(ListGrid.gameObject, ListSlot);
+            row.name = unit.Ability.UID.ToString();
+            row.transform.Find("Icon").GetComponent<UISprite>().spriteName = unit.MData.GetArtIcon();
+            row.transform.Find("NameLabel").GetComponent<UILabel>().text = DataTableManager.GetTableString(unit.MData.NameID);
+            row.transform.Find("LvLabel").GetComponent<UILabel>().text = "Lv " + unit.Lv;
+            row.transform.Find("Light").gameObject.SetActive(unit.Ability.UID == SelectUID);
+            row.SetActive(true);
+        }
+        ListGrid.GetComponent<UIGrid>().repositionNow = true;
+    }
+
+    /// <summary>
+    /// A row (named by the monster's UID): chooses it.
+    /// </summary>
+    public void ItemClick(GameObject Row)
+    {
+        SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
+        SelectUID = uint.Parse(Row.name);
+        ShowList();
+    }
+
+    /// <summary>
+    /// Shows the chosen monster on the detail screen, whose Back returns here.
+    /// </summary>
+    public void DetailClick()
+    {
+        if (SelectUID == 0)
+            return;
+        SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
+        gameObject.SetActive(false);
+        GameMain.Inst.MonDetailFromState = MonDetailFrom.UI018_EatCatchMon;
+        UI000_Common.Inst.OpenAlphaMask(0.3f, 1, null);
+        UI009_MemberDetials.Inst.Open(GameMain.Inst.CatchPack[SelectUID], true);
+    }
+
+    /// <summary>
+    /// The slime eats the chosen monster on the eat screen.
+    /// </summary>
+    public void EatClick()
+    {
+        if (SelectUID == 0)
+            return;
+        SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
+        PlayerBaseUnit unit = GameMain.Inst.CatchPack[SelectUID];
+        SelectUID = 0;
+        gameObject.SetActive(false);
+        UI000_Common.Inst.OpenAlphaMask(0.3f, 1, null);
+        UI012_EatMain.Inst.ToRetrive(unit);
+    }
+
+    public void Back()
+    {
+        SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
+        GameMain.Inst.ShowUI(UIMember.UI012_EatMain);
     }
 }

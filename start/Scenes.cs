@@ -45,7 +45,10 @@ public static class Scenes
         path.duration = 12f;
         path.enabled = false;
         new GameObject("MonPlaceTween").AddComponent<TweenPosition>().enabled = false;
-        new GameObject("SlimeMovePoints");
+        // The eat screen's slime walks between these; the first is where it appears and evolves.
+        GameObject points = new GameObject("SlimeMovePoints");
+        for (int i = 0; i < 4; i++)
+            Child(points, "Point_" + i).transform.position = new Vector3(-201f + i, 0f, 3f + (i % 2));
 
         // The three lights the quality toggles switch.
         for (int i = 1; i <= 3; i++)
