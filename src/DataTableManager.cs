@@ -233,11 +233,11 @@ public class DataTableManager
     #region Skills
 
     /// <summary>
-    /// The skill row, or null for an unknown ID.
+    /// The skill row; an empty row (ID 0) for an unknown ID, as a monster without a skill (0) has.
     /// </summary>
     public static SkillData GetSkillData(uint id)
     {
-        return Instance.Skills.Get(id);
+        return Instance.Skills.Get(id) ?? new SkillData();
     }
 
     /// <summary>

@@ -41,7 +41,7 @@ public class UI018_EatCatchMon : MonoBehaviour
     {
         TitleLabel.text = DataTableManager.GetTableString(51853);
         DetailBtnLabel.text = DataTableManager.GetTableString(51854);
-        EatBtnLabel.text = DataTableManager.GetTableString(50039);
+        EatBtnLabel.text = DataTableManager.GetTableString(51852);
         BackBtnLabel.text = DataTableManager.GetTableString(50027);
         AmountLabel.text = GameMain.Inst.CatchPack.Count + " / " + GameMain.PLAYER_CATCH_LIMIT;
         // A choice eaten or gone since is dropped.
