@@ -10,7 +10,8 @@ public class CharacterSlimeUnit : MonoBehaviour
     /// </summary>
     public enum Forward
     {
-        forward,
+        //面向鏡頭
+        forward = 180,
     }
 
     public Animator Anim;
@@ -31,12 +32,16 @@ public class CharacterSlimeUnit : MonoBehaviour
     /// </summary>
     public bool IsCellTraversable(HexCellLocal cell)
     {
-        return false;
+        // 2 and 11 are mountains, 12 the placeholders of empty slots.
+        byte tileClass = cell.CData.TileClass;
+        return tileClass != 2 && tileClass != 11 && tileClass != 12;
     }
 
     #region 動畫與方向
     public void PlayAnim(string animName)
     {
+        Anim.SetBool("ToMove", animName == "move");
+        Anim.Play(animName);
     }
 
     /// <summary>
@@ -44,6 +49,14 @@ public class CharacterSlimeUnit : MonoBehaviour
     /// </summary>
     public float GetAnimClipTime(string clipName)
     {
+        AnimationClip[] clips = Anim.runtimeAnimatorController.animationClips;
+        for (int i = 0; i < clips.Length; i++)
+        {
+            if (clips[i].name.Contains(clipName))
+            {
+                return clips[i].length;
+            }
+        }
         return 0;
     }
 
@@ -52,10 +65,12 @@ public class CharacterSlimeUnit : MonoBehaviour
     /// </summary>
     public void Turned(HexCellLocal cell)
     {
+        transform.LookAt(new Vector3(cell.transform.position.x, transform.position.y, cell.transform.position.z));
     }
 
     public void SetCharacterForward(Vector3 eulerAngles)
     {
+        transform.eulerAngles = eulerAngles;
     }
     #endregion
 
@@ -64,5 +79,6 @@ public class CharacterSlimeUnit : MonoBehaviour
     /// </summary>
     public void LessHp(int value)
     {
+        GameMain.saveData.Hp = System.Math.Max(0, GameMain.saveData.Hp - value);
     }
 }

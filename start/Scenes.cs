@@ -15,7 +15,7 @@ public static class Scenes
         GameMain gameMain = main.AddComponent<GameMain>();
         gameMain.IPAdress = "127.0.0.1";
         gameMain.Port = 9933;
-        gameMain.Zone = "SlimeLegend";
+        gameMain.Zone = "Game";
         Child(main, "Reward_Cube").AddComponent<Animator>();
 
         // NGUI's root with the login screen and the common UI.
