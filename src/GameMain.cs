@@ -65,6 +65,7 @@ public class GameMain : MonoBehaviour
     private GameObject _UI002_Main = null;
     private GameObject _UI003_Battle = null;
     private GameObject _UI004_BattleTeam = null;
+    private GameObject _UI005_WorldMap = null;
     private GameObject _UI006_LocalMap = null;
     private GameObject _UI007_TeamEdit = null;
     private GameObject _UI008_MemberInfo = null;
@@ -690,6 +691,8 @@ public class GameMain : MonoBehaviour
         yield return _UI003_Battle = NGUITools.AddChild(_UIRoot, (GameObject)Resources.Load("UI/UI003_Battle")); _UI003_Battle.name = "UI003_Battle";
 
         yield return _UI004_BattleTeam = NGUITools.AddChild(_UIRoot, (GameObject)Resources.Load("UI/UI004_BattleTeam")); _UI004_BattleTeam.name = "UI004_BattleTeam";
+
+        yield return _UI005_WorldMap = NGUITools.AddChild(_UIRoot, (GameObject)Resources.Load("UI/UI005_WorldMap")); _UI005_WorldMap.name = "UI005_WorldMap";
 
         yield return _UI006_LocalMap = NGUITools.AddChild(_UIRoot, (GameObject)Resources.Load("UI/UI006_LocalMap")); _UI006_LocalMap.name = "UI006_LocalMap";
 
@@ -1361,6 +1364,7 @@ public class GameMain : MonoBehaviour
         _UI002_Main.SetActive(member == UIMember.UI002_Main);
         _UI003_Battle.SetActive(member == UIMember.UI003_Battle);
         _UI004_BattleTeam.SetActive(member == UIMember.UI004_BattleTeam);
+        _UI005_WorldMap.SetActive(member == UIMember.UI005_WorldMap);
         _UI006_LocalMap.SetActive(member == UIMember.UI006_LocalMap);
         _UI007_TeamEdit.SetActive(member == UIMember.UI007_TeamEdit);
         _UI010_WorldBag.SetActive(member == UIMember.UI010_WorldBag);
@@ -1389,8 +1393,6 @@ public class GameMain : MonoBehaviour
             case UIMember.UI004_BattleTeam:
                 UI004_BattleTeam.Inst.Open();
                 break;
-            // UI005_WorldMap is never activated above, but its Open still runs when it is the
-            // requested member.
             case UIMember.UI005_WorldMap:
                 UI005_WorldMap.Inst.Open();
                 break;

@@ -1605,7 +1605,8 @@ public class LocalCampStage : MonoBehaviour
             // In town the position is kept only on GameMain, elsewhere in the save data.
             GameMain.Inst.SlimePlaceTileInTown = SlimeUint.Cell.CData.ID;
         }
-        else
+        // A portal that moved on has left this stage, and its cleared tile stays cleared.
+        else if (GameMain.saveData.CurrentStageID == SlimeUint.Cell.CData.LocalMapID)
         {
             GameMain.saveData.LocalCampTileID = SlimeUint.Cell.CData.ID;
         }

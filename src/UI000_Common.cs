@@ -46,6 +46,7 @@ public class UI000_Common : MonoBehaviour
     GameObject MapStoreObj;
     GameObject MissionDialogueObj;
     GameObject RewardPanelObj;
+    EventDelegate.Callback RewardViewAD;
     GameObject GetPanelObj;
 
     /// <summary>Fade time of the mask when the caller gives none.</summary>
@@ -322,6 +323,30 @@ public class UI000_Common : MonoBehaviour
     /// </summary>
     public void OpenRewardPanel(int RewardType, string Title, string Des, EventDelegate.Callback ViewAD)
     {
+        RewardViewAD = ViewAD;
+        RewardPanelObj.transform.Find("Board/TitleLabel").GetComponent<UILabel>().text = Title;
+        RewardPanelObj.transform.Find("Board/DesLabel").GetComponent<UILabel>().text = Des;
+        RewardPanelObj.transform.Find("Board/Icon").GetComponent<UISprite>().spriteName = "Reward_" + RewardType;
+        RewardPanelObj.transform.Find("Board/ViewBtn/Label").GetComponent<UILabel>().text = DataTableManager.GetTableString(51010);
+        RewardPanelObj.transform.Find("Board/CloseBtn/Label").GetComponent<UILabel>().text = DataTableManager.GetTableString(50301);
+        RewardPanelObj.SetActive(true);
+    }
+
+    /// <summary>The watch button of the reward panel: closes it and asks for the ad.</summary>
+    public void RewardViewClick()
+    {
+        EventDelegate.Callback viewAD = RewardViewAD;
+        CloseRewardPanel();
+        if (viewAD != null)
+            viewAD();
+    }
+
+    /// <summary>Turns the offer down; the creature is gone all the same.</summary>
+    public void CloseRewardPanel()
+    {
+        SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
+        RewardViewAD = null;
+        RewardPanelObj.SetActive(false);
     }
 
     public GameObject GetRewardPanel()
@@ -336,14 +361,36 @@ public class UI000_Common : MonoBehaviour
     /// </summary>
     public void GetNormalPanel(NormalGetClass GetClass, uint Amount)
     {
+        // String 51011 to 51014 and sprites Get_0 to Get_3 follow the order of NormalGetClass.
+        OpenGetPanel("Get_" + (int)GetClass, DataTableManager.GetTableString(51011 + (uint)GetClass), (int)Amount);
     }
 
     public void OpenGetItemPanel(ItemData iData, int Amount)
     {
+        OpenGetPanel(iData.Art2D, DataTableManager.GetTableString(iData.NameID), Amount);
     }
 
     public void OpenGetNatureSkillPanel(SkillData sData, int Amount)
     {
+        OpenGetPanel(sData.Art, DataTableManager.GetTableString(sData.NameID), Amount);
+    }
+
+    void OpenGetPanel(string Icon, string Name, int Amount)
+    {
+        SoundManager.Inst.PlayAudio("Sound/Audio/GetItem");
+        GetPanelObj.transform.Find("Board/TitleLabel").GetComponent<UILabel>().text = DataTableManager.GetTableString(51015);
+        GetPanelObj.transform.Find("Board/Icon").GetComponent<UISprite>().spriteName = Icon;
+        GetPanelObj.transform.Find("Board/NameLabel").GetComponent<UILabel>().text = Name;
+        GetPanelObj.transform.Find("Board/AmountLabel").GetComponent<UILabel>().text = "x" + Amount;
+        GetPanelObj.transform.Find("Board/OKBtn/Label").GetComponent<UILabel>().text = DataTableManager.GetTableString(50063);
+        GetPanelObj.SetActive(true);
+    }
+
+    /// <summary>The confirm button of a "got" panel.</summary>
+    public void CloseGetPanel()
+    {
+        SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
+        GetPanelObj.SetActive(false);
     }
 
     /// <summary>

@@ -270,6 +270,8 @@ public class UI014_LocalCamp : MonoBehaviour {
             // field stage.
             IsToTown = false;
             GameMain.saveData.CurrentStageID = areaID;
+            // The area map walks the slime on the stage's own world after a portal.
+            GameMain.Inst.WorldAreaID = (int)areaData.WorldID;
             TitleLabel.text = DataTableManager.GetTableString(areaData.AreaNameID);
 
             // The music path is built from the world ID, so each world needs a clip under this

@@ -19,5 +19,19 @@ public class UI031_GameEndPage : MonoBehaviour
     /// </summary>
     public void Open()
     {
+        transform.Find("TitleLabel").GetComponent<UILabel>().text = DataTableManager.GetTableString(51030);
+        transform.Find("ContentLabel").GetComponent<UILabel>().text = DataTableManager.GetTableString(51031);
+        transform.Find("BackBtn/Label").GetComponent<UILabel>().text = DataTableManager.GetTableString(50027);
+        UI000_Common.Inst.OpenAlphaMask(0.3f, 1);
+    }
+
+    /// <summary>
+    /// Back to the hub, where every world is open now.
+    /// </summary>
+    public void Back()
+    {
+        SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
+        SoundManager.Inst.PlayMusic("Sound/Music/Main");
+        GameMain.Inst.ShowUI(UIMember.UI002_Main);
     }
 }
