@@ -7,6 +7,8 @@ using System.Collections.Generic;
 public class StoreData
 {
     public int ID;
+    /// <summary>What the goods are paid in: 0 coins, 1 gold.</summary>
+    public byte Currency;
     public string Commodity1;
     public string Commodity2;
     public string Commodity3;

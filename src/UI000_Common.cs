@@ -45,6 +45,8 @@ public class UI000_Common : MonoBehaviour
     GameObject LanguagePanelObj;
     GameObject MapStoreObj;
     GameObject MissionDialogueObj;
+    EventDelegate.Callback MissionYesCallback;
+    EventDelegate.Callback MissionNoCallback;
     GameObject RewardPanelObj;
     GameObject GetPanelObj;
 
@@ -278,14 +280,28 @@ public class UI000_Common : MonoBehaviour
 
     #region Map store
     /// <summary>
-    /// Opens the store of a store tile (tile class 9).
+    /// Opens the store of a store tile (tile class 9). Once the stores' next refresh time has
+    /// passed, the stores are rolled again first.
     /// </summary>
     public void OpenMapStore(StoreData sData)
     {
+        CurrentStoreData = sData;
+        if (System.DateTime.Now >= GameMain.Inst.StoreNextRefreshTimeCatch)
+            GameMain.Inst.RefreshStore();
+
+        MapStoreObj.transform.Find("Board/TitleLabel").GetComponent<UILabel>().text = DataTableManager.GetTableString(51200);
+        MapStoreObj.transform.Find("Board/TimeLabel").GetComponent<UILabel>().text =
+            DataTableManager.GetTableString(51201) + GameMain.Inst.StoreNextRefreshTimeCatch.ToString("HH:mm");
+        MapStoreObj.SetActive(true);
+        ShowStoreCards(sData, MapStoreObj.transform.Find("Board/Item").gameObject, MapStoreObj.transform.Find("Board/Goods/Grid"),
+            MapStoreObj.transform.Find("Board/MoneyLabel").GetComponent<UILabel>());
     }
 
     public void CloseMapStore()
     {
+        // CurrentStoreData is kept, so RefreshMapStore can open the same store again.
+        SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
+        MapStoreObj.SetActive(false);
     }
 
     /// <summary>
@@ -293,20 +309,158 @@ public class UI000_Common : MonoBehaviour
     /// </summary>
     public void RefreshMapStore()
     {
+        if (CurrentStoreData != null)
+            OpenMapStore(CurrentStoreData);
     }
 
     public GameObject GetMapStore()
     {
         return MapStoreObj;
     }
+
+    /// <summary>
+    /// A goods card's buy button in the map store; the card is named after its slot.
+    /// </summary>
+    public void MapStoreBuyClick(GameObject Card)
+    {
+        if (BuyCommodity(CurrentStoreData, int.Parse(Card.name)))
+            OpenMapStore(CurrentStoreData);
+    }
+
+    /// <summary>
+    /// Fills the grid with one card per goods slot of the store on sale now, copied from Template
+    /// and named after the slot; MoneyLabel shows what the player has of the store's currency.
+    /// </summary>
+    public void ShowStoreCards(StoreData sData, GameObject Template, Transform Grid, UILabel MoneyLabel)
+    {
+        while (Grid.childCount > 0)
+            DestroyImmediate(Grid.GetChild(0).gameObject);
+
+        string money = sData.Currency == 0 ? "icon_coin" : "icon_gold";
+        MoneyLabel.text = (sData.Currency == 0 ? GameMain.saveData.Coin : GameMain.saveData.Gold).ToString();
+        List<string> goods = sData.GetCommodityStr();
+        int baseIndex = (sData.ID - 1) * GameMain.STORE_ROW_COUNT_LIMIT;
+        for (int i = 0; i < goods.Count; i++)
+        {
+            if (!GameMain.saveData.StoreCommodityRecord[baseIndex + i])
+                continue;
+
+            string[] parm = goods[i].Split(',');
+            uint id = System.Convert.ToUInt32(parm[0]);
+            GameObject card = NGUITools.AddChild(Grid.gameObject, Template);
+            card.name = i.ToString();
+            card.SetActive(true);
+            ItemData iData = DataTableManager.GetItemData(id);
+            SkillData skData = iData == null ? DataTableManager.GetSkillData(id) : null;
+            card.transform.Find("NameLabel").GetComponent<UILabel>().text = iData != null
+                ? DataTableManager.GetTableString(iData.NameID) : DataTableManager.GetTableString(skData.NameID);
+            card.transform.Find("Icon").GetComponent<UISprite>().spriteName = iData != null ? iData.Art2D : skData.Art;
+            card.transform.Find("PriceLabel").GetComponent<UILabel>().text = parm[1];
+            card.transform.Find("Money").GetComponent<UISprite>().spriteName = money;
+            card.transform.Find("SoldOut").gameObject.SetActive(GameMain.saveData.StoreBuyRecord[baseIndex + i]);
+        }
+        Grid.GetComponent<UIGrid>().repositionNow = true;
+    }
+
+    /// <summary>
+    /// Buys the goods of one slot of a store: pays its price in the store's currency, adds the
+    /// item (or skill book) and marks the slot bought. Refuses with a message when the slot is
+    /// not on sale or already bought, when the player is short of money or the bag is full.
+    /// </summary>
+    public bool BuyCommodity(StoreData sData, int Slot)
+    {
+        int index = (sData.ID - 1) * GameMain.STORE_ROW_COUNT_LIMIT + Slot;
+        if (!GameMain.saveData.StoreCommodityRecord[index] || GameMain.saveData.StoreBuyRecord[index])
+            return false;
+
+        string[] parm = sData.GetCommodityStr()[Slot].Split(',');
+        uint id = System.Convert.ToUInt32(parm[0]);
+        int price = System.Convert.ToInt32(parm[1]);
+        bool isBook = DataTableManager.GetItemData(id) == null;
+        int money = sData.Currency == 0 ? GameMain.saveData.Coin : GameMain.saveData.Gold;
+
+        if (money < price)
+        {
+            ShowConfirmDialog(DataTableManager.GetTableString(sData.Currency == 0 ? 51202u : 51203u));
+            return false;
+        }
+        if (isBook ? GameMain.Inst.CheckNatureSkillPackFull() : GameMain.Inst.CheckItemPackFull())
+        {
+            ShowConfirmDialog(DataTableManager.GetTableString(isBook ? 50252u : 50237u));
+            return false;
+        }
+
+        SoundManager.Inst.PlayAudio("Sound/Audio/Click06");
+        if (sData.Currency == 0)
+            GameMain.saveData.Coin -= price;
+        else
+            GameMain.saveData.Gold -= price;
+
+        if (isBook)
+            NatureAbilityManager.Inst.AddItem(NatureAbilityManager.Inst.CreateItem(id));
+        else
+            ItemManager.Inst.AddItem(ItemManager.Inst.CreateItem(id));
+        GameMain.saveData.StoreBuyRecord[index] = true;
+
+        if (UI014_LocalCamp.Inst != null && UI014_LocalCamp.Inst.gameObject.activeSelf)
+            UI014_LocalCamp.Inst.ReviewUI();
+        return true;
+    }
     #endregion
 
     #region Mission
     /// <summary>
-    /// Shows a mission offered by a mission tile, with accept (Yes) and decline (No) buttons.
+    /// Shows a mission offered by a mission tile, with accept (Yes) and decline (No) buttons;
+    /// OnlyShow leaves only the close button.
     /// </summary>
     public void OpenMissionStart(MissionData mData, EventDelegate.Callback Yes, EventDelegate.Callback No, bool OnlyShow)
     {
+        MissionYesCallback = Yes;
+        MissionNoCallback = No;
+        Transform board = MissionDialogueObj.transform.Find("Board");
+        board.Find("TitleLabel").GetComponent<UILabel>().text = DataTableManager.GetTableString(mData.Name);
+        board.Find("DesLabel").GetComponent<UILabel>().text = GetMissionTargetText(mData);
+        board.Find("YesBtn").gameObject.SetActive(!OnlyShow);
+        board.Find("YesBtn/Label").GetComponent<UILabel>().text = DataTableManager.GetTableString(51204);
+        board.Find("NoBtn/Label").GetComponent<UILabel>().text = DataTableManager.GetTableString(OnlyShow ? 50063u : 51205u);
+        MissionDialogueObj.SetActive(true);
+    }
+
+    /// <summary>
+    /// What a mission asks for: "Defeat Slime x3", "Go to Forest" ...
+    /// </summary>
+    public string GetMissionTargetText(MissionData mData)
+    {
+        string target = string.Empty;
+        if (mData.Type == (byte)EnumMissionType.Kill || mData.Type == (byte)EnumMissionType.Capture)
+            target = DataTableManager.GetTableString(DataTableManager.GetMonsterData(mData.Request).NameID);
+        else if (mData.Type == (byte)EnumMissionType.Collect)
+            target = DataTableManager.GetTableString(DataTableManager.GetItemData(mData.Request).NameID);
+        else if (mData.Type == (byte)EnumMissionType.Area)
+            target = DataTableManager.GetTableString(DataTableManager.GetStageData(mData.Request).AreaNameID);
+
+        return DataTableManager.GetTableString(51206u + mData.Type).Replace("{#a}", target).Replace("{#n}", mData.Param.ToString());
+    }
+
+    /// <summary>The accept button of the mission dialog.</summary>
+    public void MissionYesClick()
+    {
+        CloseMissionDialogue(MissionYesCallback);
+    }
+
+    /// <summary>The decline (or close) button of the mission dialog.</summary>
+    public void MissionNoClick()
+    {
+        CloseMissionDialogue(MissionNoCallback);
+    }
+
+    void CloseMissionDialogue(EventDelegate.Callback Callback)
+    {
+        MissionDialogueObj.SetActive(false);
+        MissionYesCallback = null;
+        MissionNoCallback = null;
+        if (Callback != null)
+            Callback();
     }
 
     public GameObject GetMissionDialogueObj()

@@ -275,7 +275,7 @@ public class UI027_UrgentMissionList : MonoBehaviour {
             StageData stageData = DataTableManager.GetStageData(GameMain.saveData.CompleteNewestStageID);
             // This compares against the world of the newest cleared stage, so any area at or below
             // that world unlocks.
-            if (stageData.WorldID >= data.UnlockAreaID)
+            if (stageData != null && stageData.WorldID >= data.UnlockAreaID)
             {
                 return true;
             }
