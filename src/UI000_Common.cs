@@ -358,6 +358,7 @@ public class UI000_Common : MonoBehaviour
             card.transform.Find("PriceLabel").GetComponent<UILabel>().text = parm[1];
             card.transform.Find("Money").GetComponent<UISprite>().spriteName = money;
             card.transform.Find("SoldOut").gameObject.SetActive(GameMain.saveData.StoreBuyRecord[baseIndex + i]);
+            card.transform.Find("BuyBtn").gameObject.SetActive(!GameMain.saveData.StoreBuyRecord[baseIndex + i]);
         }
         Grid.GetComponent<UIGrid>().repositionNow = true;
     }
