@@ -40,9 +40,6 @@ public class ItemManager : MonoBehaviour
         if (item == null)
             return;
 
-        // Collected items count toward the collect missions.
-        UI015_MissionList.AddMissionCourse(EnumMissionType.Collect, item.ID, item.Amount);
-
         foreach (ItemUnit unit in GameMain.Inst.ItemPack.Values)
         {
             if (unit.CombineAble(item))

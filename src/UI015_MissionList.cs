@@ -77,20 +77,4 @@ public class UI015_MissionList : MonoBehaviour
         gameObject.SetActive(false);
     }
     #endregion
-
-    #region Progress
-    /// <summary>
-    /// Counts Amount toward every taken mission of that type (kill, collect, capture) asking for
-    /// Request, up to its target.
-    /// </summary>
-    public static void AddMissionCourse(EnumMissionType Type, uint Request, int Amount)
-    {
-        for (int i = 0; i < GameMain.saveData.MissionActionRecord.Count; i++)
-        {
-            MissionData mData = DataTableManager.GetMissionData(GameMain.saveData.MissionActionRecord[i]);
-            if (mData != null && mData.Type == (byte)Type && mData.Request == Request)
-                GameMain.saveData.MissionCourseRecord[i] = (ushort)Mathf.Min(GameMain.saveData.MissionCourseRecord[i] + Amount, mData.Param);
-        }
-    }
-    #endregion
 }

@@ -95,15 +95,15 @@ public class ServicesTests
             Assert.Equal(new List<ushort> { 103 }, save.MissionActionRecord);
             Assert.Null(GameObject.Find("5213").GetComponent<HexCellLocal>().GetDecorate());
 
-            // Items collected count, up to the target; the badge shows once it is reached.
-            ItemManager.Inst.AddItem(ItemManager.Inst.CreateItem(50012));
+            // Progress (counted by the battle) shows on the card; the badge shows once it is reached.
+            save.MissionCourseRecord[0] = 1;
             game.Run("call UI014_LocalCamp.OpenMission");
             Assert.Contains("Grid/103/MissionTargetLabel: Small apple : 1 / 2", game.Run("show UI Root/UI015_MissionList"));
             Assert.DoesNotContain("Grid/103/Confirm", game.Run("show UI Root/UI015_MissionList"));
             game.Run("call UI015_MissionList.ConfirmClick Missions/Grid/103");
             Assert.Empty(save.MissionCompleteRecord);
 
-            UI015_MissionList.AddMissionCourse(EnumMissionType.Collect, 50012, 5);
+            save.MissionCourseRecord[0] = 2;
             UI014_LocalCamp.Inst.ReviewUI();
             Assert.True(GameObject.Find("UI Root/UI014_LocalCamp/MissionCompIcon") != null);
             shown = game.Run("call UI015_MissionList.Close", "call UI014_LocalCamp.OpenMission", "show UI Root/UI015_MissionList");
