@@ -124,13 +124,15 @@ public class ServicesTests
     [Fact]
     public void AbilityTeacherTeachesAChosenBookAndUsesItUp()
     {
-        using (Game game = Town())
+        using (Game game = Town(s => s.NewTeachIsOvered_9 = false))
         {
             game.Run("tap 5231", "wait 0.5");
             Assert.True(UI023_AbilitySelectHero.Inst.gameObject.activeSelf);
-            PlayerBaseUnit mon = GameMain.Inst.PlayerPack.Values.First();
-            GameMain.Inst.NatureAbSelectMonBase = mon;
-            game.Run("call UI023_AbilitySelectHero.OKPress", "wait 0.5");
+            Assert.Equal("9", UI030_NewLession.Inst.CurrentLession);
+            PlayerBaseUnit mon = GameMain.Inst.PlayerPack[10003];
+            game.Run("call UI030_NewLession.Close", "tap UI Root/UI000_Common/MonPanel/Item/Scroll View/Grid/10003",
+                "call MonItemManager.ItemClick", "call UI023_AbilitySelectHero.OKPress", "wait 0.5");
+            Assert.Contains("MonLabel: Fire Newt : Budding Power", game.Run("show UI Root/UI024_AbilitySelectToMon"));
 
             NatureAbilityUnit book = GameMain.Inst.NaturePack.Values.First(b => b.ID != mon.Ability.NartualSkill);
             int books = GameMain.Inst.NaturePack.Count;
