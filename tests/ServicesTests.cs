@@ -80,6 +80,15 @@ public class ServicesTests
             Assert.False(save.StoreBuyRecord[onSale]);
             Assert.True(GameMain.Inst.StoreNextRefreshTimeCatch > DateTime.Now);
             Assert.Equal(6, save.StoreCommodityRecord.Take(15).Count(x => x));
+
+            // A refresh while the store is open shows the new roll at once.
+            int sold = Enumerable.Range(0, 15).First(i => save.StoreCommodityRecord[i]);
+            game.Run("call UI000_Common.MapStoreBuyClick MapStore/Board/Goods/Grid/" + sold, "call UI000_Common.ConfirmClick");
+            Assert.Contains("SoldOut", game.Run("show UI Root/UI000_Common/MapStore"));
+            GameMain.Inst.RefreshStore();
+            string rolled = game.Run("show UI Root/UI000_Common/MapStore");
+            Assert.Equal(6, rolled.Split('\n').Count(l => l.Contains("PriceLabel")));
+            Assert.DoesNotContain("SoldOut", rolled);
         }
     }
 
