@@ -114,7 +114,7 @@ public class ServicesTests
 
             save.MissionCourseRecord[0] = 2;
             UI014_LocalCamp.Inst.ReviewUI();
-            Assert.True(GameObject.Find("UI Root/UI014_LocalCamp/MissionCompIcon") != null);
+            Assert.Contains("MissionCompIcon: [icon_mission_complete]", game.Run("show UI Root/UI014_LocalCamp"));
             shown = game.Run("call UI015_MissionList.Close", "call UI014_LocalCamp.OpenMission", "show UI Root/UI015_MissionList");
             Assert.Contains("Grid/103/MissionTargetLabel: Small apple : 2 / 2", shown);
 
@@ -122,7 +122,7 @@ public class ServicesTests
             Assert.Equal(new List<ushort> { 103 }, save.MissionCompleteRecord);
             Assert.Empty(save.MissionActionRecord);
             Assert.Contains("Board/EmptyLabel: No missions taken.", game.Run("show UI Root/UI015_MissionList"));
-            Assert.Null(GameObject.Find("UI Root/UI014_LocalCamp/MissionCompIcon"));
+            Assert.DoesNotContain("MissionCompIcon", game.Run("show UI Root/UI014_LocalCamp"));
 
             // A done mission's NPC is not offered again.
             game.Run("call UI015_MissionList.Close", "tap 5213", "wait 1");
