@@ -184,6 +184,12 @@ public class ServicesTests
 
             game.Run("call UI017_Talent.Back", "wait 2");
             Assert.True(UI014_LocalCamp.Inst.gameObject.activeSelf);
+
+            // From the eat screen's talent button, Back returns there.
+            game.Run("call UI014_LocalCamp.EatOpen", "wait 1", "call UI012_EatMain.OpenTalent", "wait 1");
+            Assert.Equal(1, UI017_Talent.Inst.FromEatMainOrLocalMap);
+            game.Run("call UI017_Talent.Back", "wait 1");
+            Assert.True(UI012_EatMain.Inst.gameObject.activeSelf);
         }
     }
 
