@@ -208,11 +208,11 @@ public class CampTests
             GameMain.saveData.EnergyLessPointTime = DateTime.Now.Ticks;
             GameMain.saveData.Energy = 0;
             GameMain.saveData.Hp = 0;
-            Assert.Contains("Your bag is full: no battle", Refusal(game, "912"));
+            Assert.Contains("Your bag is full.", Refusal(game, "912"));
             GameMain.Inst.ItemPack.Clear();
             Assert.Contains("The rescue box is full", Refusal(game, "912"));
             GameMain.Inst.CatchPack.Clear();
-            Assert.Contains("a battle needs 1", Refusal(game, "912"));
+            Assert.Contains("Not enough energy.", Refusal(game, "912"));
             GameMain.saveData.Energy = 2;
             Assert.Contains("No hearts left", Refusal(game, "912"));
 
