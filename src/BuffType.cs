@@ -3,8 +3,10 @@
 /// </summary>
 public enum BuffType
 {
+    None = 0,
     /// <summary>
-    /// Shows the ability tip when the carrier uses skill 70064.
+    /// Guard (skill 70064): the carrier takes half damage; shows the ability tip when the carrier
+    /// uses skill 70064 again.
     /// </summary>
     Number28 = 28,
     /// <summary>

@@ -246,6 +246,7 @@ public class StageInfo : MonoBehaviour
                 // placement can find it.
                 Players.Add(monster);
                 monster.PutIntoStage(cell);
+                APPoint_Cur -= monster.MData.Cost;
                 UI003_Battle.Inst.ResetAPPoint();
                 UI003_Battle.Inst.SetCharacterInfo(monster);
                 monster.ToCheckAbilityTip(false);
@@ -1644,7 +1645,7 @@ public class StageInfo : MonoBehaviour
     {
         // Waits one frame before reading the renderer and spawning the effect.
         yield return null;
-        SkinnedMeshRenderer MonSkinned = unit.GetComponentInChildren<SkinnedMeshRenderer>();
+        SkinnedMeshRenderer MonSkinned = unit.gameObject.GetComponentInChildren<SkinnedMeshRenderer>(true);
         FXMotion fx = ParticlePool.Inst.LoadParticle(9811);
         if (fx)
         {
@@ -1771,7 +1772,7 @@ public class StageInfo : MonoBehaviour
 
         // All packed units at zero HP also counts as a loss. An empty pack passes this check as
         // all dead.
-        if (PlayersInPack != null)
+        else if (PlayersInPack != null)
         {
             bool allDead = true;
             for (int i = 0; i < PlayersInPack.Count; i++)

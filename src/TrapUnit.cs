@@ -6,6 +6,13 @@ using UnityEngine;
 /// </summary>
 public class TrapUnit : ObstacleUnit
 {
+    private Animator Anim;
+
+    private void Awake()
+    {
+        Anim = transform.GetComponent<Animator>();
+    }
+
     public override void Init(HexCell parent, TileData TData)
     {
         base.Init(parent, TData);
@@ -21,5 +28,9 @@ public class TrapUnit : ObstacleUnit
     /// </summary>
     public override void StartDmg()
     {
+        if (Anim != null)
+            Anim.Play(ObstacleDmg.skillData.AtkAnim);
+        ObstacleDmg.AtkTarget.PlayAnim(ObstacleDmg.skillData.HitAnim);
+        ObstacleDmg.ExcuteEffects(ObstacleDmg.skillData.Effect1, ObstacleDmg.AtkTarget);
     }
 }
