@@ -64,7 +64,10 @@ public class DmgUnit
             copy.CharacterFaction = Faction.Player;
             copy.IsShadow = true;
             copy.ShadowLastRound = eff.Round;
-            copy.Init(target.PBData);
+            // The copy gets a UID of its own, so selecting it (BattleMain.CurrentSelectMon) finds it.
+            PlayerAbility from = target.PBData.Ability;
+            PlayerAbility ability = new PlayerAbility() { ID = from.ID, UID = from.UID | 0x80000000u, Lv = from.Lv, EvoCount = from.EvoCount, Tier = from.Tier, NartualSkill = from.NartualSkill };
+            copy.Init(new PlayerBaseUnit(ability));
             stage.Players.Add(copy);
             copy.PutIntoStage(hole);
             UI003_Battle.Inst.CreateHpBar(copy);

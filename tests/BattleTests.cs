@@ -9,24 +9,19 @@ public class BattleTests
     const string Stage = "Stage_01(Clone)/";
 
     /// <summary>
-    /// A new game walked from the first camp onto its battle tile 912 (camp 88001); lesson 1 is
-    /// left to run unless done is set. The seed fixes the enemies: a captain on 8, goblins or
-    /// archers on the enemy slots.
+    /// A new game walked from the first camp onto its battle tile (912: camp 88001); lesson 1 runs
+    /// unless lessonDone marks it done on the way. The seed fixes the enemies: on 912, a captain
+    /// on 8, a goblin on 13 and an archer on 14.
     /// </summary>
-    static Game Battle(bool lessonDone = true, int seed = 7)
+    static Game Battle(bool lessonDone = true, params string[] walk)
     {
         Game game = new Game();
         game.Enter();
-        if (lessonDone)
-        {
-            game = game.Restart();
-            game.EditSave(s => s.NewTeachIsOvered_1 = true);
-            game = game.Restart();
-            game.Enter();
-        }
         game.Run("call UI030_NewLession.Close");
-        UnityEngine.Random.InitState(seed);
-        game.Run("tap 912", "wait 6");
+        GameMain.saveData.NewTeachIsOvered_1 = lessonDone;
+        UnityEngine.Random.InitState(7);
+        game.Run(walk.Length > 0 ? walk : new[] { "tap 912" });
+        game.Run("wait 6");
         return game;
     }
 
@@ -135,6 +130,9 @@ public class BattleTests
             Assert.Equal(coin + battle.BattleMoney, save.Coin);
             Assert.True(save.Level > 1 || save.LevelPercent > 0);
             Assert.Equal(save.Level > 1, GameMain.Inst.IsInGameLevelUp);
+            // The captain's fang dropped: the chest opened and its panel showed it.
+            Assert.Contains("Items: Goblin Fang", log);
+            Assert.Equal("open", battle.TreasureAnim.state);
             foreach (KeyValuePair<uint, int> drop in battle.BattleDropItem)
                 Assert.Equal(drop.Value, GameMain.Inst.ItemPack.Values.Where(i => i.ID == drop.Key).Sum(i => i.Amount));
             Assert.Equal(enemys, battle.KillMonsters.Values.Sum());
@@ -146,4 +144,233 @@ public class BattleTests
             Assert.True(UI014_LocalCamp.Inst.gameObject.activeSelf);
         }
     }
+
+    static string Names(IEnumerable<HexCell> cells)
+    {
+        return string.Join(",", cells.Select(c => c.name).OrderBy(n => int.Parse(n)));
+    }
+
+    [Fact]
+    public void PlacingTakesTheCostAndIsRefusedWhenAPIsShortOrTheTileIsWrong()
+    {
+        using (Game game = Battle())
+        {
+            StageInfo s = StageInfo.Inst;
+            game.Run("call UI003_Battle.ClickCharacterIcon Party/0");
+            Assert.Equal(StageInfo.enumPlayerAction.plactMonster, s.playerAction);
+            // The slime holds 15, so the other placing tiles show arrows.
+            Assert.Equal("5,10,11,16,21,22", Names(s.Arrows));
+            Assert.Contains("16/Arrow: [arrow]", game.Run("show " + Stage.TrimEnd('/')));
+
+            // 12 is no placing tile.
+            Assert.Contains("Alert: You can't place it here", game.Run("tap " + Stage + "12"));
+            Assert.Equal(6, s.APPoint_Cur);
+
+            Place(game, 0, 16);
+            Place(game, 1, 11);
+            Place(game, 2, 10);
+            Assert.Equal(0, s.APPoint_Cur);
+            Assert.Contains("AP/Label: AP 0/6", game.Run("show UI Root/UI003_Battle"));
+            Assert.True(s.Tiles[16].IsTaken);
+            Assert.Equal(4, s.Players.Count);
+
+            string log = Place(game, 3, 5);
+            Assert.Contains("Alert: Not enough AP to summon", log);
+            Assert.False(s.Tiles[5].IsTaken);
+            Assert.Equal(4, s.Players.Count);
+
+            // A tile held by an enemy drops the placing.
+            game.Run("tap " + Stage + "8");
+            Assert.Equal(StageInfo.enumPlayerAction.none, s.playerAction);
+            Assert.Empty(s.Arrows);
+        }
+    }
+
+    [Fact]
+    public void SelectingShowsTheRangesAndAMoveWalksTheFoundPathOnceARound()
+    {
+        using (Game game = Battle())
+        {
+            StageInfo s = StageInfo.Inst;
+            Place(game, 0, 16);
+            CharacterUnit warrior = s.Players[1];
+            string board = game.Run("tap " + Stage + "16", "show " + Stage.TrimEnd('/'));
+            // Two steps over free tiles; the slime's 15 and the rock on 23 are blocked.
+            Assert.Equal("5,6,7,10,11,12,17,18,21,22", Names(warrior.GetMoveHoles(s.Tiles.ToList())));
+            Assert.Contains("7/MoveMask: [mask_move]", board);
+            Assert.Contains("15/NoneMask: [mask_none]", board);
+            Assert.Contains("23/NoneMask: [mask_none]", board);
+            Assert.Contains("Skills/0/Name: Slash", game.Run("show UI Root/UI003_Battle"));
+
+            // The path goes round the rock.
+            HexCell from = warrior.Cell;
+            warrior.Cell = s.Tiles[22];
+            Assert.Equal("17,18", string.Join(",", warrior.FindPath(s.Tiles.ToList(), s.Tiles[18]).Select(c => c.name)));
+            Assert.Null(warrior.FindPath(s.Tiles.ToList(), s.Tiles[23]));
+            warrior.Cell = from;
+
+            game.Run("tap " + Stage + "7", "wait 1");
+            Assert.Same(s.Tiles[7], warrior.Cell);
+            Assert.True(s.Tiles[7].IsTaken);
+            Assert.False(s.Tiles[16].IsTaken);
+            Assert.Equal(3, s.APPoint_Cur);
+
+            // Once a round: a second move tile only drops the selection.
+            game.Run("tap " + Stage + "7", "tap " + Stage + "6", "wait 1");
+            Assert.Same(s.Tiles[7], warrior.Cell);
+            Assert.Equal(3, s.APPoint_Cur);
+            Assert.Equal(StageInfo.enumPlayerAction.none, s.playerAction);
+        }
+    }
+
+    [Fact]
+    public void AttacksAndSkillsHitTheirTargetsForOneAP()
+    {
+        using (Game game = Battle())
+        {
+            StageInfo s = StageInfo.Inst;
+            Place(game, 0, 11);
+            CharacterUnit warrior = s.Players[1];
+            CharacterUnit goblin = s.Enemys.First(e => e.Cell.name == "13");
+
+            // 13 is out of the warrior's reach: nothing happens.
+            game.Run("tap " + Stage + "11", "tap " + Stage + "13", "wait 2");
+            Assert.Equal(goblin.Hp_max, goblin.Hp_cur);
+            Assert.Equal(4, s.APPoint_Cur);
+
+            game.Run("tap " + Stage + "11", "tap " + Stage + "12", "wait 1", "tap " + Stage + "12", "tap " + Stage + "13", "wait 3");
+            // Skill 0 (100 % of attack) kills the goblin: coins, exp and the kill are counted.
+            Assert.Equal(0, goblin.Hp_cur);
+            Assert.DoesNotContain(goblin, s.Enemys);
+            Assert.False(s.Tiles[13].IsTaken);
+            Assert.Equal(2, s.APPoint_Cur);
+            Assert.Equal(1, BattleMain.Inst.KillMonsters[10201]);
+            Assert.Equal(20, BattleMain.Inst.BattleMoney);
+            Assert.True(BattleMain.Inst.BattleExp > 8);
+            Assert.True(warrior.IsThisRoundAttacked);
+
+            // The slime's skills: 70000 never has a target; guard (70064, self) puts buff 28 on it.
+            string log = game.Run("tap " + Stage + "15", "call UI003_Battle.ClickSkill Skills/0");
+            Assert.Contains("Alert: No target for this skill", log);
+            game.Run("call UI003_Battle.ClickSkill Skills/1", "wait 2");
+            CharacterUnit slime = s.Players[0];
+            Assert.Equal(2, slime.GetBuffInBody(BuffType.Number28).Counter);
+            Assert.Equal(1, s.APPoint_Cur);
+            slime.LessHp(100);
+            Assert.Equal(slime.Hp_max - 50, slime.Hp_cur);
+            Assert.Contains("Alert: Already acted this round", game.Run("tap " + Stage + "15", "call UI003_Battle.ClickSkill Skills/1"));
+
+            // Next round: the shadow copy (20166, on an ally) stands on the first free placing tile.
+            slime.IsThisRoundAttacked = false;
+            game.Run("call UI003_Battle.ClickSkill Skills/3");
+            Assert.Equal(StageInfo.enumPlayerAction.skillToAction, s.playerAction);
+            Assert.Contains("12/SkillMask: [mask_skill]", game.Run("show " + Stage.TrimEnd('/')));
+            game.Run("tap " + Stage + "12", "wait 2");
+            CharacterUnit copy = s.Players.Single(p => p.IsShadow);
+            Assert.Equal("5", copy.Cell.name);
+            Assert.Equal(2, copy.ShadowLastRound);
+            Assert.Equal(0, s.APPoint_Cur);
+        }
+    }
+
+    [Fact]
+    public void EndingTheTurnBurnsOnTrapsLetsTheEnemyPlayAndRefillsAP()
+    {
+        using (Game game = Battle())
+        {
+            StageInfo s = StageInfo.Inst;
+            Place(game, 3, 11);
+            Place(game, 0, 16);
+            CharacterUnit shield = s.Players[1];
+            game.Run("tap " + Stage + "11", "tap " + Stage + "12", "wait 1");
+            Assert.Equal(1, s.APPoint_Cur);
+
+            // The fire on 12 burns 5 x difficulty 1 at the end of the player's round.
+            string log = game.Run("call UI003_Battle.EndTurnClick", "wait 1.2");
+            Assert.Contains("10004 @12 -5 HP", log);
+            Assert.Equal(TurnEnum.Enemy, s.BattleTurn);
+            Assert.Equal(6, AIPlayer.Inst.APPoint_Cur);
+            Assert.Contains("TurnIcon: [icon_ boss]", game.Run("show UI Root/UI003_Battle"));
+
+            log = game.Run("wait 14");
+            Assert.Contains("10004 @12 -", log.Replace("10004 @12 -5 HP", ""));
+            Assert.True(AIPlayer.Inst.APPoint_Cur < 6);
+            Assert.Equal(TurnEnum.Player, s.BattleTurn);
+            Assert.Equal(2, s.RoundCounter);
+            Assert.Equal(4, s.APPoint_Cur);
+            Assert.False(shield.IsThisRoundMoved);
+            string screen = game.Run("show UI Root/UI003_Battle");
+            Assert.Contains("GameTurnCount: TURN 2", screen);
+            Assert.Contains("TurnIcon: [icon_talent]", screen);
+
+            // Round 10 is the last; past it the battle is lost.
+            s.RoundCounter = 9;
+            game.Run("call UI003_Battle.EndTurnClick", "wait 16");
+            Assert.Contains("GameTurnCount: LAST", game.Run("show UI Root/UI003_Battle"));
+            game.Run("call UI003_Battle.EndTurnClick", "wait 16");
+            Assert.Equal(TurnEnum.Ending, s.BattleTurn);
+            Assert.True(Shown("LosePanel"));
+        }
+    }
+
+    [Fact]
+    public void TheSlimeFallingLosesTheBattleAndTheLosePanelPaysNothing()
+    {
+        using (Game game = Battle())
+        {
+            PlayerSaveData save = GameMain.saveData;
+            int coin = save.Coin;
+            CharacterUnit slime = StageInfo.Inst.Players[0];
+            for (int i = 0; i < 10 && StageInfo.Inst.BattleTurn != TurnEnum.Ending; i++)
+                game.Run("call UI003_Battle.EndTurnClick", "wait 16");
+
+            Assert.Equal(0, slime.GetHP());
+            Assert.True(Shown("LosePanel"));
+            Assert.False(Shown("WinPanel"));
+            Assert.Equal(coin, save.Coin);
+            Assert.Equal(1, save.Level);
+            Assert.Empty(save.GeneralLevelWinID);
+            Assert.Equal(0, save.AdBattleCount);
+
+            game.Run("call UI003_Battle.EndOKClick", "wait 3");
+            Assert.True(UI014_LocalCamp.Inst.gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void APackAllDownLosesButAForcedWinOpensOnlyTheWinPanel()
+    {
+        foreach (bool force in new[] { false, true })
+        {
+            using (Game game = Battle())
+            {
+                foreach (CharacterUnit unit in StageInfo.Inst.PlayersInPack)
+                    unit.Hp_cur = 0;
+                BattleMain.Inst.ForceWinner = force;
+                // The slime's guard ends in AttackEnd, which checks the end.
+                game.Run("tap " + Stage + "15", "call UI003_Battle.ClickSkill Skills/1", "wait 3");
+                Assert.Equal(TurnEnum.Ending, StageInfo.Inst.BattleTurn);
+                Assert.Equal(force, Shown("WinPanel"));
+                Assert.Equal(!force, Shown("LosePanel"));
+            }
+        }
+    }
+
+    [Fact]
+    public void ABossWinCompletesTheStageInsteadOfCoolingTheTile()
+    {
+        using (Game game = Battle(true, "tap 913", "wait 2", "tap 914"))
+        {
+            Assert.True(GameMain.Inst.IsBossFight);
+            CharacterUnit boss = StageInfo.Inst.Enemys[0];
+            Assert.Equal(10203u, boss.MData.ID);
+            Assert.Equal(8, boss.PBData.Ability.Lv);
+
+            PlayRounds(game, 10);
+            Assert.True(Shown("WinPanel"));
+            Assert.Equal(60001, GameMain.saveData.CompleteNewestStageID);
+            Assert.Empty(GameMain.saveData.GeneralLevelWinID);
+        }
+    }
 }
+

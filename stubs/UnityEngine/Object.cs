@@ -237,7 +237,8 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly)
+                    // Unity serializes no dictionary: a copy keeps the one its initializer made.
+                    if (f.IsInitOnly || typeof(System.Collections.IDictionary).IsAssignableFrom(f.FieldType))
                         continue;
                     if (f.IsPublic || f.IsDefined(typeof(SerializeField), true))
                         list.Add(f);
