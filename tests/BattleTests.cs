@@ -372,5 +372,27 @@ public class BattleTests
             Assert.Empty(GameMain.saveData.GeneralLevelWinID);
         }
     }
+
+    [Fact]
+    public void AnUrgentMissionBattleEntersTheSameWay()
+    {
+        Game first = new Game();
+        first.Enter();
+        first = first.Restart();
+        first.EditSave(s => s.NewTeachIsOvered_1 = s.NewTeachIsOvered_8 = s.NewTeachIsOvered_9 = true);
+        using (Game game = first.Restart())
+        {
+            game.Enter();
+            game.Run("call UI002_Main.OpenTown", "wait 3", "tap 5223", "wait 1", "tap 5214");
+            game.Run("call UI027_UrgentMissionList.BattleClick \"Missions/Scroll View/Grid/1\"", "wait 6");
+
+            Assert.Equal(88001u, BattleMain.Inst.cData.ID);
+            Assert.Equal(18, GameMain.saveData.Energy);
+            string screen = game.Run("show UI Root/UI003_Battle");
+            Assert.Contains("StageName: Dusk Raid", screen);
+            Assert.Contains("GameTurnCount: TURN 1", screen);
+            Assert.Contains("Slime Lv1 HP 500/500 @15", screen);
+        }
+    }
 }
 
