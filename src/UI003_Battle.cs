@@ -441,9 +441,15 @@ public class UI003_Battle : MonoBehaviour
                 ItemManager.Inst.AddItem(ItemManager.Inst.CreateItem(drop.Key));
             items += (items.Length > 0 ? ", " : "") + DataTableManager.GetTableString(DataTableManager.GetItemData(drop.Key).NameID) + " x" + drop.Value;
         }
+        // Items count toward collect missions as ItemManager.AddItem takes them; kills and the
+        // capture are counted here.
+        foreach (KeyValuePair<uint, int> kill in battle.KillMonsters)
+            UI015_MissionList.AddMissionCourse(EnumMissionType.Kill, kill.Key, kill.Value);
         if (battle.CatchMonID != 0)
+        {
             PlayerBaseUnit.CreateCatchPlayer(battle.CatchMonID);
-        AddMissionProgress(battle);
+            UI015_MissionList.AddMissionCourse(EnumMissionType.Capture, battle.CatchMonID, 1);
+        }
 
         if (GameMain.Inst.IsBossFight)
             save.CompleteNewestStageID = (ushort)GameMain.Inst.BattleStageID;
@@ -464,29 +470,6 @@ public class UI003_Battle : MonoBehaviour
     }
 
     /// <summary>
-    /// Kill, item and capture progress on the missions taken, up to each one's count.
-    /// </summary>
-    void AddMissionProgress(BattleMain battle)
-    {
-        PlayerSaveData save = GameMain.saveData;
-        for (int i = 0; i < save.MissionActionRecord.Count && i < save.MissionCourseRecord.Count; i++)
-        {
-            MissionData mData = DataTableManager.GetMissionData(save.MissionActionRecord[i]);
-            if (mData == null)
-                continue;
-            int got = 0;
-            if (mData.Type == (byte)EnumMissionType.Kill && battle.KillMonsters.ContainsKey(mData.Request))
-                got = battle.KillMonsters[mData.Request];
-            else if (mData.Type == (byte)EnumMissionType.Collect && battle.BattleDropItem.ContainsKey(mData.Request))
-                got = battle.BattleDropItem[mData.Request];
-            else if (mData.Type == (byte)EnumMissionType.Capture && battle.CatchMonID == mData.Request)
-                got = 1;
-            if (got > 0)
-                save.MissionCourseRecord[i] = (ushort)Mathf.Min(mData.Param, save.MissionCourseRecord[i] + got);
-        }
-    }
-
-    /// <summary>
     /// Finishing the first battle ends lesson 1.
     /// </summary>
     void EndLession()
@@ -494,7 +477,7 @@ public class UI003_Battle : MonoBehaviour
         if (UI030_NewLession.Inst != null && !GameMain.saveData.NewTeachIsOvered_1)
         {
             GameMain.saveData.NewTeachIsOvered_1 = true;
-            UI030_NewLession.Inst.Close();
+            UI030_NewLession.Inst.gameObject.SetActive(false);
         }
     }
 

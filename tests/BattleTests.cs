@@ -32,7 +32,7 @@ public class BattleTests
         foreach (string line in lines)
         {
             if (UI030_NewLession.Inst != null && UI030_NewLession.Inst.gameObject.activeSelf)
-                log += game.Run("call UI030_NewLession.Close");
+                log += "lesson " + UI030_NewLession.Inst.CurrentLession + "\n" + game.Run("call UI030_NewLession.Close");
             log += game.Run(line);
         }
         return log;
@@ -82,9 +82,10 @@ public class BattleTests
                 }
                 if (target() != null && s.APPoint_Cur >= 1)
                 {
-                    log += Run(game, Tap(u.Cell), Tap(target().Cell), "wait 2");
-                    if (Shown("DropPanel"))
-                        log += Run(game, "show UI Root/UI003_Battle/DropPanel", "call UI003_Battle.DropOKClick", "wait 1");
+                    log += Run(game, Tap(u.Cell), Tap(target().Cell), "wait 1");
+                    // A kill may open the chest: its panel's OK frees the board.
+                    for (int k = 0; k < 10 && s.playerAction == StageInfo.enumPlayerAction.action; k++)
+                        log += Shown("DropPanel") ? Run(game, "show UI Root/UI003_Battle/DropPanel", "call UI003_Battle.DropOKClick") : Run(game, "wait 0.5");
                 }
             }
             foreach (CharacterUnit u in s.PlayersInPack.ToList())
@@ -118,9 +119,16 @@ public class BattleTests
             PlayerSaveData save = GameMain.saveData;
             int coin = save.Coin;
             int enemys = StageInfo.Inst.Enemys.Count;
+            // A collect mission taken: two of item 50012, which goblins drop.
+            save.MissionActionRecord.Add(103);
+            save.MissionCourseRecord.Add(0);
+            Func<uint, int> amount = id => GameMain.Inst.ItemPack.Values.Where(i => i.ID == id).Sum(i => i.Amount);
+            int fangs = amount(53200), stones = amount(50012);
             string log = PlayRounds(game, 8);
 
-            // Lesson 1 walked through 1_3, 1_4 and 1_5 and ended with the battle.
+            // Lesson 1 walked through 1_2 to 1_5 and ended with the battle.
+            foreach (string step in new[] { "1_2", "1_3", "1_4", "1_4_1", "1_5" })
+                Assert.Contains("lesson " + step + "\n", log);
             Assert.True(save.NewTeachIsOvered_1);
             Assert.Empty(StageInfo.Inst.Enemys);
             Assert.True(Shown("WinPanel"));
@@ -130,12 +138,12 @@ public class BattleTests
             Assert.Equal(coin + battle.BattleMoney, save.Coin);
             Assert.True(save.Level > 1 || save.LevelPercent > 0);
             Assert.Equal(save.Level > 1, GameMain.Inst.IsInGameLevelUp);
-            // The captain's fang dropped: the chest opened and its panel showed it.
+            // The captain's fang dropped, and the panel showed it.
             Assert.Contains("Items: Goblin Fang", log);
-            Assert.Equal("open", battle.TreasureAnim.state);
-            foreach (KeyValuePair<uint, int> drop in battle.BattleDropItem)
-                Assert.Equal(drop.Value, GameMain.Inst.ItemPack.Values.Where(i => i.ID == drop.Key).Sum(i => i.Amount));
+            Assert.Equal(fangs + battle.BattleDropItem[53200], amount(53200));
+            Assert.Equal(stones + battle.BattleDropItem[50012], amount(50012));
             Assert.Equal(enemys, battle.KillMonsters.Values.Sum());
+            Assert.Equal(battle.BattleDropItem[50012], save.MissionCourseRecord[0]);
             Assert.Contains(912u, save.GeneralLevelWinID);
             Assert.True(save.GeneralLevelColdDownTime[save.GeneralLevelWinID.IndexOf(912)] > DateTime.Now.Ticks);
             Assert.Equal(1, save.AdBattleCount);
@@ -248,6 +256,12 @@ public class BattleTests
             Assert.Equal(20, BattleMain.Inst.BattleMoney);
             Assert.True(BattleMain.Inst.BattleExp > 8);
             Assert.True(warrior.IsThisRoundAttacked);
+            // Its drop opens the chest; the board waits for the drop panel's OK.
+            Assert.Contains("DropPanel/Items: ", game.Run("show UI Root/UI003_Battle"));
+            Assert.Equal("open", BattleMain.Inst.TreasureAnim.state);
+            Assert.Equal(StageInfo.enumPlayerAction.action, s.playerAction);
+            game.Run("call UI003_Battle.DropOKClick");
+            Assert.Equal(StageInfo.enumPlayerAction.none, s.playerAction);
 
             // The slime's skills: 70000 never has a target; guard (70064, self) puts buff 28 on it.
             string log = game.Run("tap " + Stage + "15", "call UI003_Battle.ClickSkill Skills/0");
