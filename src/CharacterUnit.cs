@@ -157,7 +157,7 @@ public class CharacterUnit : MonoBehaviour
     }
 
     /// <summary>
-    /// Free cells reachable within steps, walking only over free cells the unit can stand on.
+    /// Cells reachable within steps, walking only over cells the unit can stand on.
     /// </summary>
     protected List<HexCell> WalkHoles(List<HexCell> Maps, int steps)
     {
@@ -173,7 +173,7 @@ public class CharacterUnit : MonoBehaviour
                 for (int j = 0; j < around.Count; j++)
                 {
                     HexCell c = around[j];
-                    if (c == Cell || result.Contains(c) || c.IsTaken || !IsCellCanPut(c))
+                    if (result.Contains(c) || !IsCellCanPut(c))
                         continue;
                     result.Add(c);
                     next.Add(c);
@@ -205,12 +205,12 @@ public class CharacterUnit : MonoBehaviour
     }
 
     /// <summary>
-    /// Whether the unit may stand on the cell: not a hidden corner nor an obstacle, and water only
-    /// for flying monsters. Whether another unit stands there is checked by the callers.
+    /// Whether the unit may stand on the cell: a free cell, not a hidden corner nor an obstacle,
+    /// and water only for flying monsters.
     /// </summary>
     public bool IsCellCanPut(HexCell cell)
     {
-        if (cell == null || cell.IsVisible == HexCell.TileVisibleType.DefaultDisable || cell.MovementCost >= 99)
+        if (cell == null || cell.IsTaken || cell.IsVisible == HexCell.TileVisibleType.DefaultDisable || cell.MovementCost >= 99)
             return false;
         if (cell.TData.TileClass == 1 || cell.TData.TileClass == 2)
             return false;
@@ -243,7 +243,7 @@ public class CharacterUnit : MonoBehaviour
             for (int i = 0; i < around.Count; i++)
             {
                 HexCell n = around[i];
-                if (from.ContainsKey(n) || n.IsTaken || !IsCellCanPut(n))
+                if (from.ContainsKey(n) || !IsCellCanPut(n))
                     continue;
                 from[n] = c;
                 open.Enqueue(n);

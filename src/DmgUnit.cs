@@ -54,7 +54,7 @@ public class DmgUnit
         for (int i = 0; i < stage.PlayerMonsterPlaceHole.Length; i++)
         {
             HexCell hole = stage.Tiles[stage.PlayerMonsterPlaceHole[i]];
-            if (hole.IsTaken || !target.IsCellCanPut(hole))
+            if (!target.IsCellCanPut(hole))
                 continue;
             GameObject obj = GameMain.Inst.GetModel("Models/Monster", target.MData.Model);
             if (obj == null)

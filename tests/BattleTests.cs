@@ -297,10 +297,14 @@ public class BattleTests
             Place(game, 0, 16);
             CharacterUnit shield = s.Players[1];
             game.Run("tap " + Stage + "11", "tap " + Stage + "12", "wait 1");
-            Assert.Equal(1, s.APPoint_Cur);
+            // The slime's guard lasts two rounds.
+            game.Run("tap " + Stage + "15", "call UI003_Battle.ClickSkill Skills/1", "wait 1");
+            BuffInfo guard = s.Players[0].GetBuffInBody(BuffType.Number28);
+            Assert.Equal(2, guard.Counter);
+            Assert.Equal(0, s.APPoint_Cur);
 
-            // The fire on 12 burns 5 x difficulty 1 at the end of the player's round.
-            string log = game.Run("call UI003_Battle.EndTurnClick", "wait 1.2");
+            // The fire on 12 burns 5 x difficulty 1 at the end of the player's round, after the buffs.
+            string log = game.Run("call UI003_Battle.EndTurnClick", "wait 1.7");
             Assert.Contains("10004 @12 -5 HP", log);
             Assert.Equal(TurnEnum.Enemy, s.BattleTurn);
             Assert.Equal(6, AIPlayer.Inst.APPoint_Cur);
@@ -311,7 +315,8 @@ public class BattleTests
             Assert.True(AIPlayer.Inst.APPoint_Cur < 6);
             Assert.Equal(TurnEnum.Player, s.BattleTurn);
             Assert.Equal(2, s.RoundCounter);
-            Assert.Equal(4, s.APPoint_Cur);
+            Assert.Equal(3, s.APPoint_Cur);
+            Assert.Equal(1, guard.Counter);
             Assert.False(shield.IsThisRoundMoved);
             string screen = game.Run("show UI Root/UI003_Battle");
             Assert.Contains("GameTurnCount: TURN 2", screen);
