@@ -50,7 +50,10 @@ public class UI003_Battle : MonoBehaviour
     /// The units of the party icons, by party slot.
     /// </summary>
     CharacterUnit[] PartyUnits = new CharacterUnit[5];
-    List<CharacterUnit> SkillUnit = new List<CharacterUnit>();
+    /// <summary>
+    /// The unit of each HP bar; a bar is named by its index here.
+    /// </summary>
+    List<CharacterUnit> BarUnits = new List<CharacterUnit>();
     CharacterUnit SkillOwner;
     List<ItemData> DropItems;
     float AlertTime;
@@ -94,7 +97,7 @@ public class UI003_Battle : MonoBehaviour
             Transform bar = HpBars.GetChild(i);
             if (bar.gameObject == HpBarTemplate)
                 continue;
-            CharacterUnit unit = SkillUnitOf(bar);
+            CharacterUnit unit = BarUnitOf(bar);
             bool show = unit != null && unit.Cell != null && unit.gameObject.activeSelf;
             bar.gameObject.SetActive(show);
             if (show)
@@ -104,10 +107,10 @@ public class UI003_Battle : MonoBehaviour
             AlertObj.SetActive(false);
     }
 
-    CharacterUnit SkillUnitOf(Transform bar)
+    CharacterUnit BarUnitOf(Transform bar)
     {
         int index;
-        return int.TryParse(bar.name, out index) && index < SkillUnit.Count ? SkillUnit[index] : null;
+        return int.TryParse(bar.name, out index) && index < BarUnits.Count ? BarUnits[index] : null;
     }
 
     string UnitText(CharacterUnit unit)
@@ -161,8 +164,8 @@ public class UI003_Battle : MonoBehaviour
     public void CreateHpBar(CharacterUnit unit)
     {
         GameObject bar = NGUITools.AddChild(HpBars.gameObject, HpBarTemplate);
-        bar.name = SkillUnit.Count.ToString();
-        SkillUnit.Add(unit);
+        bar.name = BarUnits.Count.ToString();
+        BarUnits.Add(unit);
         unit.Hp_Inst = bar;
         bar.SetActive(unit.Cell != null);
     }
@@ -195,7 +198,7 @@ public class UI003_Battle : MonoBehaviour
             if (HpBars.GetChild(i).gameObject != HpBarTemplate)
                 Destroy(HpBars.GetChild(i).gameObject);
         }
-        SkillUnit.Clear();
+        BarUnits.Clear();
         AlertObj.SetActive(false);
         DropPanel.SetActive(false);
         WinPanel.SetActive(false);
