@@ -104,15 +104,15 @@ public class ServicesTests
             Assert.Equal(new List<ushort> { 103 }, save.MissionActionRecord);
             Assert.Null(GameObject.Find("5213").GetComponent<HexCellLocal>().GetDecorate());
 
-            // Progress (counted by the battle) shows on the card; the badge shows once it is reached.
-            save.MissionCourseRecord[0] = 1;
+            // Items collected count, up to the target; the badge shows once it is reached.
+            ItemManager.Inst.AddItem(ItemManager.Inst.CreateItem(50012));
             game.Run("call UI014_LocalCamp.OpenMission");
             Assert.Contains("Grid/103/MissionTargetLabel: Small apple : 1 / 2", game.Run("show UI Root/UI015_MissionList"));
             Assert.DoesNotContain("Grid/103/Confirm", game.Run("show UI Root/UI015_MissionList"));
             game.Run("call UI015_MissionList.ConfirmClick Missions/Grid/103");
             Assert.Empty(save.MissionCompleteRecord);
 
-            save.MissionCourseRecord[0] = 2;
+            UI015_MissionList.AddMissionCourse(EnumMissionType.Collect, 50012, 5);
             UI014_LocalCamp.Inst.ReviewUI();
             Assert.Contains("MissionCompIcon: [icon_mission_complete]", game.Run("show UI Root/UI014_LocalCamp"));
             shown = game.Run("call UI015_MissionList.Close", "call UI014_LocalCamp.OpenMission", "show UI Root/UI015_MissionList");
