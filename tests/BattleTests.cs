@@ -288,6 +288,40 @@ public class BattleTests
     }
 
     [Fact]
+    public void APartyMonstersOwnSkillTargetsWhatItsRowNames()
+    {
+        using (Game game = Battle())
+        {
+            StageInfo s = StageInfo.Inst;
+            Place(game, 0, 11);
+            CharacterUnit warrior = s.Players[1];
+            CharacterUnit goblin = s.Enemys.First(e => e.Cell.name == "13");
+
+            // Skill1 80005 (TargetFor 1): no enemy in reach from 11, one from 12.
+            Assert.Contains("Alert: No target for this skill", game.Run("tap " + Stage + "11", "call UI003_Battle.ClickSkill Skills/1"));
+            game.Run("tap " + Stage + "12", "wait 1", "tap " + Stage + "12", "call UI003_Battle.ClickSkill Skills/1");
+            Assert.Equal(StageInfo.enumPlayerAction.skillToAction, s.playerAction);
+            Assert.Contains("13/SkillMask: [mask_skill]", game.Run("show " + Stage.TrimEnd('/')));
+            // 150 % of the warrior's attack, for 1 AP.
+            Assert.Contains("10201 @13 -" + warrior.TotalyAtk * 3 / 2, game.Run("tap " + Stage + "13", "wait 2"));
+            Assert.Equal(2, s.APPoint_Cur);
+            game.Run("call UI003_Battle.DropOKClick");
+
+            // Skill1 80011 (TargetFor 3): only its own cell, and a guard buff on itself.
+            s.APPoint_Cur = 6;
+            Place(game, 1, 10);
+            CharacterUnit archer = s.Players[2];
+            string board = game.Run("tap " + Stage + "10", "call UI003_Battle.ClickSkill Skills/1", "show " + Stage.TrimEnd('/'));
+            Assert.Contains("10/SkillMask: [mask_skill]", board);
+            Assert.DoesNotContain("12/SkillMask", board);
+            game.Run("tap " + Stage + "10", "wait 2");
+            Assert.Equal(2, archer.GetBuffInBody(BuffType.Number28).Counter);
+            Assert.Null(warrior.GetBuffInBody(BuffType.Number28));
+            Assert.Equal(3, s.APPoint_Cur);
+        }
+    }
+
+    [Fact]
     public void EndingTheTurnBurnsOnTrapsLetsTheEnemyPlayAndRefillsAP()
     {
         using (Game game = Battle())
