@@ -456,7 +456,8 @@ public class UI003_Battle : MonoBehaviour
 
         if (GameMain.Inst.IsBossFight)
             save.CompleteNewestStageID = (ushort)GameMain.Inst.BattleStageID;
-        else if (!save.GeneralLevelWinID.Contains(GameMain.Inst.BattleCampTileID))
+        // An urgent mission battle comes from no camp tile: no cooldown to record.
+        else if (GameMain.Inst.BattleCampTileID != 0 && !save.GeneralLevelWinID.Contains(GameMain.Inst.BattleCampTileID))
         {
             save.GeneralLevelWinID.Add(GameMain.Inst.BattleCampTileID);
             save.GeneralLevelColdDownTime.Add(System.DateTime.Now.Ticks + GENERAL_LEVEL_COLDDOWN);
@@ -499,6 +500,7 @@ public class UI003_Battle : MonoBehaviour
     {
         WinPanel.SetActive(false);
         LosePanel.SetActive(false);
+        GameMain.Inst.BattleCampTileID = 0;
         GameMain.Inst.GotoLocalMap();
     }
     #endregion

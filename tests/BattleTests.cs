@@ -122,6 +122,9 @@ public class BattleTests
             // A collect mission taken: two of item 50012, which goblins drop.
             save.MissionActionRecord.Add(103);
             save.MissionCourseRecord.Add(0);
+            // And the town's kill mission: three goblins (10201).
+            save.MissionActionRecord.Add(102);
+            save.MissionCourseRecord.Add(0);
             Func<uint, int> amount = id => GameMain.Inst.ItemPack.Values.Where(i => i.ID == id).Sum(i => i.Amount);
             int fangs = amount(53200), stones = amount(50012);
             string log = PlayRounds(game, 8);
@@ -144,6 +147,8 @@ public class BattleTests
             Assert.Equal(stones + battle.BattleDropItem[50012], amount(50012));
             Assert.Equal(enemys, battle.KillMonsters.Values.Sum());
             Assert.Equal(battle.BattleDropItem[50012], save.MissionCourseRecord[0]);
+            Assert.Equal(Math.Min(battle.KillMonsters[10201], 3), save.MissionCourseRecord[1]);
+            Assert.True(save.MissionCourseRecord[1] > 0);
             Assert.Contains(912u, save.GeneralLevelWinID);
             Assert.True(save.GeneralLevelColdDownTime[save.GeneralLevelWinID.IndexOf(912)] > DateTime.Now.Ticks);
             Assert.Equal(1, save.AdBattleCount);
@@ -445,6 +450,15 @@ public class BattleTests
             Assert.Contains("StageName: Dusk Raid", screen);
             Assert.Contains("GameTurnCount: TURN 1", screen);
             Assert.Contains("Slime Lv1 HP 500/500 @15", screen);
+
+            // Its win cools no camp tile.
+            foreach (CharacterUnit unit in StageInfo.Inst.PlayersInPack)
+                unit.Hp_cur = 0;
+            BattleMain.Inst.ForceWinner = true;
+            game.Run("tap " + Stage + "15", "call UI003_Battle.ClickSkill Skills/1", "wait 3");
+            Assert.True(Shown("WinPanel"));
+            Assert.Empty(GameMain.saveData.GeneralLevelWinID);
+            Assert.Equal(1, GameMain.saveData.AdBattleCount);
         }
     }
 }
