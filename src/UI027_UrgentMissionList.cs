@@ -195,6 +195,8 @@ public class UI027_UrgentMissionList : MonoBehaviour {
         // Energy is spent only after every check above has passed, so a refused click costs
         // nothing.
         GameMain.saveData.Energy -= uData._uData.APCost;
+        // The round is used once its battle starts; CheckUrgentMissionIsStarting frees the next one.
+        GameMain.saveData.UrgentMissionCanPlay[GameMain.saveData.UrgentOpenSort.IndexOf(uData._uData.ID)] = false;
         // Back runs before StartBattle; it destroys the slots, and uData belongs to one of them.
         // Its fields are read before and after, which still works because Destroy takes effect at
         // the end of the frame.

@@ -221,7 +221,7 @@ public class ServicesTests
     }
 
     [Fact]
-    public void UrgentMissionCardsShowTheOpenOnesAndBattleClickRefusesWithoutEnergy()
+    public void UrgentMissionCardsShowTheOpenOnesAndBattleClickRefusesWithoutEnergyOrUsesTheRound()
     {
         using (Game game = Town())
         {
@@ -237,6 +237,12 @@ public class ServicesTests
             game.Run("call UI027_UrgentMissionList.BattleClick \"Missions/Scroll View/Grid/1\"");
             Assert.Contains("Not enough energy.", Dialog(game));
             Assert.Equal(1, GameMain.saveData.Energy);
+
+            // A started battle uses the round: the same card refuses until the next round.
+            GameMain.saveData.Energy = 2;
+            game.Run("call UI000_Common.ConfirmClick", "call UI027_UrgentMissionList.BattleClick \"Missions/Scroll View/Grid/1\"");
+            Assert.Equal(new List<bool> { false }, GameMain.saveData.UrgentMissionCanPlay);
+            Assert.Equal(0, GameMain.saveData.Energy);
         }
     }
 
