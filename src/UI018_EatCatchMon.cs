@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Screen where the slime eats a caught monster, opened from UI012_EatMain: it lists the rescue
-/// box (GameMain.CatchPack), shows a chosen one's details through UI009_MemberDetials, and hands
-/// the choice to UI012_EatMain.ToRetrive. UI009_MemberDetials returns here when it was opened from it.
+/// box (GameMain.CatchPack) in the monster list (MonItemManager), shows a chosen one's details
+/// through UI009_MemberDetials, and hands the choice to UI012_EatMain.ToRetrive.
+/// UI009_MemberDetials returns here when it was opened from it.
 /// </summary>
 public class UI018_EatCatchMon : MonoBehaviour
 {
@@ -14,8 +15,6 @@ public class UI018_EatCatchMon : MonoBehaviour
     UILabel DetailBtnLabel;
     UILabel EatBtnLabel;
     UILabel BackBtnLabel;
-    Transform ListGrid;
-    GameObject ListSlot;
 
     /// <summary>UID of the chosen monster, 0 for none; kept while the details are shown.</summary>
     uint SelectUID;
@@ -28,8 +27,6 @@ public class UI018_EatCatchMon : MonoBehaviour
         DetailBtnLabel = transform.Find("UnderObj/DetailBtn/Label").GetComponent<UILabel>();
         EatBtnLabel = transform.Find("UnderObj/EatBtn/Label").GetComponent<UILabel>();
         BackBtnLabel = transform.Find("BackObj/BackLabel").GetComponent<UILabel>();
-        ListGrid = transform.Find("List/Grid");
-        ListSlot = transform.Find("List/Grid/Slot").gameObject;
         // Hidden until opened; Inst is already set, so other screens can reach it while inactive.
         gameObject.SetActive(false);
     }
@@ -48,40 +45,20 @@ public class UI018_EatCatchMon : MonoBehaviour
         if (!GameMain.Inst.CatchPack.ContainsKey(SelectUID))
             SelectUID = 0;
         UI000_Common.Inst.OpenAlphaMask(0.3f, 1, null);
-        ShowList();
+        MonItemManager.Inst.ShowItem(GameMain.Inst.CatchPack, GameMain.Inst.MonsterSortItem, false);
+        MonItemManager.Inst.AddEventCallbacks(ItemClick, null, null);
+        MonItemManager.Inst.SetHilight(SelectUID);
     }
 
     /// <summary>
-    /// One row per rescued monster, named by its UID; the chosen one is lit.
+    /// A monster chosen in the list is lit, the one before it no longer.
     /// </summary>
-    void ShowList()
-    {
-        for (int i = 0; i < ListGrid.childCount; i++)
-        {
-            if (ListGrid.GetChild(i).gameObject != ListSlot)
-                Destroy(ListGrid.GetChild(i).gameObject);
-        }
-        foreach (PlayerBaseUnit unit in GameMain.Inst.CatchPack.Values)
-        {
-            GameObject row = NGUITools.AddChild(ListGrid.gameObject, ListSlot);
-            row.name = unit.Ability.UID.ToString();
-            row.transform.Find("Icon").GetComponent<UISprite>().spriteName = unit.MData.GetArtIcon();
-            row.transform.Find("NameLabel").GetComponent<UILabel>().text = DataTableManager.GetTableString(unit.MData.NameID);
-            row.transform.Find("LvLabel").GetComponent<UILabel>().text = "Lv " + unit.Lv;
-            row.transform.Find("Light").gameObject.SetActive(unit.Ability.UID == SelectUID);
-            row.SetActive(true);
-        }
-        ListGrid.GetComponent<UIGrid>().repositionNow = true;
-    }
-
-    /// <summary>
-    /// A row (named by the monster's UID): chooses it.
-    /// </summary>
-    public void ItemClick(GameObject Row)
+    void ItemClick(PlayerBaseUnit Pb)
     {
         SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
-        SelectUID = uint.Parse(Row.name);
-        ShowList();
+        MonItemManager.Inst.SetHilightDisable(SelectUID);
+        SelectUID = Pb.Ability.UID;
+        MonItemManager.Inst.SetHilight(SelectUID);
     }
 
     /// <summary>
@@ -92,6 +69,7 @@ public class UI018_EatCatchMon : MonoBehaviour
         if (SelectUID == 0)
             return;
         SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
+        UI000_Common.Inst.CloseMonPanel();
         gameObject.SetActive(false);
         GameMain.Inst.MonDetailFromState = MonDetailFrom.UI018_EatCatchMon;
         UI000_Common.Inst.OpenAlphaMask(0.3f, 1, null);
@@ -108,6 +86,7 @@ public class UI018_EatCatchMon : MonoBehaviour
         SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
         PlayerBaseUnit unit = GameMain.Inst.CatchPack[SelectUID];
         SelectUID = 0;
+        UI000_Common.Inst.CloseMonPanel();
         gameObject.SetActive(false);
         UI000_Common.Inst.OpenAlphaMask(0.3f, 1, null);
         UI012_EatMain.Inst.ToRetrive(unit);
@@ -116,6 +95,7 @@ public class UI018_EatCatchMon : MonoBehaviour
     public void Back()
     {
         SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
+        UI000_Common.Inst.CloseMonPanel();
         GameMain.Inst.ShowUI(UIMember.UI012_EatMain);
     }
 }

@@ -223,10 +223,11 @@ public class EatTests
         {
             uint exp = GameMain.saveData.Exp;
             int items = GameMain.Inst.ItemPack.Values.Sum(i => i.Amount);
-            string shown = game.Run("call UI012_EatMain.MonsterOpen", "wait 0.5", "call UI018_EatCatchMon.ItemClick List/Grid/900",
-                "show UI Root/UI018_EatCatchMon");
-            Assert.Contains("List/Grid/900/NameLabel: Jelly Spearman", shown);
-            Assert.Contains("List/Grid/900/Light: [Common_choose]", shown);
+            string shown = game.Run("call UI012_EatMain.MonsterOpen", "wait 0.5",
+                "tap UI Root/UI000_Common/MonPanel/Item/Scroll View/Grid/10306", "call MonItemManager.ItemClick",
+                "show UI Root/UI000_Common/MonPanel");
+            Assert.Contains("Grid/10306/Lv: Lv 1", shown);
+            Assert.Contains("Grid/10306/GlowFrame: [bg_43_glow]", shown);
 
             // The details and back.
             shown = game.Run("call UI018_EatCatchMon.DetailClick", "wait 1", "show UI Root/UI009_MemberDetials /UpPanel/TitleLabel");
