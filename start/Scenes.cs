@@ -20,6 +20,7 @@ public static class Scenes
 
         // NGUI's root with the login screen and the common UI.
         GameObject uiRoot = new GameObject("UI Root");
+        uiRoot.layer = LayerMask.NameToLayer("UI");
         uiRoot.AddComponent<UIRoot>().manualHeight = 720;
         View(uiRoot, "UI/UI000_Common", "UI000_Common");
         View(uiRoot, "UI/UI001_Login", "UI001_Login");

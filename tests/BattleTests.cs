@@ -441,8 +441,11 @@ public class BattleTests
         using (Game game = first.Restart())
         {
             game.Enter();
+            // An attribute-6 monster in the party: its aura loads like the others'.
+            PlayerBaseUnit.CreatePlayer(10302);
+            GameMain.Inst.Partys[0][4] = 10302;
             game.Run("call UI002_Main.OpenTown", "wait 3", "tap 5223", "wait 1", "tap 5214");
-            game.Run("call UI027_UrgentMissionList.BattleClick \"Missions/Scroll View/Grid/1\"", "wait 6");
+            Assert.DoesNotContain("Exception", game.Run("call UI027_UrgentMissionList.BattleClick \"Missions/Scroll View/Grid/1\"", "wait 6"));
 
             Assert.Equal(88001u, BattleMain.Inst.cData.ID);
             Assert.Equal(18, GameMain.saveData.Energy);

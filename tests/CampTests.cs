@@ -148,7 +148,7 @@ public class CampTests
     [Fact]
     public void TheWorldMapNamesTheAreasAndOpensAnAreaMap()
     {
-        using (Game game = Camp(s => { }))
+        using (Game game = Camp(s => s.NewestStageID = 60006))
         {
             game.Run("call UI014_LocalCamp.Back", "wait 1", "call UI002_Main.WorldMapOpen", "wait 1");
             Assert.Contains("Areas/2/NameLabel: Dark Forest", game.Run("show UI Root/UI005_WorldMap"));
@@ -159,6 +159,10 @@ public class CampTests
             game.Run("call UI006_LocalMap.Back", "wait 1", "call UI005_WorldMap.Back", "wait 1");
             Assert.True(UI002_Main.Inst.gameObject.activeSelf);
             Assert.False(UI005_WorldMap.Inst.gameObject.activeSelf);
+
+            // The hub's own map opens the second world once it is reached.
+            game.Run("call UI002_Main.AreaClick MainPanel/Worlds/2 UpPanel/SetObj UpPanel/SettingBtn", "wait 1");
+            Assert.Contains("Stages/2/60006/NameLabel: Dark Forest 1", game.Run("show UI Root/UI006_LocalMap"));
         }
     }
 

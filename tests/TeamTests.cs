@@ -121,6 +121,9 @@ public class TeamTests
         using (Game game = Hub())
         {
             PlayerBaseUnit.CreatePlayer(10022);
+            foreach (uint id in new uint[] { 10300, 10301, 10302, 10303, 10304 })
+                PlayerBaseUnit.CreatePlayer(id);
+            // The 11th cell, in the third row: out of sight until the list is dragged.
             PlayerBaseUnit.CreatePlayer(10042);
             game.Run("call UI002_Main.TeamOpen", "wait 1", "call UI004_BattleTeam.EditPress", "wait 1");
 
@@ -130,9 +133,10 @@ public class TeamTests
             Assert.DoesNotContain("Number", game.Run("show " + GRID + "10003"));
 
             Pick(game, 10022);
-            Pick(game, 10003);
+            game.Run("tap UI Root/UI000_Common/MonPanel/Item/DragArea", "touch 0 1", "wait 0.02", "touch");
             Pick(game, 10042);
-            Assert.Equal(new List<uint> { 10002, 10005, 10004, 10022, 10003 }, GameMain.Inst.Partys[0]);
+            Pick(game, 10003);
+            Assert.Equal(new List<uint> { 10002, 10005, 10004, 10022, 10042 }, GameMain.Inst.Partys[0]);
         }
     }
 
@@ -243,6 +247,7 @@ public class TeamTests
             game.Run("call UI000_Common.ConfirmClick");
 
             GameMain.saveData.Coin = 20000;
+            pb.Ability.EvoCount = 2;
             game.Run("call UI009_MemberDetials.AdvanceClick");
             Assert.Equal(1, pb.Ability.Tier);
             Assert.Equal(10000, (int)GameMain.saveData.Coin);
@@ -251,6 +256,10 @@ public class TeamTests
             Assert.Contains("UpgradeDesLabel: Can be upgraded at LV.20", shown);
             Assert.Contains("UpgradeCoinLabel: 15000", shown);
             Assert.Contains("RightInfo/HpPlusLabel: UP. +15%", shown);
+            // The bonus labels take turns as their fades end.
+            shown = game.Run("wait 1.1", "show");
+            Assert.Contains("RightInfo/HpPlusLabel: INC. +6%", shown);
+            Assert.Contains("RightInfo/AtkPlusLabel: INC. +6%", shown);
 
             // Level 10 is short for tier 2.
             game.Run("call UI009_MemberDetials.AdvanceClick");

@@ -1,11 +1,18 @@
-// Stand-in for NGUI: EventDelegate, a callback kept in lists such as a tween's onFinished.
+// Stand-in for NGUI: EventDelegate, a callback kept in lists such as a tween's onFinished: one made
+// in code, or one set in a view, a component's method with its arguments, as the inspector sets it.
 using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
 
+[System.Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
     Callback mCallback;
+    [SerializeField] MonoBehaviour mTarget;
+    [SerializeField] string mMethodName;
+    [SerializeField] Object[] mParameters;
     public bool oneShot;
 
     public EventDelegate(Callback call)
@@ -13,11 +20,35 @@ public class EventDelegate
         mCallback = call;
     }
 
+    /// <summary>From a view: "Component.Method arg ...", the component in the view, each argument a path from its root.</summary>
+    public EventDelegate(string text, GameObject root)
+    {
+        string[] words = text.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries);
+        int dot = words[0].LastIndexOf('.');
+        mTarget = (MonoBehaviour)root.GetComponentInChildren(PrefabView.FindType(words[0].Substring(0, dot)), true);
+        mMethodName = words[0].Substring(dot + 1);
+        mParameters = new Object[words.Length - 1];
+        ParameterInfo[] ps = Method().GetParameters();
+        for (int i = 0; i < ps.Length; i++)
+            mParameters[i] = (Object)PrefabView.Parse(words[i + 1], ps[i].ParameterType, root);
+    }
+
+    MethodInfo Method()
+    {
+        foreach (MethodInfo m in mTarget.GetType().GetMethods())
+            if (m.Name == mMethodName && m.GetParameters().Length == mParameters.Length)
+                return m;
+        throw new System.MissingMethodException(mTarget.GetType().Name, mMethodName);
+    }
+
     public bool Execute()
     {
-        if (mCallback == null)
+        if (mCallback != null)
+            mCallback();
+        else if (mTarget != null)
+            Method().Invoke(mTarget, mParameters);
+        else
             return false;
-        mCallback();
         return true;
     }
 

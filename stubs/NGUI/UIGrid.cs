@@ -1,4 +1,5 @@
-// Stand-in for NGUI: the grid that lays its children out in cells, and the scroll views.
+// Stand-in for NGUI: the grid that lays its children out in cells, and the scroll views, dragged by
+// a held finger with the pointer on the drag area.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -54,12 +55,36 @@ public class UIGrid : MonoBehaviour
     }
 }
 
+/// <summary>A scroll view: a drag moves its content (this object) and tells its panel the clipping moved.</summary>
 public class UIScrollView : MonoBehaviour
 {
-    public bool isDragging { get { return false; } }
+    bool mDragging;
+
+    public bool isDragging { get { return mDragging; } }
+
+    /// <summary>A held finger moving by delta: moves the content; a still or lifted finger ends the drag.</summary>
+    public void Drag(Vector2 delta)
+    {
+        mDragging = delta != Vector2.zero;
+        if (!mDragging)
+            return;
+        transform.localPosition += new Vector3(delta.x, delta.y, 0f);
+        UIPanel panel = GetComponent<UIPanel>();
+        if (panel != null && panel.onClipMove != null)
+            panel.onClipMove(panel);
+    }
 }
 
+/// <summary>The collider a finger drags the scroll view by: the pointer on it and one finger held.</summary>
 public class UIDragScrollView : MonoBehaviour
 {
     public UIScrollView scrollView;
+
+    void Update()
+    {
+        if (scrollView == null)
+            return;
+        bool held = Input.touchCount > 0 && UICamera.hoveredObject == gameObject;
+        scrollView.Drag(held ? Input.GetTouch(0).deltaPosition : Vector2.zero);
+    }
 }

@@ -77,7 +77,7 @@ public class UIPanel : UIRect
 {
     public delegate void OnClippingMoved(UIPanel panel);
 
-    /// <summary>Called when the panel's clipping moves, as a scroll view drags; nothing scrolls here.</summary>
+    /// <summary>Called when the panel's clipping moves, as its scroll view is dragged.</summary>
     public OnClippingMoved onClipMove;
 
     [SerializeField] float mAlpha = 1f;

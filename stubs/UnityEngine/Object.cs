@@ -259,6 +259,8 @@ namespace UnityEngine
             src.CopyStateTo(dst);
         }
 
+        static readonly MethodInfo memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
         static object Remap(object value, Dictionary<Object, Object> map)
         {
             Object o = value as Object;
@@ -280,6 +282,15 @@ namespace UnityEngine
                 System.Collections.IList n = (System.Collections.IList)Activator.CreateInstance(value.GetType());
                 foreach (object e in src)
                     n.Add(Remap(e, map));
+                return n;
+            }
+            // An object of a serializable class of the game or a plug-in is copied by value.
+            Type type = value != null ? value.GetType() : null;
+            if (type != null && type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly)
+            {
+                object n = memberwiseClone.Invoke(value, null);
+                foreach (FieldInfo f in SerializedFields(type))
+                    f.SetValue(n, Remap(f.GetValue(value), map));
                 return n;
             }
             return value;

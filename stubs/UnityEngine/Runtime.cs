@@ -115,12 +115,15 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = -5;
 
-        /// <summary>Hits the collider of the object the pointer is on, if its layer is in the mask.</summary>
+        /// <summary>Hits the collider of the scene object the pointer is on, if its layer is in the mask.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             hitInfo = new RaycastHit();
             GameObject go = Input.pointerTarget;
             if (!go || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0)
+                return false;
+            // NGUI's objects, under a root on the UI layer, are met by NGUI's camera, not by a scene camera's ray.
+            if (go.transform.root.gameObject.layer == LayerMask.NameToLayer("UI"))
                 return false;
             Collider c = go.GetComponent<Collider>();
             if (c == null || !c.enabled)
