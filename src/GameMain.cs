@@ -873,7 +873,9 @@ public class GameMain : MonoBehaviour
         }
 
         //============================================
-        StoreNextRefreshTimeCatch = FindNextRefreshStoreDateTime(DateTime.Now);
+        // The next refresh after the saved last roll: one that passed while the game was closed
+        // rolls the stores when one is opened.
+        StoreNextRefreshTimeCatch = FindNextRefreshStoreDateTime(new DateTime(saveData.StoreLastRefreshTime));
         // LateUpdate recovers energy only after this flag is set, so recovery never runs before
         // the offline catch-up above.
         IsGameSaveDataLoadComplete = true;
@@ -906,10 +908,10 @@ public class GameMain : MonoBehaviour
             // keeps counting in LateUpdate, which measures from EnergyLessPointTime.
             saveData.EnergyLessPointTime += (TimeOffLine10min * RECOVER_ENERGY_TIME) + (PerRecoverTime * RECOVER_ENERGY_TIME);
 
-            // At or above the cap the anchor is reset to 0. Energy can still go past
-            // EnergyLimitValue here, because the granted points are not clamped.
+            // At or above the cap the points stop at EnergyLimitValue and the anchor is reset to 0.
             if (saveData.Energy >= saveData.EnergyLimitValue)
             {
+                saveData.Energy = saveData.EnergyLimitValue;
                 saveData.EnergyLessPointTime = 0;
             }
         }

@@ -1645,7 +1645,7 @@ public class StageInfo : MonoBehaviour
     {
         // Waits one frame before reading the renderer and spawning the effect.
         yield return null;
-        SkinnedMeshRenderer MonSkinned = unit.gameObject.GetComponentInChildren<SkinnedMeshRenderer>(true);
+        SkinnedMeshRenderer MonSkinned = unit.GetComponentInChildren<SkinnedMeshRenderer>();
         FXMotion fx = ParticlePool.Inst.LoadParticle(9811);
         if (fx)
         {

@@ -454,10 +454,11 @@ public class UI003_Battle : MonoBehaviour
             UI015_MissionList.AddMissionCourse(EnumMissionType.Capture, battle.CatchMonID, 1);
         }
 
+        // A boss win also completes the stage; any camp tile's win cools the tile down.
         if (GameMain.Inst.IsBossFight)
             save.CompleteNewestStageID = (ushort)GameMain.Inst.BattleStageID;
         // An urgent mission battle comes from no camp tile: no cooldown to record.
-        else if (GameMain.Inst.BattleCampTileID != 0 && !save.GeneralLevelWinID.Contains(GameMain.Inst.BattleCampTileID))
+        if (GameMain.Inst.BattleCampTileID != 0 && !save.GeneralLevelWinID.Contains(GameMain.Inst.BattleCampTileID))
         {
             save.GeneralLevelWinID.Add(GameMain.Inst.BattleCampTileID);
             save.GeneralLevelColdDownTime.Add(System.DateTime.Now.Ticks + GENERAL_LEVEL_COLDDOWN);

@@ -234,8 +234,7 @@ public class UI012_EatMain : MonoBehaviour {
 		MonElementLabel.text = GameMain.saveData.EatMonElement + " / " + 100;
 		//吸收消耗要素
 		int ExpLevel = GameMain.Inst.ExpTransLevel (GameMain.saveData.Exp) * 100;
-		// This must match the cost check in ToGeneration. The coin deduction there uses the
-		// unreduced level × 100.
+		// This must match the cost that ToGeneration checks and subtracts.
 		TalentData tData = DataTableManager.GetTalentData (1);
 		ExpLevel -= (int)(ExpLevel * (tData.GetTalentPercect (GameMain.saveData.TalentLevel [1]) / 100f));
 		EatCoinLabel.text = ExpLevel.ToString ();
@@ -1672,8 +1671,7 @@ public class UI012_EatMain : MonoBehaviour {
 		if (IsEvoing) {
 			return ;
 		}
-		// This shown cost is reduced by the talent, but the deduction further down subtracts the
-		// unreduced level × 100.
+		// The shown cost, reduced by the talent, is both checked and subtracted further down.
 		int expLevel = GameMain.Inst.ExpTransLevel (GameMain.saveData.Exp) * 100;
 		TalentData tData = DataTableManager.GetTalentData (1);
 		expLevel -= (int)(expLevel * (tData.GetTalentPercect (GameMain.saveData.TalentLevel [1]) / 100f));
@@ -1814,7 +1812,7 @@ public class UI012_EatMain : MonoBehaviour {
 				if (GameMain.Inst.PlayerPack.ContainsKey (mData.ID)) {
 					GameMain.saveData.EatMonElement = 0;
 					GameMain.saveData.SlimeType = 0;
-					GameMain.saveData.Coin -= GameMain.Inst.ExpTransLevel (GameMain.saveData.Exp) * 100;
+					GameMain.saveData.Coin -= expLevel;
 					GameMain.saveData.EattedItems = new List<uint>();
 					//增加進化次數
 					GameMain.Inst.PlayerPack [mData.ID].Ability.EvoCount += 1;
@@ -1840,7 +1838,7 @@ public class UI012_EatMain : MonoBehaviour {
 					if (NewMons != null) {
 						GameMain.saveData.EatMonElement = 0;
 						GameMain.saveData.SlimeType = 0;
-						GameMain.saveData.Coin -= GameMain.Inst.ExpTransLevel (GameMain.saveData.Exp) * 100;
+						GameMain.saveData.Coin -= expLevel;
 						GameMain.saveData.EattedItems = new List<uint>();
 						//新獲得怪物存入遊戲內  背包中
 						StartCoroutine (ToGenerationAnimationGetNewMonter (NewMons));

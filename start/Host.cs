@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// The host's part: boots the game as Unity would and runs the start's commands
-/// (call, tap, wait, show, quit). Tests use it the same way.
+/// (call, tap, touch, wait, show, pause, quit). Tests use it the same way.
 /// </summary>
 public static class Host
 {
@@ -54,6 +54,10 @@ public static class Host
             case "show":
                 Console.Write(Show(rest.Length > 0 ? rest : "UI Root"));
                 break;
+            case "pause":
+                // The app going to the background (true) or back to the front (false).
+                Engine.Broadcast("OnApplicationPause", bool.Parse(rest));
+                break;
             case "quit":
                 Quit();
                 return false;
@@ -65,7 +69,7 @@ public static class Host
     }
 
     /// <summary>
-    /// call Component.Method [arg ...]: calls the handler on the active instance of the component.
+    /// call Component.Method [arg ...]: calls the public handler on the active instance of the component, as a wired button does.
     /// An argument is a number, a word, or a path under the component's object ("." for the object
     /// itself) for a GameObject or component parameter, or for another a field of its type there.
     /// One frame runs after the call.
@@ -85,7 +89,7 @@ public static class Host
         }
         MethodInfo m = null;
         for (Type t = c.GetType(); t != null && m == null; t = t.BaseType)
-            foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                 if (mi.Name == methodName && mi.GetParameters().Length == args.Count)
                     m = mi;
         if (m == null)

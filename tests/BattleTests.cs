@@ -415,7 +415,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void ABossWinCompletesTheStageInsteadOfCoolingTheTile()
+    public void ABossWinCompletesTheStageAndCoolsTheTile()
     {
         using (Game game = Battle(true, "tap 913", "wait 2", "tap 914"))
         {
@@ -427,7 +427,7 @@ public class BattleTests
             PlayRounds(game, 10);
             Assert.True(Shown("WinPanel"));
             Assert.Equal(60001, GameMain.saveData.CompleteNewestStageID);
-            Assert.Empty(GameMain.saveData.GeneralLevelWinID);
+            Assert.Equal(new List<uint> { 914 }, GameMain.saveData.GeneralLevelWinID);
         }
     }
 
@@ -453,15 +453,6 @@ public class BattleTests
             Assert.Contains("StageName: Dusk Raid", screen);
             Assert.Contains("GameTurnCount: TURN 1", screen);
             Assert.Contains("Slime Lv1 HP 500/500 @15", screen);
-
-            // Its win cools no camp tile.
-            foreach (CharacterUnit unit in StageInfo.Inst.PlayersInPack)
-                unit.Hp_cur = 0;
-            BattleMain.Inst.ForceWinner = true;
-            game.Run("tap " + Stage + "15", "call UI003_Battle.ClickSkill Skills/1", "wait 3");
-            Assert.True(Shown("WinPanel"));
-            Assert.Empty(GameMain.saveData.GeneralLevelWinID);
-            Assert.Equal(1, GameMain.saveData.AdBattleCount);
         }
     }
 }

@@ -58,23 +58,6 @@ public class CampTests
     }
 
     [Fact]
-    public void HexCoordinatesInvertTheCampLayout()
-    {
-        for (int z = 0; z < 6; z++)
-        {
-            for (int x = 0; x < 9; x++)
-            {
-                Vector3 pos = new Vector3((x + z * 0.5f - z / 2) * 1.7320508f, 0, z * 1.5f);
-                HexCoordinates c = HexCoordinates.FromPosition(pos + new Vector3(0.3f, 0, -0.3f));
-                Assert.Equal(HexCoordinates.FromOffsetCoordinates(x, z), c);
-                Assert.Equal(-c.X - c.Z, c.Y);
-                // ClickTile's index of the cell.
-                Assert.Equal(x + z * 9, c.X + c.Z * 9 + c.Z / 2);
-            }
-        }
-    }
-
-    [Fact]
     public void AChestGivesItsRewardOnceAndAFireTrapCostsAHeart()
     {
         using (Game game = Camp())

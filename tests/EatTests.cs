@@ -283,14 +283,16 @@ public class EatTests
     [Fact]
     public void GenerationMakesAMonsterFromTheTraitAndPaysTheCost()
     {
-        using (Game game = OpenEat(s => { s.EatMonElement = 100; s.SlimeType = 12; s.Level = 2; s.Coin = 1000; }))
+        using (Game game = OpenEat(s => { s.EatMonElement = 100; s.SlimeType = 12; s.Level = 2; s.Coin = 1000; s.TalentLevel[1] = 5; }))
         {
+            // Talent 1 at Lv 5 takes 20% off the 200 coins; that cost is shown and paid.
+            Assert.Contains("EatCoinLabel: 160", game.Run("show UI Root/UI012_EatMain/UnderPanel"));
             int count = GameMain.Inst.PlayerPack.Count;
             int plus = GameMain.Inst.PlayerPack.Values.Sum(p => (int)p.Ability.EvoCount);
             game.Run("call UI012_EatMain.ToGeneration");
             // A road monster (the trait) is new, or an owned one gains a plus.
             Assert.Equal(1, GameMain.Inst.PlayerPack.Count - count + GameMain.Inst.PlayerPack.Values.Sum(p => (int)p.Ability.EvoCount) - plus);
-            Assert.Equal(800, GameMain.saveData.Coin);
+            Assert.Equal(840, GameMain.saveData.Coin);
             Assert.Equal(0, GameMain.saveData.EatMonElement);
             Assert.Equal(0, GameMain.saveData.SlimeType);
             Assert.Empty(GameMain.saveData.EattedItems);

@@ -89,8 +89,8 @@ public class LobbyTests
         {
             game.Enter();
 
-            // Points granted offline are not clamped, and a full bar drops the recovery anchor.
-            Assert.Equal(30, GameMain.saveData.Energy);
+            // Points granted offline stop at the limit, and a full bar drops the recovery anchor.
+            Assert.Equal(20, GameMain.saveData.Energy);
             Assert.Equal(0, GameMain.saveData.EnergyLessPointTime);
             Assert.Equal(string.Empty, GameMain.Inst.GetRecoverPointTimer());
         }
@@ -178,7 +178,7 @@ public class LobbyTests
 
             game.Enter();
             GameMain.saveData.Coin = 777;
-            Engine.Broadcast("OnApplicationPause", true);
+            game.Run("pause true");
             Assert.Contains("\"Coin\": 777", File.ReadAllText(Path.Combine(game.SaveDir, "save.json")));
         }
     }

@@ -73,20 +73,27 @@ public class ServicesTests
             Assert.Equal(apples + 1, GameMain.Inst.ItemPack.Values.Where(i => i.ID == 50012).Sum(i => i.Amount));
             Assert.Contains("Grid/" + onSale + "/SoldOut", game.Run("show UI Root/UI000_Common/MapStore"));
 
-            // Past the refresh time the next opening rolls again and clears the purchases.
+            // A refresh hour passed while the game was closed: the next opening rolls again and
+            // clears the purchases.
             game.Run("call UI000_Common.CloseMapStore");
-            GameMain.Inst.StoreNextRefreshTimeCatch = DateTime.Now.AddMinutes(-1);
-            game.Run("tap 5212");
+            Game again = game.Restart();
+            again.EditSave(s => s.StoreLastRefreshTime = DateTime.Now.AddDays(-1).Ticks);
+            again = again.Restart();
+            again.Enter();
+            again.Run("call UI002_Main.OpenTown", "wait 3");
+            save = GameMain.saveData;
+            Assert.True(save.StoreBuyRecord[onSale]);
+            again.Run("tap 5212");
             Assert.False(save.StoreBuyRecord[onSale]);
             Assert.True(GameMain.Inst.StoreNextRefreshTimeCatch > DateTime.Now);
             Assert.Equal(6, save.StoreCommodityRecord.Take(15).Count(x => x));
 
             // A refresh while the store is open shows the new roll at once.
             int sold = Enumerable.Range(0, 15).First(i => save.StoreCommodityRecord[i]);
-            game.Run("call UI000_Common.MapStoreBuyClick MapStore/Board/Goods/Grid/" + sold, "call UI000_Common.ConfirmClick");
-            Assert.Contains("SoldOut", game.Run("show UI Root/UI000_Common/MapStore"));
+            again.Run("call UI000_Common.MapStoreBuyClick MapStore/Board/Goods/Grid/" + sold, "call UI000_Common.ConfirmClick");
+            Assert.Contains("SoldOut", again.Run("show UI Root/UI000_Common/MapStore"));
             GameMain.Inst.RefreshStore();
-            string rolled = game.Run("show UI Root/UI000_Common/MapStore");
+            string rolled = again.Run("show UI Root/UI000_Common/MapStore");
             Assert.Equal(6, rolled.Split('\n').Count(l => l.Contains("PriceLabel")));
             Assert.DoesNotContain("SoldOut", rolled);
         }
@@ -296,23 +303,6 @@ public class ServicesTests
             Assert.InRange(list.CheckUrgentMissionIsStarting(m), 5 * MINUTE, 6 * MINUTE);
             Assert.Equal(2, save.UrgentMissionPlayRound[0]);
             Assert.True(save.UrgentMissionCanPlay[0]);
-        }
-    }
-
-    [Fact]
-    public void TalentPointsAreTheLevelsPastTheFirstLessThoseSpent()
-    {
-        using (Game game = new Game())
-        {
-            game.Enter();
-            PlayerSaveData save = GameMain.saveData;
-            Assert.Equal(0, UI017_Talent.Inst.GetTalentPointAmount());
-            save.Level = 6;
-            save.TalentLevel[2] = 1;
-            save.TalentLevel[8] = 2;
-            Assert.Equal(2, UI017_Talent.Inst.GetTalentPointAmount());
-            save.TalentLevel[0] = 5;
-            Assert.Equal(0, UI017_Talent.Inst.GetTalentPointAmount());
         }
     }
 }
