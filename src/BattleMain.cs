@@ -509,8 +509,6 @@ public class BattleMain : MonoBehaviour
         {
             print("Battle : 清空所有資料開始");
             UI003_Battle.Inst.ResetAllUI();
-            DestroyImmediate(StageInfo.Inst);
-            DestroyImmediate(stage);
             StageInfo.Inst.ClearAllArrow();
             StageInfo.Inst.ClearAllTips();
 
@@ -523,6 +521,9 @@ public class BattleMain : MonoBehaviour
             {
                 Destroy(StageInfo.Inst.Enemys[i].gameObject);
             }
+            // The old stage goes only after its arrows, tips and units are cleared.
+            DestroyImmediate(StageInfo.Inst);
+            DestroyImmediate(stage);
 
             StageInfo.Inst.PlayersInPack = new List<CharacterUnit>();
             StageInfo.Inst.Players = new List<CharacterUnit>();

@@ -20,7 +20,7 @@ public class MagicUnit : CharacterUnit {
         Unitlist.AddRange(StageInfo.Inst.Enemys);
 
         // The range is two rings: the unit's direct neighbours, then the neighbours of each of
-        // those. The unit's own tile can turn up again in the second ring.
+        // those. The unit's own tile, a neighbour of every first-ring cell, is left out.
         List<HexCell> result1 = Cell.GetNeighbours(new List<HexCell>(Tileslist));
 
         List<HexCell> result2 = new List<HexCell>();
@@ -30,7 +30,7 @@ public class MagicUnit : CharacterUnit {
             for (int j = 0; j < tempresult.Count; j++) {
                 // A tile reached from two first-ring cells is kept once, so a unit standing on it
                 // is not added twice.
-                if (!result2.Contains(tempresult[j])) {
+                if (!result2.Contains(tempresult[j]) && tempresult[j] != Cell) {
                     result2.Add(tempresult[j]);
                 }
             }

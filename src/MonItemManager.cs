@@ -73,11 +73,12 @@ public class MonItemManager : MonoBehaviour
             if (_DragAreaScrollView.scrollView.isDragging)
             {
                 PressStart = false;
+                return;
             }
 
             PressStartTimer += Time.deltaTime;
             // A press counts as long once it has been held for half a second without the scroll
-            // view being dragged. Dragging cancels it, but the timer still advances on that frame.
+            // view being dragged. Dragging cancels it at once.
             if (PressStartTimer >= 0.5f)
             {
                 // Hit-testing by distance from the pointer's world position: the first active slot
@@ -388,7 +389,7 @@ public class MonItemManager : MonoBehaviour
         return mList.OrderBy(i => i.Amount).ToList();
     }
 
-    public bool UseItem(uint uid, ItemUnit refItem)
+    public bool UseItem(uint uid, ref ItemUnit refItem)
     {
         if (GameMain.Inst.ItemPack.ContainsKey(uid))
         {

@@ -76,13 +76,13 @@ public class PlayerBaseUnit{
     // 更新player
     public static bool UpdatePlayer(uint ID, PlayerAbility pAB, PlayerBaseUnit Player)
     {
-        // This lookup uses pAB.UID as a monster ID and also sets Player.ID from it; the ID
-        // argument is not used.
-        MonsterData mdata = DataTableManager.GetMonsterData(pAB.UID);
+        // The monster ID comes from the ability, as in the constructor; the ID argument is not
+        // used.
+        MonsterData mdata = DataTableManager.GetMonsterData(pAB.ID);
         if(mdata == null || pAB == null || Player == null)
             return false;
         
-        Player.ID = pAB.UID;
+        Player.ID = pAB.ID;
         Player.Ability = pAB;
         Player.MData = mdata;
         
@@ -256,8 +256,8 @@ public class PlayerBaseUnit{
 
         }
 
-        // Also the answer when the loop reaches the level limit.
-        return 0;
+        // The loop reached the level limit: every level counted is kept.
+        return ResultLevel;
     }
 
     // 輸入目標等級及exp,得到條的長度

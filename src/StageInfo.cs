@@ -1645,13 +1645,14 @@ public class StageInfo : MonoBehaviour
     {
         // Waits one frame before reading the renderer and spawning the effect.
         yield return null;
-        SkinnedMeshRenderer MonSkinned = unit.GetComponentInChildren<SkinnedMeshRenderer>();
+        // The dead unit and the pooled effect are both hidden, so inactive children are searched.
+        SkinnedMeshRenderer MonSkinned = unit.GetComponentInChildren<SkinnedMeshRenderer>(true);
         FXMotion fx = ParticlePool.Inst.LoadParticle(9811);
         if (fx)
         {
             // The explosion particle takes the dead monster's material so the debris matches its
             // look.
-            fx.transform.GetComponentInChildren<Renderer>().sharedMaterial = MonSkinned.material;
+            fx.transform.GetComponentInChildren<Renderer>(true).sharedMaterial = MonSkinned.material;
             Transform anchor = unit.transform.Find("buff_3");
             fx.transform.position = anchor.position;
             fx.gameObject.SetActive(true);

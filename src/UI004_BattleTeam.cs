@@ -591,7 +591,8 @@ public class UI004_BattleTeam : MonoBehaviour
             Vector3 CurPos = TeamMamberPosList.Find(x => x == CharacModels[i].transform.position && CharacModels[i].name == CurrentPartyIndex.ToString());
 
             //表示不在當下隊伍組中
-            if (CurPos == Vector3.zero)
+            // A slot may lie at the origin, so the match itself is tested, not the position found.
+            if (CharacModels[i].name != CurrentPartyIndex.ToString() || !TeamMamberPosList.Contains(CharacModels[i].transform.position))
                 continue;
 
             int MoveTargetIndex = 0;

@@ -102,7 +102,8 @@ public class UI007_TeamEdit : MonoBehaviour {
 		UnderTeamMember();
 		
 		//過濾鈕
-		FilterArrow.spriteName = "btn_filter_up";
+		// The sort panel keeps its state across openings; the arrow shows that state.
+		FilterArrow.spriteName = CurrentFilterOpenState ? "btn_filter_down" : "btn_filter_up";
 		
 		if (GameMain.Inst.MonsterSortItem == SortItem.Lv)
 		{

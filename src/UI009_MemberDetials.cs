@@ -593,9 +593,10 @@ public class UI009_MemberDetials : MonoBehaviour
         if (Charac3DPressVec == Charac3DReleaseVec)
         {
             Animator watchAnimator = CharacModel.GetComponentInChildren<Animator>();
-            // AttackTime counts down in FixedUpdate. A new attack starts only once the previous
-            // attack clip has nearly run out, so taps cannot restart the animation midway.
-            if (AttackTime < Time.deltaTime)
+            // AttackTime counts down in FixedUpdate by the fixed step and stops below one step. A
+            // new attack starts only once the previous attack clip has nearly run out, so taps
+            // cannot restart the animation midway.
+            if (AttackTime < Time.fixedDeltaTime)
             {
                 foreach (AnimationClip AC in watchAnimator.runtimeAnimatorController.animationClips)
                 {

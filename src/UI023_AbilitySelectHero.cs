@@ -87,7 +87,8 @@ public class UI023_AbilitySelectHero : MonoBehaviour
         // Each Open resets the order to ascending; the sort key itself carries over in GameMain.
         IsReverse = false;
         CurrentSelectUnit = null;
-        FilterArrow.spriteName = "btn_filter_up";
+        // The sort panel keeps its state across openings; the arrow shows that state.
+        FilterArrow.spriteName = CurrentFilterOpenState ? "btn_filter_down" : "btn_filter_up";
 
         CoinLabel.text = GameMain.saveData.Coin.ToString();
         GoldLabel.text = GameMain.saveData.Gold.ToString();

@@ -182,6 +182,9 @@ public class BattleTests
             Place(game, 0, 16);
             Place(game, 1, 11);
             Place(game, 2, 10);
+            // The mage's two rings leave out its own tile.
+            CharacterUnit mage = s.Players.Single(p => p is MagicUnit);
+            Assert.DoesNotContain(mage, mage.SearchCanAttackInRange());
             Assert.Equal(0, s.APPoint_Cur);
             Assert.Contains("AP/Label: AP 0/6", game.Run("show UI Root/UI003_Battle"));
             Assert.True(s.Tiles[16].IsTaken);
@@ -251,9 +254,13 @@ public class BattleTests
             Assert.Equal(goblin.Hp_max, goblin.Hp_cur);
             Assert.Equal(4, s.APPoint_Cur);
 
-            game.Run("tap " + Stage + "11", "tap " + Stage + "12", "wait 1", "tap " + Stage + "12", "tap " + Stage + "13", "wait 3");
+            string kill = game.Run("tap " + Stage + "11", "tap " + Stage + "12", "wait 1", "tap " + Stage + "12", "tap " + Stage + "13", "wait 3");
             // Skill 0 (100 % of attack) kills the goblin: coins, exp and the kill are counted.
             Assert.Equal(0, goblin.Hp_cur);
+            // Its explosion's debris takes its look.
+            Assert.DoesNotContain("Exception", kill);
+            Assert.Same(goblin.GetComponentInChildren<SkinnedMeshRenderer>(true).material,
+                ParticlePool.Inst.transform.Find("9811/Debris").GetComponent<Renderer>().material);
             Assert.DoesNotContain(goblin, s.Enemys);
             Assert.False(s.Tiles[13].IsTaken);
             Assert.Equal(2, s.APPoint_Cur);

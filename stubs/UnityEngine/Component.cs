@@ -21,6 +21,7 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObjectField.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObjectField.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return gameObjectField.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return gameObjectField.GetComponentsInChildren<T>(); }
         public T GetComponentInParent<T>() { return gameObjectField.GetComponentInParent<T>(); }
 
