@@ -622,7 +622,8 @@ public class GameMain : MonoBehaviour
         }
     }
 
-    private void FixedUpdate()
+    // Input's one-frame release is read once a frame, in Update.
+    private void Update()
     {
         //===================================================
         //----------------------------滑鼠粒子
@@ -1208,9 +1209,9 @@ public class GameMain : MonoBehaviour
                 }
 
                 // Weighted roll. The int overload of Random.Range excludes the upper bound, so
-                // choseSeek lies in 1..totalLimit-1. The first slot whose running sum reaches
+                // choseSeek lies in 1..totalLimit. The first slot whose running sum reaches
                 // choseSeek is picked.
-                int choseSeek = UnityEngine.Random.Range(1, totalLimit);
+                int choseSeek = UnityEngine.Random.Range(1, totalLimit + 1);
 
                 for (int z = 0; z < forSaleSeedWeek.Count; z++)
                 {

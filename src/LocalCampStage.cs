@@ -652,6 +652,9 @@ public class LocalCampStage : MonoBehaviour
         // gives the list index. This only matches because Tiles holds exactly one entry per grid
         // slot in row-major order, including placeholder entries for class 12 tiles.
         int index = coordinates.X + coordinates.Z * RowTileCount + coordinates.Z / 2;
+        // A point off the map, or on a row not built yet, has no cell.
+        if (index < 0 || index >= Tiles.Count)
+            return;
         HexCellLocal cell = Tiles[index];
         ClickHexCell = cell;
         if (SlimeAction == enumSlimeAction.none)
@@ -1242,8 +1245,7 @@ public class LocalCampStage : MonoBehaviour
             float tempApsFps = 0;
 
             // Frame rate is capped at 60 before scaling the step, so slow frames move further: at
-            // 30 fps the step is MaxMoveDis * 2. Integer division means 45 fps gives 60/45 = 1,
-            // not 1.33.
+            // 30 fps the step is MaxMoveDis * 2, at 45 fps MaxMoveDis * 1.33.
             float ApsFps = 1.0f / Time.deltaTime;
             if (ApsFps > 60)
             {
@@ -1256,11 +1258,11 @@ public class LocalCampStage : MonoBehaviour
 
             if (IsOnTallGround)
             {
-                SlimeUint.transform.position = Vector3.MoveTowards(SlimeUint.transform.position, new Vector3(MoveTargetPos.x, 1.4f, MoveTargetPos.z), MaxMoveDis * (60 / (int)tempApsFps));
+                SlimeUint.transform.position = Vector3.MoveTowards(SlimeUint.transform.position, new Vector3(MoveTargetPos.x, 1.4f, MoveTargetPos.z), MaxMoveDis * (60 / tempApsFps));
             }
             else
             {
-                SlimeUint.transform.position = Vector3.MoveTowards(SlimeUint.transform.position, new Vector3(MoveTargetPos.x, 0.7f, MoveTargetPos.z), MaxMoveDis * (60 / (int)tempApsFps));
+                SlimeUint.transform.position = Vector3.MoveTowards(SlimeUint.transform.position, new Vector3(MoveTargetPos.x, 0.7f, MoveTargetPos.z), MaxMoveDis * (60 / tempApsFps));
             }
 
             // Exact equality works because MoveTowards lands exactly on the target once within one
@@ -1301,8 +1303,9 @@ public class LocalCampStage : MonoBehaviour
                     print("撥放鳥邀影片");
 
                     // The creature is destroyed on click so it cannot be claimed twice; RewardType
-                    // is kept for AdRewardPlayEnd.
+                    // is kept for AdRewardPlayEnd. The next one gets its full time out.
                     Destroy(Inst.RewardFlyObj.gameObject);
+                    RewardOutCounter = 0;
 
 
                     string TitleTxt = string.Empty;
@@ -1651,7 +1654,8 @@ public class LocalCampStage : MonoBehaviour
     {
         for (int i = 0; i < Tiles.Count; i++)
         {
-            if (Tiles[i].CData.TileClass == 18)
+            // Class 12 placeholders hold no data.
+            if (Tiles[i].CData != null && Tiles[i].CData.TileClass == 18)
             {
                 Tiles[i].DisableDecorate();
                 // Only the first class 18 tile is cleared; a map is assumed to hold at most one

@@ -29,9 +29,12 @@ public class MissionSlot : MonoBehaviour {
 
     public void Init(MissionData mData)
     {
-        // Cleared first so a type that matches none of the branches below leaves no icon from the
-        // card's previous use.
+        // Cleared first so a type that matches none of the branches below, or a mission missing
+        // from the record, leaves no icon, progress or completion from the card's previous use.
         _Pic.spriteName = "";
+        _Course.text = "";
+        _CompleteIcon.gameObject.SetActive(false);
+        _ConfirmObj.gameObject.SetActive(false);
         _mData = mData;
         _Title.text = DataTableManager.GetTableString(mData.Name);
 
@@ -65,8 +68,6 @@ public class MissionSlot : MonoBehaviour {
                     }
                     else
                     { 
-                        // If the mission ID is not in the record, neither branch runs and the
-                        // flags keep whatever state the card had before.
                         _CompleteIcon.gameObject.SetActive(false);
                         _ConfirmObj.gameObject.SetActive(false);
                     }
@@ -138,11 +139,11 @@ public class MissionSlot : MonoBehaviour {
             {
                 if (GameMain.saveData.MissionActionRecord[i] == mData.ID)
                 {
-                    // The counter text is shown, but completion below checks for 1, not Param.
+                    // The counter text is shown, and completion below checks it against Param.
                     string name = DataTableManager.GetTableString(DataTableManager.GetMonsterData(mData.Request).NameID) + " : " + GameMain.saveData.MissionCourseRecord[i].ToString() + " / " + mData.Param;
                     _Course.text = DataTableManager.GetTableString(19004).Replace("{#a}", name);
 
-                    if (GameMain.saveData.MissionCourseRecord[i] == 1)
+                    if (GameMain.saveData.MissionCourseRecord[i] == mData.Param)
                     {
                         _CompleteIcon.gameObject.SetActive(true);
                         _ConfirmObj.gameObject.SetActive(true);

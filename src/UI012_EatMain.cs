@@ -472,9 +472,12 @@ public class UI012_EatMain : MonoBehaviour {
 			effect2.transform.position = SlimeAttackPos.position;
 			effect2.gameObject.SetActive (true);
 		}
+		// Without the shot effect there is no flight to wait for: the tap pays at once.
+		if (effect2 == null) {
+			SlimeAttackFinish ();
+			return;
+		}
 		TweenPosition tween;
-		// effect2 is used here without a null check, even though the lines above allow it to be
-		// null.
 		if (effect2.GetComponent<TweenPosition> () == null) {
 			tween = effect2.gameObject.AddComponent<TweenPosition> ();
 		} else {
@@ -1177,20 +1180,20 @@ public class UI012_EatMain : MonoBehaviour {
 			fx1.transform.localPosition = Vector3.zero;
 			fx1.transform.localScale = new Vector3 (1f / Slime.transform.localScale.x, 1f / Slime.transform.localScale.y, 1f / Slime.transform.localScale.z);
 		}
-		var Parent = fx1.transform.Find ("EatItem_99");
+		var Parent = fx1 != null ? fx1.transform.Find ("EatItem_99") : null;
 		//吸收怪物
 		GameObject MonD = GameMain.Inst.GetModel ("Models/Monster", OriginMon.MData.Model);
-		// Waits one frame before parenting the model under the effect's EatItem_99 anchor.
-		yield return null;
-		ItemObjs.Add (MonD);
-		MonD.transform.parent = Parent.transform;
-		MonD.layer = Slime.layer;
-		MonD.transform.localPosition = Vector3.zero;
-		MonD.transform.localScale = Vector3.one;
-		// The null fallback comes after MonD is already used on the lines above.
+		// A model that can't be loaded is replaced before it is used.
 		if (MonD == null) {
 			MonD = GameMain.Inst.GetModel ("Models/Monster", "monster_071");
 		}
+		// Waits one frame before parenting the model under the effect's EatItem_99 anchor.
+		yield return null;
+		ItemObjs.Add (MonD);
+		MonD.transform.parent = Parent;
+		MonD.layer = Slime.layer;
+		MonD.transform.localPosition = Vector3.zero;
+		MonD.transform.localScale = Vector3.one;
 		MonD.SetActive (true);
 		if (fx != null) {
 			fx.gameObject.SetActive (true);
@@ -1238,12 +1241,13 @@ public class UI012_EatMain : MonoBehaviour {
 		GameMain.saveData.EatMonElement = 0;
 		GameMain.saveData.SlimeType = 0;
 		GameMain.saveData.EattedItems = new List<uint> ();
-		// The owned unit gets this increment, not the detail unit passed in NewMons.
+		// The owned unit gets this increment and is the one shown; NewMons, the eaten unit, has
+		// left the rescue box.
 		OriginMon.Ability.EvoCount += 1;
 		CloseSlime ();
 		UI000_Common.Inst.OpenAlphaMask (0.5f, 1, null);
 		GameMain.Inst.MonDetailFromState = MonDetailFrom.UI018_EatCatchMon_GetNewMon;
-		UI009_MemberDetials.Inst.Open (NewMons, true);
+		UI009_MemberDetials.Inst.Open (OriginMon, true);
 	}
 
 	/// <summary>
@@ -1271,18 +1275,18 @@ public class UI012_EatMain : MonoBehaviour {
 			fx1.transform.localPosition = Vector3.zero;
 			fx1.transform.localScale = new Vector3 (1f / Slime.transform.localScale.x, 1f / Slime.transform.localScale.y, 1f / Slime.transform.localScale.z);
 		}
-		var Parent = fx1.transform.Find ("EatItem_99");
+		var Parent = fx1 != null ? fx1.transform.Find ("EatItem_99") : null;
 		//吸收怪物
 		GameObject MonD = GameMain.Inst.GetModel ("Models/Monster", OriginMon.MData.Model);
-		yield return null;
-		ItemObjs.Add (MonD);
-		MonD.transform.parent = Parent.transform;
-		MonD.layer = Slime.layer;
-		MonD.transform.localPosition = Vector3.zero;
-		MonD.transform.localScale = Vector3.one;
 		if (MonD == null) {
 			MonD = GameMain.Inst.GetModel ("Models/Monster", "monster_071");
 		}
+		yield return null;
+		ItemObjs.Add (MonD);
+		MonD.transform.parent = Parent;
+		MonD.layer = Slime.layer;
+		MonD.transform.localPosition = Vector3.zero;
+		MonD.transform.localScale = Vector3.one;
 		MonD.SetActive (true);
 		if (fx != null) {
 			fx.gameObject.SetActive (true);
@@ -1384,18 +1388,18 @@ public class UI012_EatMain : MonoBehaviour {
 			fx1.transform.localPosition = Vector3.zero;
 			fx1.transform.localScale = new Vector3 (1f / Slime.transform.localScale.x, 1f / Slime.transform.localScale.y, 1f / Slime.transform.localScale.z);
 		}
-		var Parent = fx1.transform.Find ("EatItem_99");
+		var Parent = fx1 != null ? fx1.transform.Find ("EatItem_99") : null;
 		//吸收怪物
 		GameObject MonD = GameMain.Inst.GetModel ("Models/Monster", OriginMon.MData.Model);
-		yield return null;
-		ItemObjs.Add (MonD);
-		MonD.transform.parent = Parent.transform;
-		MonD.layer = Slime.layer;
-		MonD.transform.localPosition = Vector3.zero;
-		MonD.transform.localScale = Vector3.one;
 		if (MonD == null) {
 			MonD = GameMain.Inst.GetModel ("Models/Monster", "monster_071");
 		}
+		yield return null;
+		ItemObjs.Add (MonD);
+		MonD.transform.parent = Parent;
+		MonD.layer = Slime.layer;
+		MonD.transform.localPosition = Vector3.zero;
+		MonD.transform.localScale = Vector3.one;
 		MonD.SetActive (true);
 		if (fx != null) {
 			fx.gameObject.SetActive (true);
@@ -1503,16 +1507,15 @@ public class UI012_EatMain : MonoBehaviour {
 		//吸收素材動畫
 		ItemObjs = new List<GameObject> ();
 		for (int i = 0; i < LastMaterialItems.Count; i++) {
-			// The model is added to ItemObjs before the null fallback, so a missing model leaves
-			// null in the list, which the animation then uses.
+			// A missing model is replaced before it is added to ItemObjs, which the animation uses.
 			if (LastMaterialItems [i].IData.ID == 0) {
 				continue;
 			}
 			GameObject MonD = GameMain.Inst.GetModel ("Models/Item", LastMaterialItems [i].Art3D);
-			ItemObjs.Add (MonD);
 			if (MonD == null) {
 				MonD = GameMain.Inst.GetModel ("Models/Item", "i_50005");
 			}
+			ItemObjs.Add (MonD);
 			MonD.SetActive (false);
 		}
 		// The coroutine puts models under fx1 children in list order. fx1 needs at least as many
@@ -1560,11 +1563,11 @@ public class UI012_EatMain : MonoBehaviour {
 		}
 		int counter = 0;
 		for (int i = 0; i < ItemObjs.Count; i++) {
-			var Parent = fx1.transform.GetChild (counter);
+			var Parent = fx1 != null ? fx1.transform.GetChild (counter) : null;
 			//吸收素材材料動畫 驅除
 			ItemObjs[i].SetActive (true);
 			GameObject MonD = ItemObjs [i];
-			MonD.transform.parent = Parent.transform;
+			MonD.transform.parent = Parent;
 			MonD.layer = Slime.layer;
 			MonD.transform.localPosition = Vector3.zero;
 			MonD.transform.localScale = Vector3.one;

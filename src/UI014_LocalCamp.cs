@@ -633,6 +633,9 @@ public class UI014_LocalCamp : MonoBehaviour {
         {
             MissionData data = DataTableManager.GetMissionData(GameMain.saveData.MissionActionRecord[i]);
 
+            // A saved mission the table no longer holds is skipped, as Init does.
+            if (data == null)
+                continue;
             //沒任務
             if (data.Type == MissionConditionType.HasNoWork)
             {
@@ -665,9 +668,10 @@ public class UI014_LocalCamp : MonoBehaviour {
                 }
             }
             //進入X區域
+            // Type 4 is also the capture mission, counted up to Param as the mission card does.
             else if (data.Type == MissionConditionType.EnterArea)
             {
-                if (GameMain.saveData.MissionCourseRecord[i] == 1)
+                if (GameMain.saveData.MissionCourseRecord[i] == data.Param)
                 {
                     return true;
                 }

@@ -43,6 +43,9 @@ public class UI015_MissionList : MonoBehaviour
         // Cards are named after the mission ID, so the confirm button finds its mission.
         for (int i = 0; i < GameMain.saveData.MissionActionRecord.Count; i++)
         {
+            // A saved mission the table no longer holds gets no card.
+            if (DataTableManager.GetMissionData(GameMain.saveData.MissionActionRecord[i]) == null)
+                continue;
             GameObject card = NGUITools.AddChild(MissionGrid.gameObject, SlotInst);
             card.name = GameMain.saveData.MissionActionRecord[i].ToString();
             card.SetActive(true);

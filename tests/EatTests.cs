@@ -207,6 +207,14 @@ public class EatTests
             game.Run("wait 1");
             Assert.Contains("Board/TitleLabel: Level up!", game.Run("show UI Root/UI028_LevelUpPanel"));
         }
+
+        // A goblin fang has no model of its own: the stand-in model is eaten.
+        using (Game game = OpenEat(s => AddItem(s, 900, 53200, 1)))
+        {
+            string log = game.Run("call UI012_EatMain.MaterialOpen", "wait 0.5", "call UI013_EatMaterialEdit.ItemClick Bag/Grid/900",
+                "call UI013_EatMaterialEdit.ConfirmClick", "wait 4");
+            Assert.DoesNotContain("Exception", log);
+        }
     }
 
     [Fact]
@@ -265,15 +273,19 @@ public class EatTests
             game.Run("wait 8");
             Assert.Equal(1, owned.Ability.EvoCount);
             Assert.Equal(count, GameMain.Inst.PlayerPack.Count);
+            // The details show the owned monster with its plus.
+            Assert.Contains("IncLabel: 1", game.Run("show UI Root/UI009_MemberDetials /RightInfo"));
         }
 
-        // Without talent, rarity 2 captures on a roll of 10 - 4 = 6 or less.
+        // Without talent, rarity 2 captures on a roll of 10 - 4 = 6 or less. A model that can't be
+        // loaded is eaten as the stand-in model.
         using (Game game = OpenEat(s => AddCatch(s, 900, 10042)))
         {
             int count = GameMain.Inst.PlayerPack.Count;
+            DataTableManager.GetMonsterData(10042).Model = "monster_none";
             UnityEngine.Random.InitState(SeedWhere(1, 101, r => r == 7));
             UI012_EatMain.Inst.ToRetrive(GameMain.Inst.CatchPack[900]);
-            game.Run("wait 4");
+            Assert.DoesNotContain("Exception", game.Run("wait 4"));
             Assert.False(GameMain.Inst.CatchPack.ContainsKey(900));
             Assert.Equal(count, GameMain.Inst.PlayerPack.Count);
             Assert.True(UI012_EatMain.Inst.gameObject.activeSelf);

@@ -138,6 +138,30 @@ public class ServicesTests
     }
 
     [Fact]
+    public void MissionCardsSkipAMissionTheTableLacksAndACaptureCountsUpToItsTarget()
+    {
+        // A save holding a mission (199) the table no longer has, and a capture (105) one short.
+        using (Game game = Town(s =>
+            {
+                s.MissionActionRecord.AddRange(new ushort[] { 199, 105 });
+                s.MissionCourseRecord.AddRange(new ushort[] { 0, 1 });
+            }))
+        {
+            DataTableManager.GetMissionData(105).Param = 2;
+            string shown = game.Run("call UI014_LocalCamp.OpenMission", "show UI Root/UI015_MissionList");
+            Assert.DoesNotContain("Exception", shown);
+            Assert.DoesNotContain("Grid/199", shown);
+            Assert.DoesNotContain("Grid/105/Confirm", shown);
+
+            UI015_MissionList.AddMissionCourse(EnumMissionType.Capture, 10003, 1);
+            shown = game.Run("call UI015_MissionList.Close", "call UI014_LocalCamp.OpenMission", "show UI Root/UI015_MissionList");
+            Assert.Contains("Grid/105/Confirm", shown);
+            Assert.DoesNotContain("Exception", game.Run("call UI015_MissionList.ConfirmClick Missions/Grid/105"));
+            Assert.Equal(new List<ushort> { 105 }, GameMain.saveData.MissionCompleteRecord);
+        }
+    }
+
+    [Fact]
     public void AbilityTeacherTeachesAChosenBookAndUsesItUp()
     {
         using (Game game = Town(s => s.NewTeachIsOvered_9 = false))
