@@ -44,12 +44,13 @@ public class UI015_MissionList : MonoBehaviour
         for (int i = 0; i < GameMain.saveData.MissionActionRecord.Count; i++)
         {
             // A saved mission the table no longer holds gets no card.
-            if (DataTableManager.GetMissionData(GameMain.saveData.MissionActionRecord[i]) == null)
+            MissionData mData = DataTableManager.GetMissionData(GameMain.saveData.MissionActionRecord[i]);
+            if (mData == null)
                 continue;
             GameObject card = NGUITools.AddChild(MissionGrid.gameObject, SlotInst);
             card.name = GameMain.saveData.MissionActionRecord[i].ToString();
             card.SetActive(true);
-            card.GetComponent<MissionSlot>().Init(DataTableManager.GetMissionData(GameMain.saveData.MissionActionRecord[i]));
+            card.GetComponent<MissionSlot>().Init(mData);
         }
         EmptyLabel.gameObject.SetActive(GameMain.saveData.MissionActionRecord.Count == 0);
         MissionGrid.repositionNow = true;
