@@ -26,13 +26,10 @@ public class PlayerBaseUnit{
     // 配置一個Player
     public static PlayerBaseUnit CreatePlayer(uint ID)
     {
-        PlayerBaseUnit tempPlayer;
-
         // The player pack is keyed by monster ID, so there is at most one per species and repeat
         // calls return the same object.
         if(GameMain.Inst.PlayerPack.ContainsKey(ID))
         {
-            tempPlayer = GameMain.Inst.PlayerPack[ID];
             return GameMain.Inst.PlayerPack[ID];
         }
         else
@@ -93,11 +90,9 @@ public class PlayerBaseUnit{
     //-------捕獲的怪物-----//
     public static PlayerBaseUnit CreateCatchPlayer(uint ID)
     {
-        PlayerBaseUnit tempPlayer;
         // The catch pack is keyed by UID, but this looks up the ID argument there first.
         if(GameMain.Inst.CatchPack.ContainsKey(ID))
         {
-            tempPlayer = GameMain.Inst.CatchPack[ID];
             return GameMain.Inst.CatchPack[ID];
         }
         else
@@ -265,16 +260,15 @@ public class PlayerBaseUnit{
     {
         uint tempToExp = ToolLevelTransExp (lv);
         // Experience still missing from the current fill, e.g. cost 100 at Amount 0.4 leaves 60.
-        uint tempText = (uint)( (float)tempToExp * (1 - Amount));
-        if(tempText <= AddExp)
+        uint missingExp = (uint)(tempToExp * (1 - Amount));
+        if(missingExp <= AddExp)
         {
             return 1;
         }
         else
         {
             // E.g. cost 100, Amount 0.4 and AddExp 30 gives (30 + 40) / 100 = 0.7.
-            float tempFlo = (float)((float)AddExp + ((float)tempToExp * Amount)) / (float)tempToExp;                        
-            return tempFlo;
+            return (AddExp + tempToExp * Amount) / tempToExp;
         }
     }
 
@@ -323,8 +317,7 @@ public class PlayerBaseUnit{
 
                 if(tempIntlv >= TargetLevel)
                 {
-                    float tempFlo = (float)RestExp / (float)ToolLevelTransExp(TargetLevel);                   
-                    return tempFlo;
+                    return (float)RestExp / ToolLevelTransExp(TargetLevel);
                 }
                 else
                 {
@@ -343,9 +336,7 @@ public class PlayerBaseUnit{
     {
         uint tempMaxExp = ToolLevelTransExp(Ability.Lv);
         // uint: currentExp above the level cost wraps around to a very large number.
-        uint tempRestExp = tempMaxExp - Ability.currentExp;
-        
-        return tempRestExp;      
+        return tempMaxExp - Ability.currentExp;
     }
 
     public int ExpTransLevel(uint exp)
@@ -418,8 +409,7 @@ public class PlayerBaseUnit{
         tempResult += Ability.EvoCount * 3;
         // Each tier adds 15% and each evolution 3% of the base, e.g. tier 1 and 5 evolutions on
         // 150 gives 150 + 45 = 195.
-        int num = ((int)(((float)tempResult) / 100f * ((float)tempBaseValue)));
-        return( tempBaseValue + num );      
+        return( tempBaseValue + (int)(tempResult / 100f * tempBaseValue) );      
     }
 
     public int GetHp()
@@ -457,8 +447,7 @@ public class PlayerBaseUnit{
         //m101是150,15的話是基礎值的10%
         tempResult += Ability.EvoCount * 3;
         // Same percent bonus as attack: 15 per tier plus 3 per evolution.
-        int num = (int)((float)tempResult / 100f * (float)tempBaseValue);
-        return( tempBaseValue + num);      
+        return( tempBaseValue + (int)(tempResult / 100f * tempBaseValue));      
     }
 
     
