@@ -285,19 +285,19 @@ public class BattleMain : MonoBehaviour
             // logs a message and leaves the monster out of the battle.
             switch (Player.MData.Occupation)
             {
-                case 1:
+                case (byte)MonsterOccupation.Warrior:
                     Unit = obj.AddComponent<WarriorUnit>();
                     break;
-                case 2:
+                case (byte)MonsterOccupation.Lancer:
                     Unit = obj.AddComponent<LancersUnit>();
                     break;
-                case 4:
+                case (byte)MonsterOccupation.Shield:
                     Unit = obj.AddComponent<ShieldUnit>();
                     break;
-                case 3:
+                case (byte)MonsterOccupation.Archer:
                     Unit = obj.AddComponent<ArcharUnit>();
                     break;
-                case 5:
+                case (byte)MonsterOccupation.Magic:
                     Unit = obj.AddComponent<MagicUnit>();
                     break;
             }
@@ -711,23 +711,23 @@ public class BattleMain : MonoBehaviour
     /// </summary>
     public int OccuTransWalk(byte occupation)
     {
-        if (occupation == 1)
+        if (occupation == (byte)MonsterOccupation.Warrior)
         {
             return 2;
         }
-        else if (occupation == 2)
+        else if (occupation == (byte)MonsterOccupation.Lancer)
         {
             return 1;
         }
-        else if (occupation == 4)
+        else if (occupation == (byte)MonsterOccupation.Shield)
         {
             return 2;
         }
-        else if (occupation == 3)
+        else if (occupation == (byte)MonsterOccupation.Archer)
         {
             return 1;
         }
-        else if (occupation == 5)
+        else if (occupation == (byte)MonsterOccupation.Magic)
         {
             return 1;
         }

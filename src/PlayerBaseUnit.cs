@@ -118,9 +118,9 @@ public class PlayerBaseUnit{
     public int MoveCount()
     {
         // Occupations 1, 2 and 4 move 2 tiles; 3 and 5 move 1; anything else 0.
-        if(MData.Occupation == 1 || MData.Occupation == 2 || MData.Occupation == 4)
+        if(MData.Occupation == (byte)enumMonsterOccupation.Fighter || MData.Occupation == (byte)enumMonsterOccupation.Spearman || MData.Occupation == (byte)enumMonsterOccupation.Defender)
             return 2;
-        else if(MData.Occupation == 3 || MData.Occupation == 5)
+        else if(MData.Occupation == (byte)enumMonsterOccupation.Scout || MData.Occupation == (byte)enumMonsterOccupation.Mage)
             return 1;
         else
             return 0;
@@ -128,11 +128,11 @@ public class PlayerBaseUnit{
 
     public string MoveGraphisStr()
     {
-        if(MData.Occupation == 1 || MData.Occupation == 4)
+        if(MData.Occupation == (byte)enumMonsterOccupation.Fighter || MData.Occupation == (byte)enumMonsterOccupation.Defender)
         {
             return "icons_move_fighter_defender";
         }
-        else if(MData.Occupation == 2 || MData.Occupation == 3 || MData.Occupation == 5)
+        else if(MData.Occupation == (byte)enumMonsterOccupation.Spearman || MData.Occupation == (byte)enumMonsterOccupation.Scout || MData.Occupation == (byte)enumMonsterOccupation.Mage)
         {
             return "icons_move_shooter_mage_spearman";
         }
@@ -142,19 +142,19 @@ public class PlayerBaseUnit{
 
     public string AtkGraphisStr()
     {
-        if(MData.Occupation == 1 || MData.Occupation == 4)
+        if(MData.Occupation == (byte)enumMonsterOccupation.Fighter || MData.Occupation == (byte)enumMonsterOccupation.Defender)
         {
             return "icons_range_fighter_defender";
         }
-        else if(MData.Occupation == 2)
+        else if(MData.Occupation == (byte)enumMonsterOccupation.Spearman)
         {
             return "icons_range_spearman";
         }
-        else if(MData.Occupation == 3)
+        else if(MData.Occupation == (byte)enumMonsterOccupation.Scout)
         {
             return "icons_range_shooter";
         }
-        else if(MData.Occupation == 5)
+        else if(MData.Occupation == (byte)enumMonsterOccupation.Mage)
         {
             return "icons_range_mage";
         }
@@ -163,23 +163,23 @@ public class PlayerBaseUnit{
 
     public string OccupationStr()
     {
-        if(MData.Occupation == 1)
+        if(MData.Occupation == (byte)enumMonsterOccupation.Fighter)
         {
             return DataTableManager.GetTableString(50003);
         }
-        else if(MData.Occupation == 4)
+        else if(MData.Occupation == (byte)enumMonsterOccupation.Defender)
         {
             return DataTableManager.GetTableString(50006);
         }
-        else if(MData.Occupation == 2)
+        else if(MData.Occupation == (byte)enumMonsterOccupation.Spearman)
         {
             return DataTableManager.GetTableString(50004);
         }
-        else if(MData.Occupation == 3)
+        else if(MData.Occupation == (byte)enumMonsterOccupation.Scout)
         {
             return DataTableManager.GetTableString(50005);
         }
-        else if(MData.Occupation == 5)
+        else if(MData.Occupation == (byte)enumMonsterOccupation.Mage)
         {
             return DataTableManager.GetTableString(50007);
         }

@@ -1499,15 +1499,15 @@ public class StageInfo : MonoBehaviour
                 model = GameMain.Inst.GetModel("Models/Monster", "monster_071");
 
             CharacterUnit enemy = null;
-            if (baseUnit.MData.Occupation == 1)
+            if (baseUnit.MData.Occupation == (byte)MonsterOccupation.Warrior)
                 enemy = model.AddComponent<WarriorUnit>();
-            else if (baseUnit.MData.Occupation == 2)
+            else if (baseUnit.MData.Occupation == (byte)MonsterOccupation.Lancer)
                 enemy = model.AddComponent<LancersUnit>();
-            else if (baseUnit.MData.Occupation == 4)
+            else if (baseUnit.MData.Occupation == (byte)MonsterOccupation.Shield)
                 enemy = model.AddComponent<ShieldUnit>();
-            else if (baseUnit.MData.Occupation == 3)
+            else if (baseUnit.MData.Occupation == (byte)MonsterOccupation.Archer)
                 enemy = model.AddComponent<ArcharUnit>();
-            else if (baseUnit.MData.Occupation == 5)
+            else if (baseUnit.MData.Occupation == (byte)MonsterOccupation.Magic)
                 enemy = model.AddComponent<MagicUnit>();
 
             if (enemy == null)
@@ -1524,7 +1524,7 @@ public class StageInfo : MonoBehaviour
                 // The first enemy always stands on tile 8, whatever its occupation.
                 tileIndex = 8;
             }
-            else if (baseUnit.MData.Occupation == 1 || baseUnit.MData.Occupation == 2 || baseUnit.MData.Occupation == 4)
+            else if (baseUnit.MData.Occupation == (byte)MonsterOccupation.Warrior || baseUnit.MData.Occupation == (byte)MonsterOccupation.Lancer || baseUnit.MData.Occupation == (byte)MonsterOccupation.Shield)
             {
                 // The loop scans a snapshot, but the index matches the live list because it breaks
                 // right after RemoveAt. The taken slot is removed so later enemies of the same
@@ -1540,7 +1540,7 @@ public class StageInfo : MonoBehaviour
                     }
                 }
             }
-            else if (baseUnit.MData.Occupation == 3 || baseUnit.MData.Occupation == 5)
+            else if (baseUnit.MData.Occupation == (byte)MonsterOccupation.Archer || baseUnit.MData.Occupation == (byte)MonsterOccupation.Magic)
             {
                 byte[] places = ArcharPlaceTileNumber.ToArray();
                 for (int i = 0; i < places.Length; i++)
