@@ -21,17 +21,17 @@ public class MagicUnit : CharacterUnit {
 
         // The range is two rings: the unit's direct neighbours, then the neighbours of each of
         // those. The unit's own tile, a neighbour of every first-ring cell, is left out.
-        List<HexCell> result1 = Cell.GetNeighbours(new List<HexCell>(Tileslist));
+        List<HexCell> firstRing = Cell.GetNeighbours(new List<HexCell>(Tileslist));
 
-        List<HexCell> result2 = new List<HexCell>();
+        List<HexCell> range = new List<HexCell>();
 
-        for (int i = 0; i < result1.Count; i++) {
-            List<HexCell> tempresult = result1[i].GetNeighbours(new List<HexCell>(Tileslist));
-            for (int j = 0; j < tempresult.Count; j++) {
+        for (int i = 0; i < firstRing.Count; i++) {
+            List<HexCell> ringNeighbours = firstRing[i].GetNeighbours(new List<HexCell>(Tileslist));
+            for (int j = 0; j < ringNeighbours.Count; j++) {
                 // A tile reached from two first-ring cells is kept once, so a unit standing on it
                 // is not added twice.
-                if (!result2.Contains(tempresult[j]) && tempresult[j] != Cell) {
-                    result2.Add(tempresult[j]);
+                if (!range.Contains(ringNeighbours[j]) && ringNeighbours[j] != Cell) {
+                    range.Add(ringNeighbours[j]);
                 }
             }
         }
@@ -39,10 +39,10 @@ public class MagicUnit : CharacterUnit {
         // Players and enemies are both checked, so allies inside the two-ring area are returned as
         // well as enemies.
         for (int i = 0; i < Unitlist.Count; i++) {
-            CharacterUnit tempU = Unitlist[i];
-            for (int j = 0; j < result2.Count; j++) {
-                if (tempU.Cell == result2[j]) {
-                    Returnlist.Add(tempU);
+            CharacterUnit unit = Unitlist[i];
+            for (int j = 0; j < range.Count; j++) {
+                if (unit.Cell == range[j]) {
+                    Returnlist.Add(unit);
                 }
             }
         }
@@ -58,16 +58,16 @@ public class MagicUnit : CharacterUnit {
 
         // Movement is one step, to adjacent cells that pass IsCellCanPut. Maps is copied so the
         // caller's list is left unchanged.
-        List<HexCell> List1 = Cell.GetNeighbours(new List<HexCell>(Maps)).FindAll(IsCellCanPut);
-        List<HexCell> List2 = new List<HexCell>();
+        List<HexCell> neighbours = Cell.GetNeighbours(new List<HexCell>(Maps)).FindAll(IsCellCanPut);
+        List<HexCell> moveHoles = new List<HexCell>();
 
-        for (int i = 0; i < List1.Count; i++) {
-            if (!List2.Contains(List1[i])) {
-                List2.Add(List1[i]);
+        for (int i = 0; i < neighbours.Count; i++) {
+            if (!moveHoles.Contains(neighbours[i])) {
+                moveHoles.Add(neighbours[i]);
             }
         }
 
-        return List2;
+        return moveHoles;
     }
 
     /// <summary>
