@@ -71,7 +71,7 @@ public class BattleMain : MonoBehaviour
                 Objectlist.AddRange(StageInfo.Inst.Players);
             }
 
-            CharacterUnit result = Objectlist.Find(
+            return Objectlist.Find(
                 delegate(CharacterUnit x){
                     if(x.PBData.Ability.UID == CurrentSelectMonsterUID)
                     {
@@ -81,8 +81,6 @@ public class BattleMain : MonoBehaviour
                     return false;
                 }
                 );
-
-            return result;
         }
     }
 
@@ -255,12 +253,12 @@ public class BattleMain : MonoBehaviour
         SlimeObj = UI012_EatMain.Inst.GetSlimeForData();
         // Every battle places the slime at tile index 15 with ListIndex 999, so it never matches a
         // party slot index. This needs at least 16 tiles.
-        PlayerBaseUnit Player1 = PlayerBaseUnit.CreateEnemyPlayer(10000);
+        PlayerBaseUnit SlimePlayer = PlayerBaseUnit.CreateEnemyPlayer(10000);
         SlimeUnit Sunit = SlimeObj.AddComponent<SlimeUnit>();
         Sunit.CharacterFaction = Faction.Player;
         Sunit.ListIndex = 999;
         Sunit.Cell = StageInfo.Inst.Tiles[15];
-        Sunit.Init(Player1);
+        Sunit.Init(SlimePlayer);
         StageInfo.Inst.Players.Add(Sunit);
 
         List<uint> Monsters = GameMain.Inst.Partys[GameMain.saveData.NowPartyIndex];
@@ -378,11 +376,11 @@ public class BattleMain : MonoBehaviour
                 fx.gameObject.SetActive(false);
 
             // 屬性光暈
-            ushort intAtt = 9900;
-            intAtt += MD.Attribute;
+            ushort auraID = 9900;
+            auraID += MD.Attribute;
             // The aura particle ID is 9900 plus the attribute. Unlike the skill particles, the
             // result is not checked for null here.
-            ParticlePool.Inst.LoadParticle((ushort)intAtt).gameObject.SetActive(false);
+            ParticlePool.Inst.LoadParticle(auraID).gameObject.SetActive(false);
         }
 
         for (int i = 0; i < StageInfo.Inst.Players.Count; i++)
@@ -422,9 +420,9 @@ public class BattleMain : MonoBehaviour
                 fx.gameObject.SetActive(false);
 
             // 屬性光暈
-            ushort intAtt = 9900;
-            intAtt += MD.Attribute;
-            ParticlePool.Inst.LoadParticle((ushort)intAtt).gameObject.SetActive(false);
+            ushort auraID = 9900;
+            auraID += MD.Attribute;
+            ParticlePool.Inst.LoadParticle(auraID).gameObject.SetActive(false);
         }
 
         for (int i = 0; i < StageInfo.Inst.Enemys.Count; i++)
@@ -465,9 +463,9 @@ public class BattleMain : MonoBehaviour
                 fx.gameObject.SetActive(false);
 
             // 屬性光暈
-            ushort intAtt = 9900;
-            intAtt += MD.Attribute;
-            ParticlePool.Inst.LoadParticle((ushort)intAtt).gameObject.SetActive(false);
+            ushort auraID = 9900;
+            auraID += MD.Attribute;
+            ParticlePool.Inst.LoadParticle(auraID).gameObject.SetActive(false);
         }
     }
 
@@ -677,8 +675,7 @@ public class BattleMain : MonoBehaviour
             }
 
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-            string[] m = new string[] { "tile", "bgstage", "npc" };
-            int layer = LayerMask.GetMask(m);
+            int layer = LayerMask.GetMask(new string[] { "tile", "bgstage", "npc" });
             RaycastHit hit;
             // Only the tile, bgstage and npc layers are hit, within 100 units. ClickTile gets the
             // world hit point, not a cell.
