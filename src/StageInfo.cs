@@ -1584,21 +1584,21 @@ public class StageInfo : MonoBehaviour
         }
     }
 
-    public void RemovePlayer(CharacterUnit Inst)
+    public void RemovePlayer(CharacterUnit unit)
     {
-        StartCoroutine(DeadExplosion(Inst));
-        if (!Players.Contains(Inst))
+        StartCoroutine(DeadExplosion(unit));
+        if (!Players.Contains(unit))
         {
             print("死掉的對象不在players列單裡");
             return;
         }
 
-        Inst.Cell.IsTaken = false;
-        Inst.gameObject.SetActive(false);
-        Inst.Cell = null;
-        Players.RemoveAll(x => x == Inst);
-        UI003_Battle.Inst.SetCharacterInfo(Inst);
-        UI003_Battle.Inst.SetPlayerToDead(Inst);
+        unit.Cell.IsTaken = false;
+        unit.gameObject.SetActive(false);
+        unit.Cell = null;
+        Players.RemoveAll(x => x == unit);
+        UI003_Battle.Inst.SetCharacterInfo(unit);
+        UI003_Battle.Inst.SetPlayerToDead(unit);
         // Losing a unit refunds the player 1 AP, capped at APPoint_Max.
         if (APPoint_Cur + 1 >= APPoint_Max)
             APPoint_Cur = APPoint_Max;
@@ -1607,38 +1607,38 @@ public class StageInfo : MonoBehaviour
         UI003_Battle.Inst.ResetAPPoint();
     }
 
-    public void RemoveEnemy(CharacterUnit Inst)
+    public void RemoveEnemy(CharacterUnit unit)
     {
         if (UI030_NewLession.Inst != null && !GameMain.saveData.NewTeachIsOvered_1 && UI030_NewLession.Inst.CurrentLession == "1_4_1")
             UI030_NewLession.Inst.Open("1_5");
 
-        StartCoroutine(DeadExplosion(Inst));
+        StartCoroutine(DeadExplosion(unit));
         for (int i = 0; i < Enemys.Count; i++)
         {
             // Units are matched by ListIndex, the spawn order assigned in InitEnemy, to hide that
             // enemy's HP bar.
-            if (Inst.ListIndex == Enemys[i].ListIndex)
+            if (unit.ListIndex == Enemys[i].ListIndex)
                 Enemys[i].Hp_Inst.SetActive(false);
         }
-        Inst.Cell.IsTaken = false;
-        Inst.Cell = null;
-        Enemys.RemoveAll(x => x == Inst);
+        unit.Cell.IsTaken = false;
+        unit.Cell = null;
+        Enemys.RemoveAll(x => x == unit);
 
         // Kill counts are kept per monster data ID, not per unit.
-        if (BattleMain.Inst.KillMonsters.ContainsKey(Inst.MData.ID))
-            BattleMain.Inst.KillMonsters[Inst.MData.ID]++;
+        if (BattleMain.Inst.KillMonsters.ContainsKey(unit.MData.ID))
+            BattleMain.Inst.KillMonsters[unit.MData.ID]++;
         else
-            BattleMain.Inst.KillMonsters.Add(Inst.MData.ID, 1);
+            BattleMain.Inst.KillMonsters.Add(unit.MData.ID, 1);
 
-        Inst.gameObject.SetActive(false);
-        UI003_Battle.Inst.SetPlayerToDead(Inst);
+        unit.gameObject.SetActive(false);
+        UI003_Battle.Inst.SetPlayerToDead(unit);
         // Each enemy death gives the opponent 1 AP, capped at 6.
         if (AIPlayer.Inst.APPoint_Cur >= 5)
             AIPlayer.Inst.APPoint_Cur = 6;
         else
             AIPlayer.Inst.APPoint_Cur++;
         UI003_Battle.Inst.ResetAPPoint();
-        StartCoroutine(EnemyDeadDropItem(Inst));
+        StartCoroutine(EnemyDeadDropItem(unit));
     }
 
     public IEnumerator DeadExplosion(CharacterUnit unit)
