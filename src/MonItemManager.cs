@@ -4,7 +4,6 @@ using System.Linq;
 using System;
 using System.Collections.Generic;
 using Object = UnityEngine.Object;
-using Math = UnityEngine.Mathf;
 
 public class MonItemManager : MonoBehaviour
 {
@@ -83,16 +82,16 @@ public class MonItemManager : MonoBehaviour
             {
                 // Hit-testing by distance from the pointer's world position: the first active slot
                 // within 0.64 units with a nonzero UID receives the event.
-                Vector3 v3 = UICamera.currentCamera.ScreenToWorldPoint(Input.mousePosition);
+                Vector3 pointerPos = UICamera.currentCamera.ScreenToWorldPoint(Input.mousePosition);
                 for (int i = 0; i < _MonItemSlots.Count; i++)
                 {
                     if (_MonItemSlots[i].gameObject.activeSelf)
-                        if ((_MonItemSlots[i].transform.position - v3).magnitude < 0.64f
+                        if ((_MonItemSlots[i].transform.position - pointerPos).magnitude < 0.64f
                             && _MonItemSlots[i].UID != 0)
                         {
                             // The pressed unit is kept so that the following release can report
                             // it.
-                            TempIU = _MonItemSlots[i].mUnit;
+                            PressedUnit = _MonItemSlots[i].mUnit;
                             if (onItemPress != null)
                                 onItemPress(_MonItemSlots[i].mUnit);
 
@@ -179,17 +178,17 @@ public class MonItemManager : MonoBehaviour
         {
             // Slots more than 2 world units above or below the origin are deactivated while the
             // panel scrolls. The tap and long-press hit tests skip inactive slots.
-            _MonItemSlots[i].gameObject.SetActive(Math.Abs(_MonItemSlots[i].transform.position.y) < 2);
+            _MonItemSlots[i].gameObject.SetActive(Mathf.Abs(_MonItemSlots[i].transform.position.y) < 2);
         }
     }
 
     public void ItemClick()
     {
-        Vector3 v3 = UICamera.currentCamera.ScreenToWorldPoint(Input.mousePosition);
+        Vector3 pointerPos = UICamera.currentCamera.ScreenToWorldPoint(Input.mousePosition);
         for (int i = 0; i < _MonItemSlots.Count; i++)
         {
             if (_MonItemSlots[i].gameObject.activeSelf)
-            if ((_MonItemSlots[i].transform.position - v3).magnitude < 0.64f
+            if ((_MonItemSlots[i].transform.position - pointerPos).magnitude < 0.64f
                 && _MonItemSlots[i].UID != 0)
             {
                 if (onItemClick != null)
@@ -206,14 +205,14 @@ public class MonItemManager : MonoBehaviour
         PressStartTimer = 0;
     }
 
-    PlayerBaseUnit TempIU;
+    PlayerBaseUnit PressedUnit;
     public void ItemRelease()
     {
         PressStart = false;
         if (onItemRelease != null)
         {
-            onItemRelease(TempIU);
-            TempIU = null;
+            onItemRelease(PressedUnit);
+            PressedUnit = null;
         }
     }
 
@@ -375,18 +374,18 @@ public class MonItemManager : MonoBehaviour
 
     public List<ItemUnit> FindItemsByID(ushort ID)
     {
-        List<ItemUnit> mList = new List<ItemUnit>();
+        List<ItemUnit> stacks = new List<ItemUnit>();
 
         foreach (ItemUnit item in GameMain.Inst.ItemPack.Values)
         {
             if (item.ID == ID)
             {
-                mList.Add(item);
+                stacks.Add(item);
             }
         }
 
         // Stacks are returned with the smallest amount first.
-        return mList.OrderBy(i => i.Amount).ToList();
+        return stacks.OrderBy(i => i.Amount).ToList();
     }
 
     public bool UseItem(uint uid, ref ItemUnit refItem)
