@@ -369,7 +369,7 @@ public class UI004_BattleTeam : MonoBehaviour
         //體力
         HeartLabel.text = GameMain.saveData.Hp.ToString();
         // The stamina cap is always shown as 10. It is not read from save data.
-        HeartMaxLabel.text = "/" + 10.ToString();
+        HeartMaxLabel.text = "/" + GameMain.SLIME_HP_LIMIT.ToString();
         MoveMaxLabel.text = "/" + GameMain.saveData.EnergyLimitValue.ToString();
 
         //單位按鈕
@@ -388,7 +388,7 @@ public class UI004_BattleTeam : MonoBehaviour
         CharacModels = new List<GameObject>();
 
         //加入之前的角色並開啟
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < GameMain.TEAM_LIMIT; i++)
         {
             List<uint> Party = GameMain.Inst.Partys[i];
             for (int j = 0; j < Party.Count; j++)
@@ -544,15 +544,15 @@ public class UI004_BattleTeam : MonoBehaviour
     public void RotateTeam(bool MoveTo)
     {
         //目前隊伍數量
-        uint MemberCount = 0;
+        uint MemberIdSum = 0;
         // The member ids are summed only to test for an empty party. A total of 0 means every slot
         // is 0, so there is nothing to rotate.
         for (int i = 0; i < GameMain.Inst.Partys[CurrentPartyIndex].Count; i++)
         {
-            MemberCount += GameMain.Inst.Partys[CurrentPartyIndex][i];
+            MemberIdSum += GameMain.Inst.Partys[CurrentPartyIndex][i];
         }
 
-        if (IsMoveing || MemberCount ==0)
+        if (IsMoveing || MemberIdSum ==0)
             return;
 
         IsMoveing = true;
@@ -563,7 +563,7 @@ public class UI004_BattleTeam : MonoBehaviour
         // example, index 4 forward becomes 0, and index 0 back becomes 4.
         if (MoveTo)
         {
-            if (CurrentInfoCharacterIndex + 1 >= 5)
+            if (CurrentInfoCharacterIndex + 1 >= GameMain.TEAM_MEMBER_COUNT)
             {
                 CurrentInfoCharacterIndex = 0;
             }
@@ -652,12 +652,12 @@ public class UI004_BattleTeam : MonoBehaviour
         List<uint> PartyMembers = GameMain.Inst.Partys[CurrentPartyIndex];
         // CurrentInfoCharacterIndex indexes the party list directly. The party list needs at least
         // five entries for the 0..4 range.
-        uint PartyMemberIndex = PartyMembers[CurrentInfoCharacterIndex];
+        uint PartyMemberId = PartyMembers[CurrentInfoCharacterIndex];
 
         //角色ＵＩ介面改變
-        if (GameMain.Inst.PlayerPack.ContainsKey(PartyMemberIndex))
+        if (GameMain.Inst.PlayerPack.ContainsKey(PartyMemberId))
         {
-            SetCharacterInfo(GameMain.Inst.PlayerPack[PartyMemberIndex]);
+            SetCharacterInfo(GameMain.Inst.PlayerPack[PartyMemberId]);
         }
         else
         {
@@ -699,7 +699,7 @@ public class UI004_BattleTeam : MonoBehaviour
         int beforeIndex = CurrentPartyIndex;
 
         //是否讓目前隨成員不動
-        if (CurrentPartyIndex + 1 >= 3)
+        if (CurrentPartyIndex + 1 >= GameMain.TEAM_LIMIT)
         {
             //不動
             CurrentPartyIndex = 2;
@@ -751,13 +751,13 @@ public class UI004_BattleTeam : MonoBehaviour
             yield return new WaitForSeconds(0.5f);
 
             List<uint> party = GameMain.Inst.Partys[CurrentPartyIndex];
-            uint PartyMemberIndex = party[0];
+            uint PartyMemberId = party[0];
 
             //有此角色
-            if (GameMain.Inst.PlayerPack.ContainsKey(PartyMemberIndex))
+            if (GameMain.Inst.PlayerPack.ContainsKey(PartyMemberId))
             {
                 //  有此角色
-                SetCharacterInfo(GameMain.Inst.PlayerPack[PartyMemberIndex]);
+                SetCharacterInfo(GameMain.Inst.PlayerPack[PartyMemberId]);
             }
             else
             {
@@ -865,13 +865,13 @@ public class UI004_BattleTeam : MonoBehaviour
           
              
             List<uint> party = GameMain.Inst.Partys[CurrentPartyIndex];
-            uint PartyMemberIndex = party[0];
+            uint PartyMemberId = party[0];
 
             //有此角色
-            if (GameMain.Inst.PlayerPack.ContainsKey(PartyMemberIndex))
+            if (GameMain.Inst.PlayerPack.ContainsKey(PartyMemberId))
             {
                 //  有此角色
-                SetCharacterInfo(GameMain.Inst.PlayerPack[PartyMemberIndex]);
+                SetCharacterInfo(GameMain.Inst.PlayerPack[PartyMemberId]);
             }
             else
             {
@@ -1052,10 +1052,10 @@ public class UI004_BattleTeam : MonoBehaviour
 
             CharaInfoAtkLable.text = pbData.GetAtk().ToString();
 
-            SkillData s = DataTableManager.GetSkillData(pbData.MData.Skill1);
-            CharaInfoSkillIcon.spriteName = s.Art;
+            SkillData skill = DataTableManager.GetSkillData(pbData.MData.Skill1);
+            CharaInfoSkillIcon.spriteName = skill.Art;
             CharaInfoSkillName.text = pbData.DetialSkillTitle();
-            CharaInfoSkillDescription.text = DataTableManager.GetTableString(s.Descripts);
+            CharaInfoSkillDescription.text = DataTableManager.GetTableString(skill.Descripts);
 
 
             // The bonus text is hidden only when both Tier and EvoCount are zero.
@@ -1069,12 +1069,12 @@ public class UI004_BattleTeam : MonoBehaviour
                 // The bonus is Tier × 15 plus EvoCount × 3, in percent. For example, Tier 2 with
                 // EvoCount 1 gives 30 + 3 = 33, shown as "+33%". The same value is used for both
                 // HP and ATK.
-                int fillAmount = 0;
-                fillAmount += (pbData.Ability.Tier * 15);
-                fillAmount += (pbData.Ability.EvoCount * 3);
+                int bonusPercent = 0;
+                bonusPercent += (pbData.Ability.Tier * 15);
+                bonusPercent += (pbData.Ability.EvoCount * 3);
 
-                CharaInfoHpTierLable.text = "+" + fillAmount + "%";
-                CharaInfoAtkTierLable.text = "+" + fillAmount + "%";
+                CharaInfoHpTierLable.text = "+" + bonusPercent + "%";
+                CharaInfoAtkTierLable.text = "+" + bonusPercent + "%";
             }
         }
     }
@@ -1161,11 +1161,11 @@ public class UI004_BattleTeam : MonoBehaviour
         List<uint> party = GameMain.Inst.Partys[CurrentPartyIndex];
         // The member shown is the one at the rotated info index. The panel and this lookup always
         // use the same index.
-        uint PartyMemberIndex = party[CurrentInfoCharacterIndex];
+        uint PartyMemberId = party[CurrentInfoCharacterIndex];
 
         // An owned unit opens the detail page. A 0 slot shows the empty-slot message, and any
         // other id that is not in PlayerPack is only logged.
-        if(GameMain.Inst.PlayerPack.ContainsKey(PartyMemberIndex))
+        if(GameMain.Inst.PlayerPack.ContainsKey(PartyMemberId))
         {
             gameObject.SetActive(false);
             UI000_Common.Inst.OpenAlphaMask(0.3f, 1, null);
@@ -1176,15 +1176,15 @@ public class UI004_BattleTeam : MonoBehaviour
             Close3DChara();
 
             //開啟角色詳細頁面
-            UI009_MemberDetials.Inst.Open(GameMain.Inst.PlayerPack[PartyMemberIndex], true);
+            UI009_MemberDetials.Inst.Open(GameMain.Inst.PlayerPack[PartyMemberId], true);
         }
-        else if(PartyMemberIndex == 0)
+        else if(PartyMemberId == 0)
         {
             UI000_Common.Inst.ShowConfirmDialog(DataTableManager.GetTableString(50242), null);
         }
         else
         {
-            print("隊伍沒出現的數字 " + PartyMemberIndex);
+            print("隊伍沒出現的數字 " + PartyMemberId);
         }
         
     }
