@@ -88,7 +88,7 @@ public class UI007_TeamEdit : MonoBehaviour {
 		PlayerLevel.text = GameMain.saveData.Level.ToString();
 		HeartLabel.text = GameMain.saveData.Hp.ToString();
 		// The heart maximum is shown as a fixed 10, not read from save data.
-		HeartMaxLabel.text = "/" + 10.ToString();
+		HeartMaxLabel.text = "/" + GameMain.SLIME_HP_LIMIT.ToString();
 		
 		MoveMaxLabel.text = "/" + GameMain.saveData.EnergyLimitValue.ToString();
 		
@@ -96,7 +96,7 @@ public class UI007_TeamEdit : MonoBehaviour {
 		BackBtnLabel.text = DataTableManager.GetTableString(50027);
 		
 		//顯示擁有怪物數量
-		AmountLabel.text = GameMain.Inst.PlayerPack.Count + " / " + 112.ToString();
+		AmountLabel.text = GameMain.Inst.PlayerPack.Count + " / " + GameMain.PLAYER_PACK_LIMIT.ToString();
 		
 		//底下三個隊伍
 		UnderTeamMember();
@@ -131,23 +131,23 @@ public class UI007_TeamEdit : MonoBehaviour {
 		MonItemManager.Inst.HilightItems(GameMain.Inst.Partys[ GameMain.Inst.NowPartyIndex ]);
 	}
 	
-	void ItemClick (PlayerBaseUnit IU)
+	void ItemClick (PlayerBaseUnit unit)
 	{
 		SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
 		
 		List<UInt32> PList = GameMain.Inst.Partys[GameMain.Inst.NowPartyIndex];
 		// Id 0 marks an empty slot and is never added to a party.
-		if (IU.ID == 0)
+		if (unit.ID == 0)
 		{
 			return ;
 		}
 		// Removing a member deletes it and appends 0 at the end, shifting later members forward so
 		// the party length stays the same.
-		if (PList.Contains(IU.ID))
+		if (PList.Contains(unit.ID))
 		{
 			MonItemManager.Inst.CloseTeamHilight(GameMain.Inst.Partys[GameMain.Inst.NowPartyIndex]);
 			PList.RemoveAll(x => {
-				if (IU.ID == x)
+				if (unit.ID == x)
 				{
 					return true;
 				}
@@ -160,7 +160,7 @@ public class UI007_TeamEdit : MonoBehaviour {
 		else if (PList.Contains(0))
 		{
 			int i = PList.IndexOf(0);
-			PList[i] = IU.ID;
+			PList[i] = unit.ID;
 			MonItemManager.Inst.HilightItems(PList);
 		}
 		
@@ -208,20 +208,20 @@ public class UI007_TeamEdit : MonoBehaviour {
 		SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
 		
 		//檢查是否為空張
-		List<UInt32> tRandomList = GameMain.Inst.Partys[GameMain.Inst.NowPartyIndex];
-		bool has = false;
-		for (int i=0; i<tRandomList.Count; i++)
+		List<UInt32> party = GameMain.Inst.Partys[GameMain.Inst.NowPartyIndex];
+		bool hasMember = false;
+		for (int i=0; i<party.Count; i++)
 		{
-			if (tRandomList[i] != 0)
+			if (party[i] != 0)
 			{
-				has = true;
+				hasMember = true;
 				break;
 			}
 		}
 		
 		// A party with no members cannot be confirmed; a notice is shown and the screen stays
 		// open.
-		if (!has)
+		if (!hasMember)
 		{
 			UI000_Common.Inst.ShowConfirmDialog(DataTableManager.GetTableString(50236), null);
 			return;

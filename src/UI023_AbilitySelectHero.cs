@@ -95,7 +95,7 @@ public class UI023_AbilitySelectHero : MonoBehaviour
         TitleLabel.text = DataTableManager.GetTableString(50257);         //替換一個技能放到萌怪上
         PlayerLevel.text = GameMain.saveData.Level.ToString();
         HeartLabel.text = GameMain.saveData.Hp.ToString();
-        HeartMaxLabel.text = "/" + 10.ToString();
+        HeartMaxLabel.text = "/" + GameMain.SLIME_HP_LIMIT.ToString();
         MoveMaxLabel.text = "/" + GameMain.saveData.EnergyLimitValue.ToString();
 
         NextLabelLabel.text = DataTableManager.GetTableString(50254);     //確定選擇技能要放到的個體。
@@ -103,7 +103,7 @@ public class UI023_AbilitySelectHero : MonoBehaviour
         UnderDesLabel.text = DataTableManager.GetTableString(50094);
 
         // 112 is a fixed capacity in this display, not read from the save.
-        AmountLabel.text = GameMain.Inst.PlayerPack.Count + " / " + 112.ToString();
+        AmountLabel.text = GameMain.Inst.PlayerPack.Count + " / " + GameMain.PLAYER_PACK_LIMIT.ToString();
 
         // ID has no branch here, so the icon keeps whatever sprite it showed last.
         if (GameMain.Inst.MonsterSortItem == SortItem.Lv)
@@ -129,7 +129,7 @@ public class UI023_AbilitySelectHero : MonoBehaviour
             ItemClick(GameMain.Inst.NatureAbSelectMonBase);
     }
 
-    void ItemClick(PlayerBaseUnit IU)
+    void ItemClick(PlayerBaseUnit unit)
     {
         SoundManager.Inst.PlayAudio("Sound/Audio/Click04");
         // Clears the old highlight first, so only one item stays highlighted.
@@ -140,12 +140,12 @@ public class UI023_AbilitySelectHero : MonoBehaviour
         if(GameMain.Inst.NatureAbSelectMonBase != null)
             MonItemManager.Inst.SetHilightDisable(GameMain.Inst.NatureAbSelectMonBase.Ability.UID);
 
-        CurrentSelectUnit = IU;
-        MonItemManager.Inst.SetHilight(IU.Ability.UID);
+        CurrentSelectUnit = unit;
+        MonItemManager.Inst.SetHilight(unit.Ability.UID);
 
         // Stored in GameMain so the choice lasts after this screen closes and the next one can
         // read it.
-        GameMain.Inst.NatureAbSelectMonBase = IU;
+        GameMain.Inst.NatureAbSelectMonBase = unit;
     }
 
     void ItemPress(PlayerBaseUnit Pb)
