@@ -141,10 +141,10 @@ public class UI009_MemberDetials : MonoBehaviour
 
         PlayerLevel.text = pbData.Lv.ToString();
         HeartLabel.text = GameMain.saveData.Hp.ToString();
-        HeartMaxLabel.text = "/" + 10;
+        HeartMaxLabel.text = "/" + GameMain.SLIME_HP_LIMIT;
         MoveMaxLabel.text = "/" + GameMain.saveData.EnergyLimitValue;
         // EvoCount from 100 upward shows as MAX instead of the number.
-        if (pbData.Ability.EvoCount >= 100)
+        if (pbData.Ability.EvoCount >= GameMain.EVO_COUNT_LIMIT)
         {
             IncLabel.text = "MAX";
         }
@@ -176,7 +176,7 @@ public class UI009_MemberDetials : MonoBehaviour
 
         // Shows the experience bar as a fraction of the current level's requirement. For example,
         // 30 exp out of 120 gives 0.25.
-        PlayerExp.fillAmount = (float)pbData.Ability.currentExp / (float)pbData.ToolLevelTransExp(pbData.Ability.Lv);
+        PlayerExp.fillAmount = (float)pbData.Ability.currentExp / pbData.ToolLevelTransExp(pbData.Ability.Lv);
 
         HpPlusString = new List<string>();
         // With no tier or evolution bonus, both bonus labels and their alpha tweens are turned
@@ -211,14 +211,14 @@ public class UI009_MemberDetials : MonoBehaviour
             AtkPlusCounter = HpPlusString.Count;
             HpPlusLabel.text = HpPlusString[HpPlusCounter % HpPlusString.Count];
             AtkPlusLabel.text = HpPlusString[HpPlusCounter % HpPlusString.Count];
-            TweenAlpha ta = HpPlusLabel.GetComponent<TweenAlpha>();
-            ta.enabled = true;
-            ta.ResetToBeginning();
-            ta.PlayForward();
-            TweenAlpha ta2 = AtkPlusLabel.GetComponent<TweenAlpha>();
-            ta2.enabled = true;
-            ta2.ResetToBeginning();
-            ta2.PlayForward();
+            TweenAlpha hpTween = HpPlusLabel.GetComponent<TweenAlpha>();
+            hpTween.enabled = true;
+            hpTween.ResetToBeginning();
+            hpTween.PlayForward();
+            TweenAlpha atkTween = AtkPlusLabel.GetComponent<TweenAlpha>();
+            atkTween.enabled = true;
+            atkTween.ResetToBeginning();
+            atkTween.PlayForward();
         }
 
 
@@ -235,8 +235,8 @@ public class UI009_MemberDetials : MonoBehaviour
         {
             // Upgrades left before the tier cap, where the cap is 5 - Rare. For example, Rare 3 at
             // Tier 1 gives 5 - 3 - 1 = 1 upgrade left. Zero or less means fully upgraded.
-            int frequency = 5 - pbData.MData.Rare - pbData.Ability.Tier;
-            if (frequency > 0)
+            int upgradesLeft = 5 - pbData.MData.Rare - pbData.Ability.Tier;
+            if (upgradesLeft > 0)
             {
                 AdvBtnObj.SetActive(true);
                 CoinObj.SetActive(true);
@@ -283,7 +283,7 @@ public class UI009_MemberDetials : MonoBehaviour
                 UpgradeDesLabel.text = DataTableManager.GetTableString(50235);
             }
 
-            if (frequency > 0)
+            if (upgradesLeft > 0)
             {
                 // These coin costs must match the ones AdvanceClick charges, or the label will
                 // show a different price than the one paid.
@@ -312,10 +312,10 @@ public class UI009_MemberDetials : MonoBehaviour
             }
         }
 
-        SkillData sd = DataTableManager.GetSkillData(pbData.Ability.NartualSkill);
-        AbilityIcon.spriteName = sd.Art;
+        SkillData natureSkill = DataTableManager.GetSkillData(pbData.Ability.NartualSkill);
+        AbilityIcon.spriteName = natureSkill.Art;
         AbilityTitleLabel.text = pbData.DetialAbilityTitle();
-        AbilityDescriptLabel.text = DataTableManager.GetTableString(sd.Descripts);
+        AbilityDescriptLabel.text = DataTableManager.GetTableString(natureSkill.Descripts);
 
         SkillData SlotSkl = DataTableManager.GetSkillData(pbData.MData.Skill1);
 
@@ -435,11 +435,10 @@ public class UI009_MemberDetials : MonoBehaviour
         yield return new WaitForSeconds(0.3f);
         if(GameMain.Inst.MonDetailFromState == MonDetailFrom.UI023_AbilitySelectHero)
         {
-            FXMotion FX = ParticlePool.Inst.LoadParticle((ushort)9828);
+            FXMotion FX = ParticlePool.Inst.LoadParticle(9828);
             if (FX != null)
             {
-                Vector3 getAbiTitleWol = GameMain.Inst.UIPosTransWorldPos(AbilityIcon.transform.localPosition, GameMain.Inst._UICamAlert);
-                FX.transform.position = getAbiTitleWol;
+                FX.transform.position = GameMain.Inst.UIPosTransWorldPos(AbilityIcon.transform.localPosition, GameMain.Inst._UICamAlert);
                 // Z is set to 0 so the effect sits on the UI plane, whatever depth the converted
                 // position had.
                 FX.transform.position = new Vector3(FX.transform.position.x, FX.transform.position.y, 0);
@@ -455,9 +454,9 @@ public class UI009_MemberDetials : MonoBehaviour
     /// </summary>
     public void AdvanceClick()
     {
-        int frequency = 5 - DetialPBData.MData.Rare - DetialPBData.Ability.Tier;
+        int upgradesLeft = 5 - DetialPBData.MData.Rare - DetialPBData.Ability.Tier;
         int coin = 0;
-        if (frequency > 0)
+        if (upgradesLeft > 0)
         {
             if (DetialPBData.Ability.Tier == 0
                 && DetialPBData.Ability.Lv >= 10)
@@ -501,9 +500,9 @@ public class UI009_MemberDetials : MonoBehaviour
         }
 
         // The effect id is 9900 plus the monster's attribute, one effect per attribute.
-        ushort xxID = 9900;
-        xxID += DetialPBData.MData.Attribute;
-        FXMotion FX = ParticlePool.Inst.LoadParticle(xxID);
+        ushort effectId = 9900;
+        effectId += DetialPBData.MData.Attribute;
+        FXMotion FX = ParticlePool.Inst.LoadParticle(effectId);
         if (FX != null)
         {
             FX.transform.position = CharacModel.transform.position;
@@ -618,12 +617,12 @@ public class UI009_MemberDetials : MonoBehaviour
     {
         if (Charac3DPressOn)
         {
-            float _h;
-            _h = GameMain.Inst.GetTouchAxis().x;
+            float horizontal;
+            horizontal = GameMain.Inst.GetTouchAxis().x;
             // While the model is pressed, dragging right turns it 6 degrees one way each frame and
             // dragging left turns it the other way. The turn is per frame, so faster frame rates
             // rotate faster.
-            if (_h != 0)
+            if (horizontal != 0)
             {
                 if (GameMain.Inst.GetTouchAxis().x > 0.0f)
                 {
