@@ -89,11 +89,11 @@ public class UI028_LevelUpPanel : MonoBehaviour {
         // over.
         IsViewAds = false;
 
-        fx = ParticlePool.Inst.LoadParticle((UInt16)9813);
+        fx = ParticlePool.Inst.LoadParticle(9813);
         if (fx != null)
             fx.gameObject.SetActive(true);
 
-        fx1 = ParticlePool.Inst.LoadParticle((UInt16)9816);
+        fx1 = ParticlePool.Inst.LoadParticle(9816);
         if (fx1 != null)
             fx1.gameObject.SetActive(true);
 
@@ -108,8 +108,7 @@ public class UI028_LevelUpPanel : MonoBehaviour {
         Slime.transform.position = new Vector3(0, 0.102f, 0);
         Slime.transform.localRotation = Quaternion.Euler(10, 180, 0);
         Slime.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
-        Transform[] lTrans = Slime.GetComponentsInChildren<Transform>(true);
-        foreach (Transform t in lTrans)
+        foreach (Transform t in Slime.GetComponentsInChildren<Transform>(true))
         {
             t.gameObject.layer = 13;
         }
@@ -129,7 +128,7 @@ public class UI028_LevelUpPanel : MonoBehaviour {
             lGoldCount = LevelUpGetGold*2;
         GameMain.saveData.Gold += lGoldCount;
 
-        GameMain.saveData.Hp = 10;
+        GameMain.saveData.Hp = GameMain.SLIME_HP_LIMIT;
         GameMain.saveData.Energy = GameMain.saveData.EnergyLimitValue;
         // Energy is set to full, and the recovery timestamps are reset to now so that no pending
         // recovery is added on top.
