@@ -38,34 +38,34 @@ public class MonItemSlot : MonoBehaviour {
         _TeamNumberLabel = _TeamNumberObj.transform.Find("number").GetComponent<UILabel>();
     }
     
-    public void Init(PlayerBaseUnit IU)
+    public void Init(PlayerBaseUnit unit)
     {
-        mUnit = IU;
-        ID = IU.Ability.ID;
-        UID = IU.Ability.UID;
-        _Pic.spriteName = IU.CharacIconStr();
-        _Attri.spriteName = IU.MData.GetAttributeIcon();
+        mUnit = unit;
+        ID = unit.Ability.ID;
+        UID = unit.Ability.UID;
+        _Pic.spriteName = unit.CharacIconStr();
+        _Attri.spriteName = unit.MData.GetAttributeIcon();
         // Rare is formatted as two digits, so rarity 3 asks for the sprite "rare_03".
-        _Star.spriteName = "rare_" + IU.MData.Rare.ToString("00");
+        _Star.spriteName = "rare_" + unit.MData.Rare.ToString("00");
         _Star.MakePixelPerfect();
-        _TierIcon.gameObject.SetActive(IU.Ability.Tier > 0);
-        _Lv.text = "Lv " + IU.Lv.ToString();
+        _TierIcon.gameObject.SetActive(unit.Ability.Tier > 0);
+        _Lv.text = "Lv " + unit.Lv.ToString();
         
-        if (IU.Ability.EvoCount >= 1)
-            _PlusValue.text = "+"+IU.Ability.EvoCount.ToString();
+        if (unit.Ability.EvoCount >= 1)
+            _PlusValue.text = "+"+unit.Ability.EvoCount.ToString();
         else            
             _PlusValue.text = string.Empty;   
     
     
         // 100 or more evolutions switches to the max-evolution frame; 1 to 99 only shows the "+N"
         // label.
-        if (IU.Ability.EvoCount >= 100)
+        if (unit.Ability.EvoCount >= GameMain.EVO_COUNT_LIMIT)
             _Frame.spriteName = "bg_43_EVO MAX";
         else        
             _Frame.spriteName = "bg_43";
   
         // The object is renamed to the monster ID so the cell can be found by name.
-        transform.name = IU.ID + string.Empty;
+        transform.name = unit.ID + string.Empty;
         _GlowFrame.SetActive(false);
         _TeamNumberObj.SetActive(false);
         // Only a cell within 2 world units of y = 0 stays active; cells scrolled further away are

@@ -23,20 +23,20 @@ public class NatureAbilitySlot : MonoBehaviour {
         _GlowFrame = transform.Find("GlowFrame").gameObject;
     }
     
-    public void Init(NatureAbilityUnit IU)
+    public void Init(NatureAbilityUnit unit)
     {
-        nUnit = IU;
-        UID = IU.Uid;
-        _Pic.spriteName = IU.Art2D;
+        nUnit = unit;
+        UID = unit.Uid;
+        _Pic.spriteName = unit.Art2D;
         
-        _Amount.text = IU.Amount.ToString();
+        _Amount.text = unit.Amount.ToString();
         // Two-digit rarity, e.g. rarity 2 asks for "rare_02".
-        _Star.spriteName = "rare_" + IU.Rare.ToString("00");
+        _Star.spriteName = "rare_" + unit.Rare.ToString("00");
         _Star.MakePixelPerfect();
         
         _GlowFrame.SetActive(false);
         // The object is named after the unique ID, so two stacks of one skill stay apart.
-        transform.name = IU.Uid + string.Empty;
+        transform.name = unit.Uid + string.Empty;
         // Cells more than 2 world units from y = 0 are hidden.
         gameObject.SetActive(Mathf.Abs(transform.position.y) < 2);
     }

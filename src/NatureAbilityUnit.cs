@@ -40,11 +40,11 @@ public class NatureAbilityUnit{
     {
     }
 
-    public NatureAbilityUnit(SkillData sdata, NatureAbilityAB itemAB)
+    public NatureAbilityUnit(SkillData sdata, NatureAbilityAB natureAb)
     {
-        Ability = itemAB;
+        Ability = natureAb;
         SData = sdata;  
-        Uid = itemAB.Uid;
+        Uid = natureAb.Uid;
     }
 
     public bool CombineAble(NatureAbilityUnit compare)
@@ -65,8 +65,8 @@ public class NatureAbilityUnit{
     /// </summary>
     public byte Combine(byte value)
     {
-        int tempCount = this.StackAmount - this.Ability.Amount;
-        if(value <= tempCount)
+        int spaceLeft = this.StackAmount - this.Ability.Amount;
+        if(value <= spaceLeft)
         {
             this.Ability.Amount += value;
             return 0;
@@ -74,7 +74,7 @@ public class NatureAbilityUnit{
         else
         {
             this.Ability.Amount = this.StackAmount;
-            return (byte)(value - tempCount);
+            return (byte)(value - spaceLeft);
         }
     }
 
@@ -103,11 +103,11 @@ public class NatureAbilityAB{
     /// <summary>
     /// Every new stack gets a new save UID and starts at Amount 1.
     /// </summary>
-    public static NatureAbilityAB ItemAbilityGerarator(SkillData ida)
+    public static NatureAbilityAB ItemAbilityGerarator(SkillData skill)
     {
         NatureAbilityAB nAb = new NatureAbilityAB();        
         nAb.Uid = GameMain.saveData.GetNewUid();
-        nAb.ID = ida.ID;
+        nAb.ID = skill.ID;
         nAb.Amount = 1;
         
         return nAb;
