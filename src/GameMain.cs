@@ -477,15 +477,15 @@ public class GameMain : MonoBehaviour
         SCREEN_WIDTH_HALF = SCREEN_WIDTH / 2f;
         SCREEN_HEIGHT_HALF = SCREEN_FIX_HEIGHT / 2f;
         //===============================================
-        GameObject Go = GetModel("Others", "TileNormalCollider");
+        GameObject NormalCollider = GetModel("Others", "TileNormalCollider");
         // Only the meshes are kept. Tiles use them as collision meshes, so the template objects
         // stay hidden.
-        Go.SetActive(false);
-        TileNormalMesh = Go.GetComponent<MeshFilter>().sharedMesh;
+        NormalCollider.SetActive(false);
+        TileNormalMesh = NormalCollider.GetComponent<MeshFilter>().sharedMesh;
 
-        GameObject Go2 = GetModel("Others", "TileTallCollider");
-        Go2.SetActive(false);
-        TileTallMesh = Go2.GetComponent<MeshFilter>().sharedMesh;
+        GameObject TallCollider = GetModel("Others", "TileTallCollider");
+        TallCollider.SetActive(false);
+        TileTallMesh = TallCollider.GetComponent<MeshFilter>().sharedMesh;
 
 
         // 排序預設值
@@ -562,12 +562,12 @@ public class GameMain : MonoBehaviour
         TweenPosition tween = Mon.AddComponent<TweenPosition>();
         // Copies the tween from a scene marker so the monster follows the path set up on that
         // marker.
-        TweenPosition _Tween = _GameOpenMonPos.GetComponent<TweenPosition>();
-        tween.from = _Tween.from;
-        tween.style = _Tween.style;
-        tween.to = _Tween.to;
-        tween.duration = _Tween.duration;
-        tween.animationCurve = _Tween.animationCurve;
+        TweenPosition MarkerTween = _GameOpenMonPos.GetComponent<TweenPosition>();
+        tween.from = MarkerTween.from;
+        tween.style = MarkerTween.style;
+        tween.to = MarkerTween.to;
+        tween.duration = MarkerTween.duration;
+        tween.animationCurve = MarkerTween.animationCurve;
         tween.enabled = true;
 
         Mon.transform.rotation = _GameOpenMonPos.rotation;
@@ -812,18 +812,18 @@ public class GameMain : MonoBehaviour
 
                 for (int i = 0; i < GameMain.TEAM_LIMIT; i++)
                 {
-                    List<uint> TeamIndex = new List<uint>(new uint[GameMain.TEAM_MEMBER_COUNT]);
-                    Inst.Partys.Add(TeamIndex);
+                    List<uint> EmptyTeam = new List<uint>(new uint[GameMain.TEAM_MEMBER_COUNT]);
+                    Inst.Partys.Add(EmptyTeam);
                 }
 
-                List<uint> IndexTeam = new List<uint>();
+                List<uint> TestTeam = new List<uint>();
 
-                IndexTeam.Add(unit.ID);
-                IndexTeam.Add(Monster001.ID);
-                IndexTeam.Add(Monster002.ID);
-                IndexTeam.Add(Monster003.ID);
-                IndexTeam.Add(Monster004.ID);
-                Inst.Partys[0] = IndexTeam;
+                TestTeam.Add(unit.ID);
+                TestTeam.Add(Monster001.ID);
+                TestTeam.Add(Monster002.ID);
+                TestTeam.Add(Monster003.ID);
+                TestTeam.Add(Monster004.ID);
+                Inst.Partys[0] = TestTeam;
                 
                 //====================================================================//
                 Inst.BattleCampID = DrameniaDebug.Inst.StageID;
