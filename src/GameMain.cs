@@ -890,10 +890,10 @@ public class GameMain : MonoBehaviour
             // Whole recovery intervals since the last save, each worth one energy point.
             // RECOVER_ENERGY_TIME is in DateTime ticks of 100 ns, so 3,000,000,000 ticks is 300 s.
             // Example: 17 minutes offline gives 3 points, with 2 minutes left over.
-            var TimeOffLine10min = (int)(TimeOffLine / RECOVER_ENERGY_TIME);
-            saveData.Energy += TimeOffLine10min;
+            var TimeOffLinePoints = (int)(TimeOffLine / RECOVER_ENERGY_TIME);
+            saveData.Energy += TimeOffLinePoints;
 
-            var TimeOffLineLeft = TimeOffLine - (TimeOffLine10min * RECOVER_ENERGY_TIME);
+            var TimeOffLineLeft = TimeOffLine - (TimeOffLinePoints * RECOVER_ENERGY_TIME);
             
             // Time already built up toward the next point before the save, counted from
             // EnergyLessPointTime. It is added to the leftover so a part interval from before the
@@ -907,7 +907,7 @@ public class GameMain : MonoBehaviour
             
             // Moves the recovery anchor forward by exactly the intervals granted. Any remainder
             // keeps counting in LateUpdate, which measures from EnergyLessPointTime.
-            saveData.EnergyLessPointTime += (TimeOffLine10min * RECOVER_ENERGY_TIME) + (PerRecoverTime * RECOVER_ENERGY_TIME);
+            saveData.EnergyLessPointTime += (TimeOffLinePoints * RECOVER_ENERGY_TIME) + (PerRecoverTime * RECOVER_ENERGY_TIME);
 
             // At or above the cap the points stop at EnergyLimitValue and the anchor is reset to 0.
             if (saveData.Energy >= saveData.EnergyLimitValue)
@@ -1020,14 +1020,14 @@ public class GameMain : MonoBehaviour
     {
         if (saveData.Energy < saveData.EnergyLimitValue && IsGameSaveDataLoadComplete)
         {
-            // Time when the next point is due: the anchor plus one 300 s interval. Second holds
-            // ticks, not seconds, and is passed straight to TimeSpan.
-            long EnergyTwentyMinute = saveData.EnergyLessPointTime + RECOVER_ENERGY_TIME;
-            long Second = EnergyTwentyMinute - System.DateTime.Now.Ticks;
-            RecoverTime = new TimeSpan(Second);
+            // Time when the next point is due: the anchor plus one 300 s interval. TicksLeft is
+            // passed straight to TimeSpan.
+            long NextPointTime = saveData.EnergyLessPointTime + RECOVER_ENERGY_TIME;
+            long TicksLeft = NextPointTime - System.DateTime.Now.Ticks;
+            RecoverTime = new TimeSpan(TicksLeft);
             // Once the due time has passed, the anchor moves by one interval rather than to now. A
             // long frame gap is then made up one point per frame instead of being dropped.
-            if (Second < 0)
+            if (TicksLeft < 0)
             {
                 saveData.EnergyLessPointTime += RECOVER_ENERGY_TIME;
                 saveData.Energy += 1;
