@@ -1104,10 +1104,10 @@ public class GameMain : MonoBehaviour
                 }
                 break;
             }
-            else if (Now.Hour == (int)23)
+            else if (Now.Hour == 23)
             {
-                DateTime MyTime = Now.AddDays(1);
-                RefreshDateTime = new DateTime(MyTime.Year, MyTime.Month, MyTime.Day, StoreRefreshTimeHour[0], 0, 0);
+                DateTime Tomorrow = Now.AddDays(1);
+                RefreshDateTime = new DateTime(Tomorrow.Year, Tomorrow.Month, Tomorrow.Day, StoreRefreshTimeHour[0], 0, 0);
                 break;
             }
 
@@ -1125,32 +1125,31 @@ public class GameMain : MonoBehaviour
     /// <returns></returns>
     public DateTime FindCurrentPreRefreshStoreDateTime(DateTime Now)
     {
-        var NowTime = Now;
         DateTime RefreshDateTime = new DateTime();
 
         for (int i = 0; i < StoreRefreshTimeHour.Count; i++)
         {
             //若時間清單的現在刷新小時要比 現在目前的小進位 且為第0號時
             //則現在刷新小時為前一天的 時間清單終點  如果不是第0號 則直接是刷新後的預設值
-            if (StoreRefreshTimeHour[i] > NowTime.Hour)
+            if (StoreRefreshTimeHour[i] > Now.Hour)
             {
                 if (i == 0)
                 {
-                    DateTime Yesterday = NowTime.AddDays(-1);
+                    DateTime Yesterday = Now.AddDays(-1);
                     RefreshDateTime = new DateTime(Yesterday.Year, Yesterday.Month, Yesterday.Day, StoreRefreshTimeHour[StoreRefreshTimeHour.Count - 1], 0, 0);
                 }
                 else
                 {
-                    RefreshDateTime = new DateTime(NowTime.Year, NowTime.Month, NowTime.Day, StoreRefreshTimeHour[(i - 1)], 0, 0);
+                    RefreshDateTime = new DateTime(Now.Year, Now.Month, Now.Day, StoreRefreshTimeHour[(i - 1)], 0, 0);
                 }
 
                 break;
             }
             //若時間清單的現在刷新小時要比 現在目前的一樣大 則
             //則現在刷新小時為目前時間
-            else if (StoreRefreshTimeHour[i] == NowTime.Hour)
+            else if (StoreRefreshTimeHour[i] == Now.Hour)
             {
-                RefreshDateTime = new DateTime(NowTime.Year, NowTime.Month, NowTime.Day, StoreRefreshTimeHour[(i)], 0, 0);
+                RefreshDateTime = new DateTime(Now.Year, Now.Month, Now.Day, StoreRefreshTimeHour[(i)], 0, 0);
                 break;
             }
         }
@@ -1200,7 +1199,7 @@ public class GameMain : MonoBehaviour
             // 隨機挑選出商店六個物品
             for (int x = 0; x < STORE_SHOWITEM_COUNT; x++)
             {
-                int randTemp = 0; // 如果隨機到0 就是打底數值0-255
+                int weightSum = 0; // 如果隨機到0 就是打底數值0-255
                 int totalLimit = 0;
 
                 for (int y = 0; y < forSaleSeedWeek.Count; y++)
@@ -1215,11 +1214,11 @@ public class GameMain : MonoBehaviour
 
                 for (int z = 0; z < forSaleSeedWeek.Count; z++)
                 {
-                    randTemp += forSaleSeedWeek[z];
+                    weightSum += forSaleSeedWeek[z];
 
                     // If every weight is already 0, totalLimit is 0 and nothing reaches the test.
                     // That pass then adds no slot, so fewer than six may be flagged.
-                    if (randTemp >= choseSeek)
+                    if (weightSum >= choseSeek)
                     {
                         forSaleSeed.Add(z);
                         // Setting the picked weight to 0 stops the same slot from being chosen
