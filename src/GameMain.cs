@@ -1301,9 +1301,6 @@ public class GameMain : MonoBehaviour
         // and 5..9 form team 1. A new list starts at every multiple of 5.
         for (int i = 0; i < saveData.Partys.Length; i++)
         {
-            // TeamListIndex is computed but not read.
-            int TeamListIndex = (i / TEAM_MEMBER_COUNT);
-
             // A multiple of TEAM_MEMBER_COUNT starts a new team.
             if (i % TEAM_MEMBER_COUNT == 0)
             {
@@ -1549,58 +1546,58 @@ public class GameMain : MonoBehaviour
             // 物品
             saveData.ItemAB = new ItemAbility[ItemPack.Count];
 
-            int index_1 = 0;
+            int itemIndex = 0;
             foreach (ItemUnit item in ItemPack.Values)
             {
-                saveData.ItemAB[index_1] = item.Abilty;
-                index_1++;
+                saveData.ItemAB[itemIndex] = item.Abilty;
+                itemIndex++;
             }
 
             //============================================
             // 精靈
             saveData.PlayerAB = new PlayerAbility[PlayerPack.Count];
 
-            int index_2 = 0;
+            int playerIndex = 0;
             foreach (PlayerBaseUnit item in PlayerPack.Values)
             {
-                saveData.PlayerAB[index_2] = item.Ability;
-                index_2++;
+                saveData.PlayerAB[playerIndex] = item.Ability;
+                playerIndex++;
             }
 
             //============================================
             // 救援箱精靈
             saveData.CatchPlayerAB = new PlayerAbility[CatchPack.Count];
 
-            int index_3 = 0;
+            int catchIndex = 0;
             foreach (PlayerBaseUnit item in CatchPack.Values)
             {
-                saveData.CatchPlayerAB[index_3] = item.Ability;
-                index_3++;
+                saveData.CatchPlayerAB[catchIndex] = item.Ability;
+                catchIndex++;
             }
 
             //============================================
             // 技能書
             saveData.PlayerNatureAB = new NatureAbilityAB[NaturePack.Count];
 
-            int index_4 = 0;
+            int natureIndex = 0;
             foreach (NatureAbilityUnit item in NaturePack.Values)
             {
-                saveData.PlayerNatureAB[index_4] = item.Ability;
-                index_4++;
+                saveData.PlayerNatureAB[natureIndex] = item.Ability;
+                natureIndex++;
             }
             //============================================
             // 隊伍
             saveData.Partys = new uint[TEAM_MEMBER_TOTAL];
 
-            int index_5 = 0;
+            int partyIndex = 0;
             for (int i = 0; i < Partys.Count; i++)
             {
                 List<uint> party = Partys[i];
 
                 for (int x = 0; x < party.Count; x++)
                 {
-                    saveData.Partys[index_5] = party[x];
-                    index_5++;
+                    saveData.Partys[partyIndex] = party[x];
+                    partyIndex++;
                 }
             }
             //============================================
