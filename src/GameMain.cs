@@ -519,7 +519,7 @@ public class GameMain : MonoBehaviour
     {
         SoundManager.Inst.PlayMusic("Sound/Music/OP");
 
-        GameObject OP = Instantiate(CommonFunction.LoadGameObject("OPED", "OP")) as GameObject;
+        GameObject OP = Instantiate(CommonFunction.LoadGameObject("OPED", "OP"));
         Director Dir = OP.GetComponentInChildren<Director>();
        
         if (Dir)
@@ -596,8 +596,7 @@ public class GameMain : MonoBehaviour
     {
         if (evt != null)
         {
-            EventDelegate function = new EventDelegate(evt);
-            StartCoroutine(LoadLevel(sceneName, function));
+            StartCoroutine(LoadLevel(sceneName, new EventDelegate(evt)));
         }
         else
         {
@@ -1697,7 +1696,7 @@ public class GameMain : MonoBehaviour
             {
                 // Exp that does not finish a level is kept as a fraction of that level's full
                 // cost.
-                GameMain.saveData.LevelPercent += (float)_addExp / (float)ToolLevelTransExp(_currentLevel);
+                GameMain.saveData.LevelPercent += (float)_addExp / ToolLevelTransExp(_currentLevel);
                 break;
             }
         }
@@ -1890,9 +1889,7 @@ public class GameMain : MonoBehaviour
 
         // Viewport 0..1 is mapped to NGUI's centred virtual space. Example: viewport (0.5, 0.5)
         // maps to (0, 0).
-        Vector3 WillMove = new Vector3(MovePos.x * SCREEN_WIDTH - SCREEN_WIDTH_HALF,(MovePos.y * SCREEN_FIX_HEIGHT - SCREEN_HEIGHT_HALF), 0f);
-
-        return WillMove;
+        return new Vector3(MovePos.x * SCREEN_WIDTH - SCREEN_WIDTH_HALF,(MovePos.y * SCREEN_FIX_HEIGHT - SCREEN_HEIGHT_HALF), 0f);
     }
 
     public Vector3 UIPosTransWorldPos(Vector3 OriginPos, Camera _3DCamera)
