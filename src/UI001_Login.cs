@@ -71,19 +71,19 @@ public class UI001_Login : MonoBehaviour
 	{
 		// Every EnumDataTables value is tried, so each table needs its own EnumClassValue with a
 		// FileName under Resources/json.
-		foreach (EnumDataTables E in System.Enum.GetValues(typeof(EnumDataTables))) 
+		foreach (EnumDataTables Table in System.Enum.GetValues(typeof(EnumDataTables))) 
 		{
-			EnumClassValue tt = CommonFunction.RetrieveEnum<EnumClassValue>( E );
+			EnumClassValue TableValue = CommonFunction.RetrieveEnum<EnumClassValue>( Table );
 		
 
 
 			TextAsset Asset 
-				= Resources.Load ("json/" + tt.FileName, typeof(TextAsset)) as TextAsset;
+				= Resources.Load ("json/" + TableValue.FileName, typeof(TextAsset)) as TextAsset;
 
 				// A table whose JSON is missing from Resources is skipped silently and stays
 				// unloaded.
 				if(Asset != null ){
-					DataTableManager.Instance.LoadIntoTable(E, Asset.text);	
+					DataTableManager.Instance.LoadIntoTable(Table, Asset.text);	
 				}
 		}
 		LoadCompelete ();
@@ -133,15 +133,15 @@ public class UI001_Login : MonoBehaviour
 			GameMain.Inst.Partys.Add (Party);
 				
 		}
-		List<uint> tmp = new List<uint> ();
+		List<uint> FirstParty = new List<uint> ();
 
-		tmp.Add (Player1.ID);
-		tmp.Add (Player2.ID);
-		tmp.Add (Player3.ID);
-		tmp.Add (Player4.ID);
+		FirstParty.Add (Player1.ID);
+		FirstParty.Add (Player2.ID);
+		FirstParty.Add (Player3.ID);
+		FirstParty.Add (Player4.ID);
 		// Party 0 is replaced with a four-entry list, so it has one slot fewer than the five-slot
 		// parties built above.
-		GameMain.Inst.Partys [0] = tmp;
+		GameMain.Inst.Partys [0] = FirstParty;
 		PlayerBaseUnit.CreateCatchPlayer (10046);
 		PlayerBaseUnit.CreateCatchPlayer (10042);
 		PlayerBaseUnit.CreateCatchPlayer (10022);
@@ -149,20 +149,15 @@ public class UI001_Login : MonoBehaviour
 
 
 		for (int I = 0; I < 5; I++) {
-			ItemUnit Item3 = ItemManager.Inst.CreateItem (50022);
-			ItemManager.Inst.AddItem (Item3);
+			ItemManager.Inst.AddItem (ItemManager.Inst.CreateItem (50022));
 		}
 
 		for (int I = 0; I < 10; I++) {
 			
-			ItemUnit Item = ItemManager.Inst.CreateItem (50012);
-			ItemManager.Inst.AddItem (Item);
-			ItemUnit Item2 = ItemManager.Inst.CreateItem (50017);
-			ItemManager.Inst.AddItem (Item2);
-			ItemUnit Item3 = ItemManager.Inst.CreateItem (50029);
-			ItemManager.Inst.AddItem (Item3);
-			ItemUnit Item4 = ItemManager.Inst.CreateItem (50028);
-			ItemManager.Inst.AddItem (Item4);
+			ItemManager.Inst.AddItem (ItemManager.Inst.CreateItem (50012));
+			ItemManager.Inst.AddItem (ItemManager.Inst.CreateItem (50017));
+			ItemManager.Inst.AddItem (ItemManager.Inst.CreateItem (50029));
+			ItemManager.Inst.AddItem (ItemManager.Inst.CreateItem (50028));
 		}
 
 		GameMain.saveData.Level = 1;
