@@ -170,9 +170,8 @@ public static class Host
         Type type = PrefabView.FindType(typeName);
         if (type == null)
             return null;
-        foreach (Object o in Object.FindObjectsOfType<Component>())
+        foreach (Component c in Object.FindObjectsOfType<Component>())
         {
-            Component c = (Component)o;
             if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled))
                 return c;
         }

@@ -6,7 +6,7 @@ public static class NGUITools
     /// <summary>Instantiates the prefab under the parent, at the parent's origin and on its layer.</summary>
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        GameObject go = (GameObject)Object.Instantiate(prefab, parent != null ? parent.transform : null);
+        GameObject go = Object.Instantiate(prefab, parent != null ? parent.transform : null);
         if (parent != null)
         {
             Transform t = go.transform;

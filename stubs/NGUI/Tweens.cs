@@ -82,10 +82,10 @@ public abstract class UITweener : MonoBehaviour
                 UITweener before = current;
                 current = this;
                 // One-shot delegates are dropped once run; the others stay for the next play.
-                List<EventDelegate> temp = onFinished;
+                List<EventDelegate> callbacks = onFinished;
                 onFinished = new List<EventDelegate>();
-                EventDelegate.Execute(temp);
-                foreach (EventDelegate ed in temp)
+                EventDelegate.Execute(callbacks);
+                foreach (EventDelegate ed in callbacks)
                     if (ed != null && !ed.oneShot)
                         EventDelegate.Add(onFinished, ed, ed.oneShot);
                 current = before;
