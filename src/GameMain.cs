@@ -1182,7 +1182,7 @@ public class GameMain : MonoBehaviour
             // StoreCommodityRecord is a flat list with STORE_ROW_COUNT_LIMIT (15) slots per store
             // row. Store IDs start at 1, so store 3 owns indexes 30..44.
             int forSaleSeedIndex = ((storeData.ID - 1) * STORE_ROW_COUNT_LIMIT);
-            List<byte> forSaleSeedWeek = new List<byte>();
+            List<byte> forSaleSeedWeight = new List<byte>();
             List<int> forSaleSeed = new List<int>();
 
             // 每回最多15筆 將其字串切割出來後轉為登錄出現機率的值到List
@@ -1191,8 +1191,8 @@ public class GameMain : MonoBehaviour
                 // Each commodity string is comma separated, and its third field is read as the
                 // weight for the roll. ToByte throws if the field is over 255 or is not a number.
                 var Seed = forSaleSeedsStr[j].Split(',');
-                byte weekCount = System.Convert.ToByte(Seed[2]);
-                forSaleSeedWeek.Add(weekCount);
+                byte weight = System.Convert.ToByte(Seed[2]);
+                forSaleSeedWeight.Add(weight);
             }
 
             // 隨機挑選出商店六個物品
@@ -1201,9 +1201,9 @@ public class GameMain : MonoBehaviour
                 int weightSum = 0; // 如果隨機到0 就是打底數值0-255
                 int totalLimit = 0;
 
-                for (int y = 0; y < forSaleSeedWeek.Count; y++)
+                for (int y = 0; y < forSaleSeedWeight.Count; y++)
                 {
-                    totalLimit += forSaleSeedWeek[y];
+                    totalLimit += forSaleSeedWeight[y];
                 }
 
                 // Weighted roll. The int overload of Random.Range excludes the upper bound, so
@@ -1211,9 +1211,9 @@ public class GameMain : MonoBehaviour
                 // choseSeek is picked.
                 int choseSeek = UnityEngine.Random.Range(1, totalLimit + 1);
 
-                for (int z = 0; z < forSaleSeedWeek.Count; z++)
+                for (int z = 0; z < forSaleSeedWeight.Count; z++)
                 {
-                    weightSum += forSaleSeedWeek[z];
+                    weightSum += forSaleSeedWeight[z];
 
                     // If every weight is already 0, totalLimit is 0 and nothing reaches the test.
                     // That pass then adds no slot, so fewer than six may be flagged.
@@ -1223,7 +1223,7 @@ public class GameMain : MonoBehaviour
                         // Setting the picked weight to 0 stops the same slot from being chosen
                         // again in this refresh. Six distinct slots are therefore picked while
                         // enough weighted slots remain.
-                        forSaleSeedWeek[z] = 0;
+                        forSaleSeedWeight[z] = 0;
                         break;
                     }
                 }
