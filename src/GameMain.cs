@@ -477,15 +477,15 @@ public class GameMain : MonoBehaviour
         SCREEN_WIDTH_HALF = SCREEN_WIDTH / 2f;
         SCREEN_HEIGHT_HALF = SCREEN_FIX_HEIGHT / 2f;
         //===============================================
-        GameObject Go = GetModel("Others", "TileNormalCollider");
+        GameObject NormalCollider = GetModel("Others", "TileNormalCollider");
         // Only the meshes are kept. Tiles use them as collision meshes, so the template objects
         // stay hidden.
-        Go.SetActive(false);
-        TileNormalMesh = Go.GetComponent<MeshFilter>().sharedMesh;
+        NormalCollider.SetActive(false);
+        TileNormalMesh = NormalCollider.GetComponent<MeshFilter>().sharedMesh;
 
-        GameObject Go2 = GetModel("Others", "TileTallCollider");
-        Go2.SetActive(false);
-        TileTallMesh = Go2.GetComponent<MeshFilter>().sharedMesh;
+        GameObject TallCollider = GetModel("Others", "TileTallCollider");
+        TallCollider.SetActive(false);
+        TileTallMesh = TallCollider.GetComponent<MeshFilter>().sharedMesh;
 
 
         // 排序預設值
@@ -519,7 +519,7 @@ public class GameMain : MonoBehaviour
     {
         SoundManager.Inst.PlayMusic("Sound/Music/OP");
 
-        GameObject OP = Instantiate(CommonFunction.LoadGameObject("OPED", "OP")) as GameObject;
+        GameObject OP = Instantiate(CommonFunction.LoadGameObject("OPED", "OP"));
         Director Dir = OP.GetComponentInChildren<Director>();
        
         if (Dir)
@@ -562,12 +562,12 @@ public class GameMain : MonoBehaviour
         TweenPosition tween = Mon.AddComponent<TweenPosition>();
         // Copies the tween from a scene marker so the monster follows the path set up on that
         // marker.
-        TweenPosition _Tween = _GameOpenMonPos.GetComponent<TweenPosition>();
-        tween.from = _Tween.from;
-        tween.style = _Tween.style;
-        tween.to = _Tween.to;
-        tween.duration = _Tween.duration;
-        tween.animationCurve = _Tween.animationCurve;
+        TweenPosition MarkerTween = _GameOpenMonPos.GetComponent<TweenPosition>();
+        tween.from = MarkerTween.from;
+        tween.style = MarkerTween.style;
+        tween.to = MarkerTween.to;
+        tween.duration = MarkerTween.duration;
+        tween.animationCurve = MarkerTween.animationCurve;
         tween.enabled = true;
 
         Mon.transform.rotation = _GameOpenMonPos.rotation;
@@ -596,8 +596,7 @@ public class GameMain : MonoBehaviour
     {
         if (evt != null)
         {
-            EventDelegate function = new EventDelegate(evt);
-            StartCoroutine(LoadLevel(sceneName, function));
+            StartCoroutine(LoadLevel(sceneName, new EventDelegate(evt)));
         }
         else
         {
@@ -812,18 +811,18 @@ public class GameMain : MonoBehaviour
 
                 for (int i = 0; i < GameMain.TEAM_LIMIT; i++)
                 {
-                    List<uint> TeamIndex = new List<uint>(new uint[GameMain.TEAM_MEMBER_COUNT]);
-                    Inst.Partys.Add(TeamIndex);
+                    List<uint> EmptyTeam = new List<uint>(new uint[GameMain.TEAM_MEMBER_COUNT]);
+                    Inst.Partys.Add(EmptyTeam);
                 }
 
-                List<uint> IndexTeam = new List<uint>();
+                List<uint> TestTeam = new List<uint>();
 
-                IndexTeam.Add(unit.ID);
-                IndexTeam.Add(Monster001.ID);
-                IndexTeam.Add(Monster002.ID);
-                IndexTeam.Add(Monster003.ID);
-                IndexTeam.Add(Monster004.ID);
-                Inst.Partys[0] = IndexTeam;
+                TestTeam.Add(unit.ID);
+                TestTeam.Add(Monster001.ID);
+                TestTeam.Add(Monster002.ID);
+                TestTeam.Add(Monster003.ID);
+                TestTeam.Add(Monster004.ID);
+                Inst.Partys[0] = TestTeam;
                 
                 //====================================================================//
                 Inst.BattleCampID = DrameniaDebug.Inst.StageID;
@@ -890,10 +889,10 @@ public class GameMain : MonoBehaviour
             // Whole recovery intervals since the last save, each worth one energy point.
             // RECOVER_ENERGY_TIME is in DateTime ticks of 100 ns, so 3,000,000,000 ticks is 300 s.
             // Example: 17 minutes offline gives 3 points, with 2 minutes left over.
-            var TimeOffLine10min = (int)(TimeOffLine / RECOVER_ENERGY_TIME);
-            saveData.Energy += TimeOffLine10min;
+            var TimeOffLinePoints = (int)(TimeOffLine / RECOVER_ENERGY_TIME);
+            saveData.Energy += TimeOffLinePoints;
 
-            var TimeOffLineLeft = TimeOffLine - (TimeOffLine10min * RECOVER_ENERGY_TIME);
+            var TimeOffLineLeft = TimeOffLine - (TimeOffLinePoints * RECOVER_ENERGY_TIME);
             
             // Time already built up toward the next point before the save, counted from
             // EnergyLessPointTime. It is added to the leftover so a part interval from before the
@@ -907,7 +906,7 @@ public class GameMain : MonoBehaviour
             
             // Moves the recovery anchor forward by exactly the intervals granted. Any remainder
             // keeps counting in LateUpdate, which measures from EnergyLessPointTime.
-            saveData.EnergyLessPointTime += (TimeOffLine10min * RECOVER_ENERGY_TIME) + (PerRecoverTime * RECOVER_ENERGY_TIME);
+            saveData.EnergyLessPointTime += (TimeOffLinePoints * RECOVER_ENERGY_TIME) + (PerRecoverTime * RECOVER_ENERGY_TIME);
 
             // At or above the cap the points stop at EnergyLimitValue and the anchor is reset to 0.
             if (saveData.Energy >= saveData.EnergyLimitValue)
@@ -1020,14 +1019,14 @@ public class GameMain : MonoBehaviour
     {
         if (saveData.Energy < saveData.EnergyLimitValue && IsGameSaveDataLoadComplete)
         {
-            // Time when the next point is due: the anchor plus one 300 s interval. Second holds
-            // ticks, not seconds, and is passed straight to TimeSpan.
-            long EnergyTwentyMinute = saveData.EnergyLessPointTime + RECOVER_ENERGY_TIME;
-            long Second = EnergyTwentyMinute - System.DateTime.Now.Ticks;
-            RecoverTime = new TimeSpan(Second);
+            // Time when the next point is due: the anchor plus one 300 s interval. TicksLeft is
+            // passed straight to TimeSpan.
+            long NextPointTime = saveData.EnergyLessPointTime + RECOVER_ENERGY_TIME;
+            long TicksLeft = NextPointTime - System.DateTime.Now.Ticks;
+            RecoverTime = new TimeSpan(TicksLeft);
             // Once the due time has passed, the anchor moves by one interval rather than to now. A
             // long frame gap is then made up one point per frame instead of being dropped.
-            if (Second < 0)
+            if (TicksLeft < 0)
             {
                 saveData.EnergyLessPointTime += RECOVER_ENERGY_TIME;
                 saveData.Energy += 1;
@@ -1104,10 +1103,10 @@ public class GameMain : MonoBehaviour
                 }
                 break;
             }
-            else if (Now.Hour == (int)23)
+            else if (Now.Hour == 23)
             {
-                DateTime MyTime = Now.AddDays(1);
-                RefreshDateTime = new DateTime(MyTime.Year, MyTime.Month, MyTime.Day, StoreRefreshTimeHour[0], 0, 0);
+                DateTime Tomorrow = Now.AddDays(1);
+                RefreshDateTime = new DateTime(Tomorrow.Year, Tomorrow.Month, Tomorrow.Day, StoreRefreshTimeHour[0], 0, 0);
                 break;
             }
 
@@ -1125,32 +1124,31 @@ public class GameMain : MonoBehaviour
     /// <returns></returns>
     public DateTime FindCurrentPreRefreshStoreDateTime(DateTime Now)
     {
-        var NowTime = Now;
         DateTime RefreshDateTime = new DateTime();
 
         for (int i = 0; i < StoreRefreshTimeHour.Count; i++)
         {
             //若時間清單的現在刷新小時要比 現在目前的小進位 且為第0號時
             //則現在刷新小時為前一天的 時間清單終點  如果不是第0號 則直接是刷新後的預設值
-            if (StoreRefreshTimeHour[i] > NowTime.Hour)
+            if (StoreRefreshTimeHour[i] > Now.Hour)
             {
                 if (i == 0)
                 {
-                    DateTime Yesterday = NowTime.AddDays(-1);
+                    DateTime Yesterday = Now.AddDays(-1);
                     RefreshDateTime = new DateTime(Yesterday.Year, Yesterday.Month, Yesterday.Day, StoreRefreshTimeHour[StoreRefreshTimeHour.Count - 1], 0, 0);
                 }
                 else
                 {
-                    RefreshDateTime = new DateTime(NowTime.Year, NowTime.Month, NowTime.Day, StoreRefreshTimeHour[(i - 1)], 0, 0);
+                    RefreshDateTime = new DateTime(Now.Year, Now.Month, Now.Day, StoreRefreshTimeHour[(i - 1)], 0, 0);
                 }
 
                 break;
             }
             //若時間清單的現在刷新小時要比 現在目前的一樣大 則
             //則現在刷新小時為目前時間
-            else if (StoreRefreshTimeHour[i] == NowTime.Hour)
+            else if (StoreRefreshTimeHour[i] == Now.Hour)
             {
-                RefreshDateTime = new DateTime(NowTime.Year, NowTime.Month, NowTime.Day, StoreRefreshTimeHour[(i)], 0, 0);
+                RefreshDateTime = new DateTime(Now.Year, Now.Month, Now.Day, StoreRefreshTimeHour[(i)], 0, 0);
                 break;
             }
         }
@@ -1184,7 +1182,7 @@ public class GameMain : MonoBehaviour
             // StoreCommodityRecord is a flat list with STORE_ROW_COUNT_LIMIT (15) slots per store
             // row. Store IDs start at 1, so store 3 owns indexes 30..44.
             int forSaleSeedIndex = ((storeData.ID - 1) * STORE_ROW_COUNT_LIMIT);
-            List<byte> forSaleSeedWeek = new List<byte>();
+            List<byte> forSaleSeedWeight = new List<byte>();
             List<int> forSaleSeed = new List<int>();
 
             // 每回最多15筆 將其字串切割出來後轉為登錄出現機率的值到List
@@ -1193,19 +1191,19 @@ public class GameMain : MonoBehaviour
                 // Each commodity string is comma separated, and its third field is read as the
                 // weight for the roll. ToByte throws if the field is over 255 or is not a number.
                 var Seed = forSaleSeedsStr[j].Split(',');
-                byte weekCount = System.Convert.ToByte(Seed[2]);
-                forSaleSeedWeek.Add(weekCount);
+                byte weight = System.Convert.ToByte(Seed[2]);
+                forSaleSeedWeight.Add(weight);
             }
 
             // 隨機挑選出商店六個物品
             for (int x = 0; x < STORE_SHOWITEM_COUNT; x++)
             {
-                int randTemp = 0; // 如果隨機到0 就是打底數值0-255
+                int weightSum = 0; // 如果隨機到0 就是打底數值0-255
                 int totalLimit = 0;
 
-                for (int y = 0; y < forSaleSeedWeek.Count; y++)
+                for (int y = 0; y < forSaleSeedWeight.Count; y++)
                 {
-                    totalLimit += forSaleSeedWeek[y];
+                    totalLimit += forSaleSeedWeight[y];
                 }
 
                 // Weighted roll. The int overload of Random.Range excludes the upper bound, so
@@ -1213,19 +1211,19 @@ public class GameMain : MonoBehaviour
                 // choseSeek is picked.
                 int choseSeek = UnityEngine.Random.Range(1, totalLimit + 1);
 
-                for (int z = 0; z < forSaleSeedWeek.Count; z++)
+                for (int z = 0; z < forSaleSeedWeight.Count; z++)
                 {
-                    randTemp += forSaleSeedWeek[z];
+                    weightSum += forSaleSeedWeight[z];
 
                     // If every weight is already 0, totalLimit is 0 and nothing reaches the test.
                     // That pass then adds no slot, so fewer than six may be flagged.
-                    if (randTemp >= choseSeek)
+                    if (weightSum >= choseSeek)
                     {
                         forSaleSeed.Add(z);
                         // Setting the picked weight to 0 stops the same slot from being chosen
                         // again in this refresh. Six distinct slots are therefore picked while
                         // enough weighted slots remain.
-                        forSaleSeedWeek[z] = 0;
+                        forSaleSeedWeight[z] = 0;
                         break;
                     }
                 }
@@ -1302,9 +1300,6 @@ public class GameMain : MonoBehaviour
         // and 5..9 form team 1. A new list starts at every multiple of 5.
         for (int i = 0; i < saveData.Partys.Length; i++)
         {
-            // TeamListIndex is computed but not read.
-            int TeamListIndex = (i / TEAM_MEMBER_COUNT);
-
             // A multiple of TEAM_MEMBER_COUNT starts a new team.
             if (i % TEAM_MEMBER_COUNT == 0)
             {
@@ -1550,58 +1545,58 @@ public class GameMain : MonoBehaviour
             // 物品
             saveData.ItemAB = new ItemAbility[ItemPack.Count];
 
-            int index_1 = 0;
+            int itemIndex = 0;
             foreach (ItemUnit item in ItemPack.Values)
             {
-                saveData.ItemAB[index_1] = item.Abilty;
-                index_1++;
+                saveData.ItemAB[itemIndex] = item.Abilty;
+                itemIndex++;
             }
 
             //============================================
             // 精靈
             saveData.PlayerAB = new PlayerAbility[PlayerPack.Count];
 
-            int index_2 = 0;
+            int playerIndex = 0;
             foreach (PlayerBaseUnit item in PlayerPack.Values)
             {
-                saveData.PlayerAB[index_2] = item.Ability;
-                index_2++;
+                saveData.PlayerAB[playerIndex] = item.Ability;
+                playerIndex++;
             }
 
             //============================================
             // 救援箱精靈
             saveData.CatchPlayerAB = new PlayerAbility[CatchPack.Count];
 
-            int index_3 = 0;
+            int catchIndex = 0;
             foreach (PlayerBaseUnit item in CatchPack.Values)
             {
-                saveData.CatchPlayerAB[index_3] = item.Ability;
-                index_3++;
+                saveData.CatchPlayerAB[catchIndex] = item.Ability;
+                catchIndex++;
             }
 
             //============================================
             // 技能書
             saveData.PlayerNatureAB = new NatureAbilityAB[NaturePack.Count];
 
-            int index_4 = 0;
+            int natureIndex = 0;
             foreach (NatureAbilityUnit item in NaturePack.Values)
             {
-                saveData.PlayerNatureAB[index_4] = item.Ability;
-                index_4++;
+                saveData.PlayerNatureAB[natureIndex] = item.Ability;
+                natureIndex++;
             }
             //============================================
             // 隊伍
             saveData.Partys = new uint[TEAM_MEMBER_TOTAL];
 
-            int index_5 = 0;
+            int partyIndex = 0;
             for (int i = 0; i < Partys.Count; i++)
             {
                 List<uint> party = Partys[i];
 
                 for (int x = 0; x < party.Count; x++)
                 {
-                    saveData.Partys[index_5] = party[x];
-                    index_5++;
+                    saveData.Partys[partyIndex] = party[x];
+                    partyIndex++;
                 }
             }
             //============================================
@@ -1701,7 +1696,7 @@ public class GameMain : MonoBehaviour
             {
                 // Exp that does not finish a level is kept as a fraction of that level's full
                 // cost.
-                GameMain.saveData.LevelPercent += (float)_addExp / (float)ToolLevelTransExp(_currentLevel);
+                GameMain.saveData.LevelPercent += (float)_addExp / ToolLevelTransExp(_currentLevel);
                 break;
             }
         }
@@ -1894,9 +1889,7 @@ public class GameMain : MonoBehaviour
 
         // Viewport 0..1 is mapped to NGUI's centred virtual space. Example: viewport (0.5, 0.5)
         // maps to (0, 0).
-        Vector3 WillMove = new Vector3(MovePos.x * SCREEN_WIDTH - SCREEN_WIDTH_HALF,(MovePos.y * SCREEN_FIX_HEIGHT - SCREEN_HEIGHT_HALF), 0f);
-
-        return WillMove;
+        return new Vector3(MovePos.x * SCREEN_WIDTH - SCREEN_WIDTH_HALF,(MovePos.y * SCREEN_FIX_HEIGHT - SCREEN_HEIGHT_HALF), 0f);
     }
 
     public Vector3 UIPosTransWorldPos(Vector3 OriginPos, Camera _3DCamera)
