@@ -174,7 +174,7 @@ public class LocalCampStage : MonoBehaviour
 
                 CampMapData data = camps[TileCounter];
 
-                GameObject obj = null;
+                GameObject tileModel = null;
                 if (data.TileClass == 12)
                 {
                     // A bare placeholder keeps Tiles aligned with grid index math used by
@@ -186,24 +186,24 @@ public class LocalCampStage : MonoBehaviour
 
                 if (!string.IsNullOrEmpty(data.ParmA))
                 {
-                    obj = GameMain.Inst.GetModel("Tile", data.ParmA);
-                    if (obj == null)
+                    tileModel = GameMain.Inst.GetModel("Tile", data.ParmA);
+                    if (tileModel == null)
                     {
-                        obj = GameMain.Inst.GetModel("Tile", "ground_012");
+                        tileModel = GameMain.Inst.GetModel("Tile", "ground_012");
                     }
                 }
                 else
                 {
-                    obj = GameMain.Inst.GetModel("Tile", "ground_012");
+                    tileModel = GameMain.Inst.GetModel("Tile", "ground_012");
                 }
 
 
 
-                HexCellLocal newCell = obj.AddComponent<HexCellLocal>();
+                HexCellLocal newCell = tileModel.AddComponent<HexCellLocal>();
 
                 int[] AngleA = new int[] { 0, 60, 120, 180, 240, 300 };
-                int random_1 = UnityEngine.Random.Range(0, AngleA.Length);
-                int angle = AngleA[random_1];
+                int angleIndex = UnityEngine.Random.Range(0, AngleA.Length);
+                int angle = AngleA[angleIndex];
                 // Random rotation in 60° steps keeps the hexagon outline aligned while varying the
                 // look of each tile.
                 newCell.transform.rotation = Quaternion.Euler(newCell.transform.eulerAngles.x, +angle, 0);
@@ -217,17 +217,17 @@ public class LocalCampStage : MonoBehaviour
                 {
                     GameObject TempMeshObj;
 
-                    if (obj.GetComponentInChildren<MeshRenderer>() != null)
+                    if (tileModel.GetComponentInChildren<MeshRenderer>() != null)
                     {
-                        TempMeshObj = obj.GetComponentInChildren<MeshRenderer>().gameObject;
+                        TempMeshObj = tileModel.GetComponentInChildren<MeshRenderer>().gameObject;
                     }
-                    else if (obj.GetComponentInChildren<SkinnedMeshRenderer>() != null)
+                    else if (tileModel.GetComponentInChildren<SkinnedMeshRenderer>() != null)
                     {
-                        TempMeshObj = obj.GetComponentInChildren<SkinnedMeshRenderer>().gameObject;
+                        TempMeshObj = tileModel.GetComponentInChildren<SkinnedMeshRenderer>().gameObject;
                     }
                     else
                     {
-                        TempMeshObj = obj.gameObject;
+                        TempMeshObj = tileModel.gameObject;
                     }
 
                     // The collider uses a shared hex mesh rather than the model's own mesh so
@@ -241,17 +241,17 @@ public class LocalCampStage : MonoBehaviour
                 {
                     GameObject TempMeshObj;
 
-                    if (obj.GetComponentInChildren<MeshRenderer>() != null)
+                    if (tileModel.GetComponentInChildren<MeshRenderer>() != null)
                     {
-                        TempMeshObj = obj.GetComponentInChildren<MeshRenderer>().gameObject;
+                        TempMeshObj = tileModel.GetComponentInChildren<MeshRenderer>().gameObject;
                     }
-                    else if (obj.GetComponentInChildren<SkinnedMeshRenderer>() != null)
+                    else if (tileModel.GetComponentInChildren<SkinnedMeshRenderer>() != null)
                     {
-                        TempMeshObj = obj.GetComponentInChildren<SkinnedMeshRenderer>().gameObject;
+                        TempMeshObj = tileModel.GetComponentInChildren<SkinnedMeshRenderer>().gameObject;
                     }
                     else
                     {
-                        TempMeshObj = obj.gameObject;
+                        TempMeshObj = tileModel.gameObject;
                     }
 
                     MeshCollider NowCollider = TempMeshObj.AddComponent<MeshCollider>() as MeshCollider;
@@ -261,7 +261,7 @@ public class LocalCampStage : MonoBehaviour
 
                 newCell.Init(data);
                 Tiles.Add(newCell);
-                obj.name = data.ID.ToString();
+                tileModel.name = data.ID.ToString();
                 newCell.transform.SetParent(transform, false);
                 newCell.transform.position = newHex;
                 newCell.coordinates = HexCoordinates.FromOffsetCoordinates(x, z);
@@ -283,18 +283,18 @@ public class LocalCampStage : MonoBehaviour
 
                     if (data.TileClass == 3)
                     {
-                        GameObject obj3 = null;
+                        GameObject trapModel = null;
                         //取得主角史萊姆現在所在的格子是重火場 , 那就要生成 重火場的模型 在這個格子上.
-                        obj3 = GameMain.Inst.GetModel("Tile", data.ParmB);
-                        if (obj3 == null)
+                        trapModel = GameMain.Inst.GetModel("Tile", data.ParmB);
+                        if (trapModel == null)
                         {
-                            obj3 = GameMain.Inst.GetModel("Tile", "ground_012");
+                            trapModel = GameMain.Inst.GetModel("Tile", "ground_012");
                         }
-                        newCell.SetDecorate(obj3);
+                        newCell.SetDecorate(trapModel);
                     }
 
-                    GameObject obj2 = UI012_EatMain.Inst.GetSlimeForData();
-                    SlimeUint = obj2.AddComponent<CharacterSlimeUnit>();
+                    GameObject slimeModel = UI012_EatMain.Inst.GetSlimeForData();
+                    SlimeUint = slimeModel.AddComponent<CharacterSlimeUnit>();
                     SlimeUint.Cell = newCell;
                     Vector3 NowPos = new Vector3(newCell.transform.position.x, newCell.transform.position.y + YOffset, newCell.transform.position.z);
                     SlimeUint.transform.position = NowPos;
@@ -303,15 +303,15 @@ public class LocalCampStage : MonoBehaviour
                 {
                     //若不是主角所在的格子, 那就依照類型來生成生物或者寶箱.
 
-                    GameObject obj6 = null;
+                    GameObject decorate = null;
 
                     //如果特殊部分的格子要加入物件的話
                     if (!string.IsNullOrEmpty(data.ParmB))
                     {
-                        obj6 = GameMain.Inst.GetModel("Tile", data.ParmB);
-                        if (obj6 == null)
+                        decorate = GameMain.Inst.GetModel("Tile", data.ParmB);
+                        if (decorate == null)
                         {
-                            obj6 = GameMain.Inst.GetModel("Tile", "ground_012");
+                            decorate = GameMain.Inst.GetModel("Tile", "ground_012");
                         }
                     }
 
@@ -321,14 +321,14 @@ public class LocalCampStage : MonoBehaviour
                         //如果沒有在取得的清單中 , 只有未取得的寶箱 , 才會生成寶箱
                         if (!GameMain.saveData.TreasureTakeRecord.Contains(data.ID))
                         {
-                            obj6 = GameMain.Inst.GetModel("Models/Objects", "Treasure");
-                            if (obj6 == null)
+                            decorate = GameMain.Inst.GetModel("Models/Objects", "Treasure");
+                            if (decorate == null)
                             {
-                                obj6 = GameMain.Inst.GetModel("Tile", "ground_012");
+                                decorate = GameMain.Inst.GetModel("Tile", "ground_012");
                             }
                             // Decorations are turned by 180 - angle to cancel the tile's random
                             // rotation so they face the same way on every tile.
-                            obj6.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
+                            decorate.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
                         }
                     }
                     else if (data.TileClass == 14)
@@ -336,7 +336,7 @@ public class LocalCampStage : MonoBehaviour
                         //如果沒有在取得的清單中 , 只有未取得的寶箱 , 才會生成寶箱
                         if (!GameMain.saveData.TreasureTakeRecord.Contains(data.ID))
                         {
-                            obj6 = GameMain.Inst.GetModel("Particles", "GlowChance");
+                            decorate = GameMain.Inst.GetModel("Particles", "GlowChance");
                         }
                     }
                     //如果是主線任務
@@ -350,26 +350,26 @@ public class LocalCampStage : MonoBehaviour
                             MonsterData MonData = DataTableManager.GetMonsterData(data.ParmC);
                             if (MonData != null)
                             {
-                                obj6 = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
+                                decorate = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
 
                                 //因為表上出現錯誤了 , 換新怪就換這裡比較省事.
-                                if (obj6 == null)
+                                if (decorate == null)
                                 {
-                                    obj6 = GameMain.Inst.GetModel("Models/Monster", "monster_071");
+                                    decorate = GameMain.Inst.GetModel("Models/Monster", "monster_071");
                                 }
 
                                 //如果有表上的對話ID , 那就生成NPC對話
                                 if (data.ParmE != 0)
                                 {
-                                    MonsterTalkSelf SetTalk = obj6.AddComponent<MonsterTalkSelf>();
+                                    MonsterTalkSelf SetTalk = decorate.AddComponent<MonsterTalkSelf>();
                                     SetTalk.Init(DataTableManager.GetTableString(data.ParmE));
                                 }
 
                                 //取得NPC上方的圖示.
-                                NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                 SetHint.Init(NPCTipHint.enumNPCHintType.Mission);
 
-                                obj6.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
+                                decorate.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
                             }
 
                         }
@@ -380,19 +380,19 @@ public class LocalCampStage : MonoBehaviour
                         //在剛開始遊戲的時候 , 只有下一個關卡可以生成傳送門 , 已經完成的任務會顯示完成的mark
                         if (GameMain.saveData.NewestStageID == data.LocalMapID && GameMain.saveData.CompleteNewestStageID == data.LocalMapID)
                         {
-                            obj6 = GameMain.Inst.GetModel("Models/Objects", "Teleport");
-                            if (obj6 == null)
+                            decorate = GameMain.Inst.GetModel("Models/Objects", "Teleport");
+                            if (decorate == null)
                             {
-                                obj6 = GameMain.Inst.GetModel("Tile", "ground_012");
+                                decorate = GameMain.Inst.GetModel("Tile", "ground_012");
                             }
                         }
                     }
                     else if (data.TileClass == 19)
                     {
-                        obj6 = GameMain.Inst.GetModel("Models/Objects", "Teleport");
-                        if (obj6 == null)
+                        decorate = GameMain.Inst.GetModel("Models/Objects", "Teleport");
+                        if (decorate == null)
                         {
-                            obj6 = GameMain.Inst.GetModel("Tile", "ground_012");
+                            decorate = GameMain.Inst.GetModel("Tile", "ground_012");
                         }
                     }
                     else if (data.TileClass == 13)
@@ -401,22 +401,22 @@ public class LocalCampStage : MonoBehaviour
                         if (!GameMain.saveData.ChanceTakeRecord.Contains(data.ID))
                         {
                             MonsterData MonData = DataTableManager.GetMonsterData(data.ParmC);
-                            obj6 = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
+                            decorate = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
 
                             //因為表上出現錯誤了 , 換新怪就換這裡比較省事.
-                            if (obj6 == null)
+                            if (decorate == null)
                             {
-                                obj6 = GameMain.Inst.GetModel("Models/Monster", "monster_071");
+                                decorate = GameMain.Inst.GetModel("Models/Monster", "monster_071");
                             }
 
                             //如果有表上的對話ID , 那就生成NPC對話
                             if (data.ParmE != 0)
                             {
-                                MonsterTalkSelf SetTalk = obj6.AddComponent<MonsterTalkSelf>();
+                                MonsterTalkSelf SetTalk = decorate.AddComponent<MonsterTalkSelf>();
                                 SetTalk.Init(DataTableManager.GetTableString(data.ParmE));
                             }
 
-                            obj6.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
+                            decorate.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
                         }
                     }
 
@@ -428,45 +428,45 @@ public class LocalCampStage : MonoBehaviour
                         MonsterData MonData = DataTableManager.GetMonsterData(data.ParmC);
                         if (MonData != null)
                         {
-                            obj6 = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
+                            decorate = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
 
                             //因為表上出現錯誤了 , 換新怪就換這裡比較省事.
-                            if (obj6 == null)
+                            if (decorate == null)
                             {
-                                obj6 = GameMain.Inst.GetModel("Models/Monster", "monster_071");
+                                decorate = GameMain.Inst.GetModel("Models/Monster", "monster_071");
                             }
 
 
-                            obj6.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
+                            decorate.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
 
 
                             //如果有表上的對話ID , 那就生成NPC對話
                             if (data.ParmE != 0)
                             {
-                                MonsterTalkSelf SetTalk = obj6.AddComponent<MonsterTalkSelf>();
+                                MonsterTalkSelf SetTalk = decorate.AddComponent<MonsterTalkSelf>();
                                 SetTalk.Init(DataTableManager.GetTableString(data.ParmE));
                             }
 
                             if (data.TileClass == 16)
                             {
                                 //取得NPC上方的圖示.
-                                NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                 SetHint.Init(NPCTipHint.enumNPCHintType.AbilityTeach);
                             }
                             else if (data.TileClass == 17)
                             {
                                 //取得NPC上方的圖示.
-                                NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                 SetHint.Init(NPCTipHint.enumNPCHintType.TalentTeach);
                             }
                             else if (data.TileClass == 20)
                             {
-                                NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                 SetHint.Init(NPCTipHint.enumNPCHintType.EmergencyMis);
                             }
                             else if (data.TileClass == 21)
                             {
-                                NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                 SetHint.Init(NPCTipHint.enumNPCHintType.Hotel);
                             }
 
@@ -481,28 +481,28 @@ public class LocalCampStage : MonoBehaviour
                             MonsterData MonData = DataTableManager.GetMonsterData(data.ParmC);
                             if (MonData != null)
                             {
-                                obj6 = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
+                                decorate = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
 
                                 //因為表上出現錯誤了 , 換新怪就換這裡比較省事.
-                                if (obj6 == null)
+                                if (decorate == null)
                                 {
-                                    obj6 = GameMain.Inst.GetModel("Models/Monster", "monster_071");
+                                    decorate = GameMain.Inst.GetModel("Models/Monster", "monster_071");
                                 }
 
 
-                                obj6.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
+                                decorate.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
 
 
                                 //如果有表上的對話ID , 那就生成NPC對話
                                 if (data.ParmE != 0)
                                 {
-                                    MonsterTalkSelf SetTalk = obj6.AddComponent<MonsterTalkSelf>();
+                                    MonsterTalkSelf SetTalk = decorate.AddComponent<MonsterTalkSelf>();
                                     SetTalk.Init(DataTableManager.GetTableString(data.ParmE));
                                 }
 
 
                                 //取得NPC上方的圖示.
-                                NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                 SetHint.Init(NPCTipHint.enumNPCHintType.SecretStore);
                             }
                         }
@@ -522,18 +522,18 @@ public class LocalCampStage : MonoBehaviour
                             MonsterData MonData = DataTableManager.GetMonsterData(data.ParmC);
                             if (MonData != null)
                             {
-                                obj6 = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
+                                decorate = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
 
                                 //因為表上出現錯誤了 , 換新怪就換這裡比較省事.
-                                if (obj6 == null)
+                                if (decorate == null)
                                 {
-                                    obj6 = GameMain.Inst.GetModel("Models/Monster", "monster_071");
+                                    decorate = GameMain.Inst.GetModel("Models/Monster", "monster_071");
                                 }
 
                                 //如果有表上的對話ID , 那就生成NPC對話
                                 if (data.ParmE != 0)
                                 {
-                                    MonsterTalkSelf SetTalk = obj6.AddComponent<MonsterTalkSelf>();
+                                    MonsterTalkSelf SetTalk = decorate.AddComponent<MonsterTalkSelf>();
                                     SetTalk.Init(DataTableManager.GetTableString(data.ParmE));
                                 }
 
@@ -542,20 +542,20 @@ public class LocalCampStage : MonoBehaviour
                                 if (data.TileClass == 9)
                                 {
                                     //取得NPC上方的圖示.
-                                    NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                    NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                     SetHint.Init(NPCTipHint.enumNPCHintType.Store);
                                 }
                                 else if (data.TileClass == 10)
                                 {
                                     //取得NPC上方的圖示.
-                                    NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                    NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                     SetHint.Init(NPCTipHint.enumNPCHintType.Boss);
                                 }
 
-                                NPCUnderTip SetLvHint = obj6.AddComponent<NPCUnderTip>();
+                                NPCUnderTip SetLvHint = decorate.AddComponent<NPCUnderTip>();
                                 SetLvHint.Init("LV." + DataTableManager.GetCampData(data.ParmD).Difficult);
 
-                                obj6.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
+                                decorate.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
                             }
                         }
                     }
@@ -565,44 +565,44 @@ public class LocalCampStage : MonoBehaviour
                         MonsterData MonData = DataTableManager.GetMonsterData(data.ParmC);
                         if (MonData != null)
                         {
-                            obj6 = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
+                            decorate = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
 
                             //因為表上出現錯誤了 , 換新怪就換這裡比較省事.
-                            if (obj6 == null)
+                            if (decorate == null)
                             {
-                                obj6 = GameMain.Inst.GetModel("Models/Monster", "monster_071");
+                                decorate = GameMain.Inst.GetModel("Models/Monster", "monster_071");
                             }
 
                             //如果有表上的對話ID , 那就生成NPC對話
                             if (data.ParmE != 0)
                             {
-                                MonsterTalkSelf SetTalk = obj6.AddComponent<MonsterTalkSelf>();
+                                MonsterTalkSelf SetTalk = decorate.AddComponent<MonsterTalkSelf>();
                                 SetTalk.Init(DataTableManager.GetTableString(data.ParmE));
                             }
 
                             if (data.TileClass == 9)
                             {
                                 //取得NPC上方的圖示.
-                                NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                 SetHint.Init(NPCTipHint.enumNPCHintType.Store);
                             }
                             else if (data.TileClass == 10)
                             {
                                 //取得NPC上方的圖示.
-                                NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                 SetHint.Init(NPCTipHint.enumNPCHintType.Boss);
                             }
 
-                            obj6.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
+                            decorate.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
 
                         }
                     }
 
 
 
-                    if (obj6 != null)
+                    if (decorate != null)
                     {
-                        newCell.SetDecorate(obj6);
+                        newCell.SetDecorate(decorate);
                     }
                 }
 
@@ -924,57 +924,57 @@ public class LocalCampStage : MonoBehaviour
                     GameMain.saveData.GeneralLevelColdDownTime.RemoveAt(GameMain.saveData.GeneralLevelWinID.IndexOf(HexData.CData.ID));
                     GameMain.saveData.GeneralLevelWinID.Remove(HexData.CData.ID);
 
-                    GameObject obj6 = null;
+                    GameObject decorate = null;
 
                     //生成NPC
                     MonsterData MonData = DataTableManager.GetMonsterData(HexData.CData.ParmC);
                     if (MonData != null)
                     {
-                        obj6 = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
+                        decorate = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
 
                         //因為表上出現錯誤了 , 換新怪就換這裡比較省事.
-                        if (obj6 == null)
+                        if (decorate == null)
                         {
-                            obj6 = GameMain.Inst.GetModel("Models/Monster", "monster_071");
+                            decorate = GameMain.Inst.GetModel("Models/Monster", "monster_071");
                         }
 
                         //如果有表上的對話ID , 那就生成NPC對話
                         if (HexData.CData.ParmE != 0)
                         {
-                            MonsterTalkSelf SetTalk = obj6.AddComponent<MonsterTalkSelf>();
+                            MonsterTalkSelf SetTalk = decorate.AddComponent<MonsterTalkSelf>();
                             SetTalk.Init(DataTableManager.GetTableString(HexData.CData.ParmE));
                         }
 
                         if (HexData.CData.TileClass == 10)
                         {
                             //取得NPC上方的圖示.
-                            NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                            NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                             SetHint.Init(NPCTipHint.enumNPCHintType.Boss);
                         }
 
 
-                        NPCUnderTip SetLvHint = obj6.AddComponent<NPCUnderTip>();
+                        NPCUnderTip SetLvHint = decorate.AddComponent<NPCUnderTip>();
                         SetLvHint.Init("LV." + DataTableManager.GetCampData(HexData.CData.ParmD).Difficult);
 
                         //生成動畫
-                        obj6.transform.GetComponentInChildren<Animator>().Play("attack");
+                        decorate.transform.GetComponentInChildren<Animator>().Play("attack");
 
                         //生成落下種子的動畫
-                        TweenPosition PlaceAniTween = obj6.transform.GetComponentInChildren<Animator>().gameObject.AddComponent<TweenPosition>();
+                        TweenPosition PlaceAniTween = decorate.transform.GetComponentInChildren<Animator>().gameObject.AddComponent<TweenPosition>();
                         PlaceAniTween.from = GameMain.Inst._MonPlaceTween.from;
                         PlaceAniTween.to = GameMain.Inst._MonPlaceTween.to;
                         PlaceAniTween.duration = GameMain.Inst._MonPlaceTween.duration;
                         PlaceAniTween.animationCurve = GameMain.Inst._MonPlaceTween.animationCurve;
                         PlaceAniTween.PlayForward();
 
-                        obj6.transform.rotation = Quaternion.Euler(0, 180 - HexData.transform.localEulerAngles.y, 0);
+                        decorate.transform.rotation = Quaternion.Euler(0, 180 - HexData.transform.localEulerAngles.y, 0);
                     }
 
 
 
-                    if (obj6 != null)
+                    if (decorate != null)
                     {
-                        HexData.SetDecorate(obj6);
+                        HexData.SetDecorate(decorate);
 
                         //生成生種子的特效
                         ushort Effect = 9900;
@@ -982,7 +982,7 @@ public class LocalCampStage : MonoBehaviour
                         FXMotion tempFx = ParticlePool.Inst.LoadParticle(Effect);
                         if (tempFx)
                         {
-                            tempFx.transform.position = obj6.transform.position;
+                            tempFx.transform.position = decorate.transform.position;
                             tempFx.gameObject.SetActive(true);
                         }
                     }
