@@ -168,7 +168,7 @@ public class LocalCampStage : MonoBehaviour
                 // Odd-offset hex layout: each row shifts by half a tile (x + z*0.5 - z/2, with
                 // integer z/2), tile width is sqrt(3) ≈ 1.7320508 and rows are 1.5 apart. Example:
                 // z=3 gives x offset 3*0.5 - 1 = 0.5, so odd rows sit half a tile right.
-                newHex.x = ((float)x + ((float)z) * 0.5f - z / 2) * 1.7320508f + OriginPos;
+                newHex.x = (x + z * 0.5f - z / 2) * 1.7320508f + OriginPos;
                 newHex.y = 0;
                 newHex.z = z * 1.5f;
 
@@ -232,7 +232,7 @@ public class LocalCampStage : MonoBehaviour
 
                     // The collider uses a shared hex mesh rather than the model's own mesh so
                     // clicks resolve to a uniform hex shape; class 1 tiles get the tall variant.
-                    MeshCollider NowCollider = TempMeshObj.AddComponent<MeshCollider>() as MeshCollider;
+                    MeshCollider NowCollider = TempMeshObj.AddComponent<MeshCollider>();
                     NowCollider.sharedMesh = GameMain.Inst.TileTallMesh;
                     // Convex is set on the collider mesh.
                     NowCollider.convex = true;
@@ -254,7 +254,7 @@ public class LocalCampStage : MonoBehaviour
                         TempMeshObj = tileModel.gameObject;
                     }
 
-                    MeshCollider NowCollider = TempMeshObj.AddComponent<MeshCollider>() as MeshCollider;
+                    MeshCollider NowCollider = TempMeshObj.AddComponent<MeshCollider>();
                     NowCollider.sharedMesh = GameMain.Inst.TileNormalMesh;
                     NowCollider.convex = true;
                 }
@@ -281,7 +281,7 @@ public class LocalCampStage : MonoBehaviour
                         YOffset = 0.7f;
                     }
 
-                    if (data.TileClass == 3)
+                    if (data.TileClass == MapTileClass.Trap)
                     {
                         GameObject trapModel = null;
                         //取得主角史萊姆現在所在的格子是重火場 , 那就要生成 重火場的模型 在這個格子上.
@@ -661,7 +661,7 @@ public class LocalCampStage : MonoBehaviour
         {
             if (OpenedBehaviourTiles.Contains(cell))
             {
-                if (cell.CData.TileClass == 0 || cell.CData.TileClass == 1 || cell.CData.TileClass == 4 || cell.CData.TileClass == 5 || cell.CData.TileClass == 7 || cell.CData.TileClass == 3)
+                if (cell.CData.TileClass == 0 || cell.CData.TileClass == 1 || cell.CData.TileClass == MapTileClass.DropTrap || cell.CData.TileClass == 5 || cell.CData.TileClass == 7 || cell.CData.TileClass == MapTileClass.Trap)
                 {
 
                     List<HexCellLocal> targetPath = new List<HexCellLocal>();
@@ -1001,31 +1001,31 @@ public class LocalCampStage : MonoBehaviour
 
 
             //做出NPC消失的旅程
-            if (TakeMission.Type == 0)
+            if (TakeMission.Type == MissionConditionType.HasNoWork)
             {
                 //出現該任務
                 GameMain.saveData.MissionActionRecord.Add(TakeMission.ID);
                 GameMain.saveData.MissionCourseRecord.Add(0);
             }
-            else if (TakeMission.Type == 1)
+            else if (TakeMission.Type == MissionConditionType.HasKillMonster)
             {
                 //出現該任務
                 GameMain.saveData.MissionActionRecord.Add(TakeMission.ID);
                 GameMain.saveData.MissionCourseRecord.Add(0);
             }
-            else if (TakeMission.Type == 2)
+            else if (TakeMission.Type == MissionConditionType.GetItem)
             {
                 //出現該任務
                 GameMain.saveData.MissionActionRecord.Add(TakeMission.ID);
                 GameMain.saveData.MissionCourseRecord.Add(0);
             }
-            else if (TakeMission.Type == 3)
+            else if (TakeMission.Type == MissionConditionType.EnterStage)
             {
                 //出現該任務
                 GameMain.saveData.MissionActionRecord.Add(TakeMission.ID);
                 GameMain.saveData.MissionCourseRecord.Add(0);
             }
-            else if (TakeMission.Type == 4)
+            else if (TakeMission.Type == MissionConditionType.EnterArea)
             {
                 //出現該任務
                 GameMain.saveData.MissionActionRecord.Add(TakeMission.ID);
@@ -1147,7 +1147,7 @@ public class LocalCampStage : MonoBehaviour
             if (iData.UseClass == 3)
             {
                 // ParamA of 0 would make this infinity and the slime would not move.
-                SlimeItemAddSpeed = 1f / (float)iData.ParamA;
+                SlimeItemAddSpeed = 1f / iData.ParamA;
             }
         }
         else
@@ -1462,7 +1462,7 @@ public class LocalCampStage : MonoBehaviour
         if (SlimeAction == enumSlimeAction.moveing)
         {
             //踩到地雷不受移動限制
-            if (SlimeUint.Cell.CData.TileClass == 3)
+            if (SlimeUint.Cell.CData.TileClass == MapTileClass.Trap)
             {
                 SlimeUint.Cell.PlayDecorate();
                 SlimeUint.LessHp(1);
@@ -1693,7 +1693,7 @@ public class LocalCampStage : MonoBehaviour
         if (RewardType == 0)
         {
             GameMain.saveData.Energy = GameMain.saveData.EnergyLimitValue;
-            GameMain.saveData.Hp = 10;
+            GameMain.saveData.Hp = GameMain.SLIME_HP_LIMIT;
             GameMain.saveData.EnergyLessPointTime = 0;
             // Energy is refilled to the limit and the recover timers are reset to now so offline
             // recovery starts again from full.
