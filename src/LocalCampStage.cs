@@ -13,7 +13,7 @@ public class LocalCampStage : MonoBehaviour
     const int RowTileCount = 9;
 
     public UnityStandardAssets.Utility.SmoothFollow CameraFollow;
-    public CharacterSlimeUnit SlimeUint;
+    public CharacterSlimeUnit SlimeCharacter;
     //可行走的格子
     List<HexCellLocal> OpenedBehaviourTiles;
     public bool IsCampInitComplete;
@@ -102,7 +102,7 @@ public class LocalCampStage : MonoBehaviour
                 {
                     // Fallback spawn is the 23rd table entry (index 22); if the table has 22 or
                     // fewer entries SlimeTileID stays 0 and no slime is created, so later code
-                    // that reads SlimeUint fails.
+                    // that reads SlimeCharacter fails.
                     if (i == 22)
                     {
                         SlimeTileID = camps[i].ID;
@@ -294,10 +294,10 @@ public class LocalCampStage : MonoBehaviour
                     }
 
                     GameObject slimeModel = UI012_EatMain.Inst.GetSlimeForData();
-                    SlimeUint = slimeModel.AddComponent<CharacterSlimeUnit>();
-                    SlimeUint.Cell = newCell;
+                    SlimeCharacter = slimeModel.AddComponent<CharacterSlimeUnit>();
+                    SlimeCharacter.Cell = newCell;
                     Vector3 NowPos = new Vector3(newCell.transform.position.x, newCell.transform.position.y + YOffset, newCell.transform.position.z);
-                    SlimeUint.transform.position = NowPos;
+                    SlimeCharacter.transform.position = NowPos;
                 }
                 else
                 {
@@ -617,9 +617,9 @@ public class LocalCampStage : MonoBehaviour
 
     void InitCarema()
     {
-        if (SlimeUint != null && SlimeUint.transform)
+        if (SlimeCharacter != null && SlimeCharacter.transform)
         {
-            CameraFollow.SetTarget(SlimeUint.transform);
+            CameraFollow.SetTarget(SlimeCharacter.transform);
         }
         else
         {
@@ -771,7 +771,7 @@ public class LocalCampStage : MonoBehaviour
                             GameMain.saveData.Energy -= 3;
                             GameMain.Inst.BattleCampID = cell.CData.ParmD;
                             GameMain.Inst.IsBossFight = true;
-                            GameMain.Inst.BattleStageID = SlimeUint.Cell.CData.LocalMapID;
+                            GameMain.Inst.BattleStageID = SlimeCharacter.Cell.CData.LocalMapID;
                             StageData sData = DataTableManager.GetStageData(cell.CData.LocalMapID);
                             GameMain.Inst.BattleStageName = DataTableManager.GetTableString(sData.AreaNameID);
                             GameMain.Inst.BattleCampTileID = cell.CData.ID;
@@ -917,7 +917,7 @@ public class LocalCampStage : MonoBehaviour
             if (!CheckGeneralLevelIsColddown(HexData.CData.ID))
             {
                 //如果角色不站在上面
-                if (SlimeUint != null && SlimeUint.Cell != HexData)
+                if (SlimeCharacter != null && SlimeCharacter.Cell != HexData)
                 {
                     // The cooldown entry is removed before the ID, because its index is found
                     // through the ID list; reversing the two lines would look up -1.
@@ -1083,7 +1083,7 @@ public class LocalCampStage : MonoBehaviour
         CurrentMoveHoles = new List<HexCellLocal>();
         // Neighbours are searched on a copy of Tiles, filtered to cells the slime can enter, then
         // deduplicated.
-        List<HexCellLocal> tempCurrentMoveHoles = SlimeUint.Cell.GetNeighbours(new List<HexCellLocal>(Tiles)).FindAll(new System.Predicate<HexCellLocal>(SlimeUint.IsCellTraversable));
+        List<HexCellLocal> tempCurrentMoveHoles = SlimeCharacter.Cell.GetNeighbours(new List<HexCellLocal>(Tiles)).FindAll(new System.Predicate<HexCellLocal>(SlimeCharacter.IsCellTraversable));
         for (int i = 0; i < tempCurrentMoveHoles.Count; i++)
         {
             if (!CurrentMoveHoles.Contains(tempCurrentMoveHoles[i]))
@@ -1139,7 +1139,7 @@ public class LocalCampStage : MonoBehaviour
             SoundManager.Inst.PlayAudio("Sound/Audio/MoveWalk");
         }
         SlimeAction = enumSlimeAction.moveing;
-        SlimeUint.PlayAnim("move");
+        SlimeCharacter.PlayAnim("move");
         float SlimeItemAddSpeed = 1;
         if (GameMain.saveData.UseItemID != 0L)
         {
@@ -1156,7 +1156,7 @@ public class LocalCampStage : MonoBehaviour
         }
 
         float dis = Mathf.Sqrt(3);//地格距離
-        float AniTime = SlimeUint.GetAnimClipTime("move");//取得動畫時間
+        float AniTime = SlimeCharacter.GetAnimClipTime("move");//取得動畫時間
         // One tile step takes a third of the move clip; the speed item divides by ParamA, e.g.
         // clip 1.5 s with ParamA 2 gives 0.25 s per tile.
         AniTime = AniTime / 3 * SlimeItemAddSpeed;//取得一部要花幾秒
@@ -1166,12 +1166,12 @@ public class LocalCampStage : MonoBehaviour
         MaxMoveDis = dis / AniTime * Time.fixedDeltaTime;//求出一個FPS移動多大的單位.
 
         CloseTileMask();
-        PreTile = SlimeUint.Cell;
+        PreTile = SlimeCharacter.Cell;
         for (int i = 0; i < path.Count; i++)
         {
 
             var cell = path[i];
-            SlimeUint.Turned(cell);
+            SlimeCharacter.Turned(cell);
 
             if (cell.CData.TileClass == 1)
             {
@@ -1188,7 +1188,7 @@ public class LocalCampStage : MonoBehaviour
 
             // Cell is reassigned before the hop finishes, so the tile logic already treats the
             // slime as on the target tile during the move.
-            SlimeUint.Cell = cell;
+            SlimeCharacter.Cell = cell;
 
             // The coroutine waits for LateUpdate to set IsMoveGoal; LateUpdate returns early while
             // any listed panel is open, so movement pauses with it.
@@ -1203,11 +1203,11 @@ public class LocalCampStage : MonoBehaviour
 
 
 
-        SlimeUint.Anim.SetBool("ToMove", false);
-        SlimeUint.Direction = CharacterSlimeUnit.Forward.forward;//方向翻轉
-        SlimeUint.SetCharacterForward(new Vector3(0, (int)SlimeUint.Direction, 0));//角色按照方向旋轉360度
-        SlimeUint.Anim.SetBool("ToMove", false);
-        SlimeUint.PlayAnim("idle");
+        SlimeCharacter.Anim.SetBool("ToMove", false);
+        SlimeCharacter.Direction = CharacterSlimeUnit.Forward.forward;//方向翻轉
+        SlimeCharacter.SetCharacterForward(new Vector3(0, (int)SlimeCharacter.Direction, 0));//角色按照方向旋轉360度
+        SlimeCharacter.Anim.SetBool("ToMove", false);
+        SlimeCharacter.PlayAnim("idle");
         HilightMoveHole();
         StartCoroutine(ExcuBehaviourEnd());
     }
@@ -1258,16 +1258,16 @@ public class LocalCampStage : MonoBehaviour
 
             if (IsOnTallGround)
             {
-                SlimeUint.transform.position = Vector3.MoveTowards(SlimeUint.transform.position, new Vector3(MoveTargetPos.x, 1.4f, MoveTargetPos.z), MaxMoveDis * (60 / tempApsFps));
+                SlimeCharacter.transform.position = Vector3.MoveTowards(SlimeCharacter.transform.position, new Vector3(MoveTargetPos.x, 1.4f, MoveTargetPos.z), MaxMoveDis * (60 / tempApsFps));
             }
             else
             {
-                SlimeUint.transform.position = Vector3.MoveTowards(SlimeUint.transform.position, new Vector3(MoveTargetPos.x, 0.7f, MoveTargetPos.z), MaxMoveDis * (60 / tempApsFps));
+                SlimeCharacter.transform.position = Vector3.MoveTowards(SlimeCharacter.transform.position, new Vector3(MoveTargetPos.x, 0.7f, MoveTargetPos.z), MaxMoveDis * (60 / tempApsFps));
             }
 
             // Exact equality works because MoveTowards lands exactly on the target once within one
             // step; MoveTargetPos already carries the same height used here.
-            if (SlimeUint.transform.position == MoveTargetPos)
+            if (SlimeCharacter.transform.position == MoveTargetPos)
             {
                 IsMoveGoal = true;
             }
@@ -1437,7 +1437,7 @@ public class LocalCampStage : MonoBehaviour
 
         // Returns the first clip whose name contains the given text, so "move" also matches any
         // longer name that includes it.
-        AnimationClip[] clips = SlimeUint.Anim.runtimeAnimatorController.animationClips;
+        AnimationClip[] clips = SlimeCharacter.Anim.runtimeAnimatorController.animationClips;
         for (int i = 0; i < clips.Length; i++)
         {
             if (clips[i].name.Contains(clipName))
@@ -1462,16 +1462,16 @@ public class LocalCampStage : MonoBehaviour
         if (SlimeAction == enumSlimeAction.moveing)
         {
             //踩到地雷不受移動限制
-            if (SlimeUint.Cell.CData.TileClass == MapTileClass.Trap)
+            if (SlimeCharacter.Cell.CData.TileClass == MapTileClass.Trap)
             {
-                SlimeUint.Cell.PlayDecorate();
-                SlimeUint.LessHp(1);
+                SlimeCharacter.Cell.PlayDecorate();
+                SlimeCharacter.LessHp(1);
             }
             //傳送門
-            else if (SlimeUint.Cell.CData.TileClass == 15)
+            else if (SlimeCharacter.Cell.CData.TileClass == 15)
             {
                 //在剛開始遊戲的時候 , 只有下一個關卡可以生成傳送門 , 已經完成的任務會顯示完成的mark
-                if (GameMain.saveData.NewestStageID == SlimeUint.Cell.CData.LocalMapID && GameMain.saveData.CompleteNewestStageID == SlimeUint.Cell.CData.LocalMapID)
+                if (GameMain.saveData.NewestStageID == SlimeCharacter.Cell.CData.LocalMapID && GameMain.saveData.CompleteNewestStageID == SlimeCharacter.Cell.CData.LocalMapID)
                 {
                     StageData Laststage = DataTableManager.GetLastStage();
 
@@ -1531,15 +1531,15 @@ public class LocalCampStage : MonoBehaviour
                     }
                 }
             }
-            else if (SlimeUint.Cell.CData.TileClass == 6 || SlimeUint.Cell.CData.TileClass == 10 || SlimeUint.Cell.CData.TileClass == 13 || SlimeUint.Cell.CData.TileClass == 14)
+            else if (SlimeCharacter.Cell.CData.TileClass == 6 || SlimeCharacter.Cell.CData.TileClass == 10 || SlimeCharacter.Cell.CData.TileClass == 13 || SlimeCharacter.Cell.CData.TileClass == 14)
             {
 
             }
             //寶箱
-            else if (SlimeUint.Cell.CData.TileClass == 7 && !GameMain.saveData.TreasureTakeRecord.Contains(SlimeUint.Cell.CData.ID))
+            else if (SlimeCharacter.Cell.CData.TileClass == 7 && !GameMain.saveData.TreasureTakeRecord.Contains(SlimeCharacter.Cell.CData.ID))
             {
                 //開啟前要播放粒子
-                SlimeUint.Cell.OpenTreasure(SlimeUint.transform.Find("buff_1").transform.position);
+                SlimeCharacter.Cell.OpenTreasure(SlimeCharacter.transform.Find("buff_1").transform.position);
 
                 //開啟 延遲1秒結算
                 yield return new WaitForSeconds(1f);
@@ -1550,7 +1550,7 @@ public class LocalCampStage : MonoBehaviour
                 //開啟 延遲0.5秒出現獎勵
                 yield return new WaitForSeconds(0.5f);
 
-                CampMapData data = SlimeUint.Cell.CData;
+                CampMapData data = SlimeCharacter.Cell.CData;
 
                 // ParmC selects the reward kind and ParmD its amount or ID; ParmD is cast to int,
                 // so values above int.MaxValue wrap negative.
@@ -1594,9 +1594,9 @@ public class LocalCampStage : MonoBehaviour
                 }
 
                 //關掉寶箱
-                SlimeUint.Cell.DisableDecorate();
+                SlimeCharacter.Cell.DisableDecorate();
 
-                GameMain.saveData.TreasureTakeRecord.Add(SlimeUint.Cell.CData.ID);
+                GameMain.saveData.TreasureTakeRecord.Add(SlimeCharacter.Cell.CData.ID);
             }
 
             SlimeAction = enumSlimeAction.none;
@@ -1606,19 +1606,19 @@ public class LocalCampStage : MonoBehaviour
         if (GameMain.Inst.LocalAreaID == GameMain.Inst.TOWN_MAP_ID)
         {
             // In town the position is kept only on GameMain, elsewhere in the save data.
-            GameMain.Inst.SlimePlaceTileInTown = SlimeUint.Cell.CData.ID;
+            GameMain.Inst.SlimePlaceTileInTown = SlimeCharacter.Cell.CData.ID;
         }
         // A portal that moved on has left this stage, and its cleared tile stays cleared.
-        else if (GameMain.saveData.CurrentStageID == SlimeUint.Cell.CData.LocalMapID)
+        else if (GameMain.saveData.CurrentStageID == SlimeCharacter.Cell.CData.LocalMapID)
         {
-            GameMain.saveData.LocalCampTileID = SlimeUint.Cell.CData.ID;
+            GameMain.saveData.LocalCampTileID = SlimeCharacter.Cell.CData.ID;
         }
 
         if (UI030_NewLession.Inst != null && !GameMain.saveData.NewTeachIsOvered_2)
         {
-            if (SlimeUint.Cell.name == "920" ||
-                SlimeUint.Cell.name == "921" ||
-                SlimeUint.Cell.name == "922")
+            if (SlimeCharacter.Cell.name == "920" ||
+                SlimeCharacter.Cell.name == "921" ||
+                SlimeCharacter.Cell.name == "922")
             {
                 UI030_NewLession.Inst.Open("2_1");
             }

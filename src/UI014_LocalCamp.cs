@@ -311,15 +311,15 @@ public class UI014_LocalCamp : MonoBehaviour {
             UI000_Common.Inst.ShowConfirmDialog(DataTableManager.GetTableString(50222), null);            
         }
         //設定在陷阱上
-        else if(LocalCampStage.Inst.SlimeUint.Cell.CData.TileClass == MapTileClass.Trap || LocalCampStage.Inst.SlimeUint.Cell.CData.TileClass == MapTileClass.DropTrap)
+        else if(LocalCampStage.Inst.SlimeCharacter.Cell.CData.TileClass == MapTileClass.Trap || LocalCampStage.Inst.SlimeCharacter.Cell.CData.TileClass == MapTileClass.DropTrap)
         {
             UI000_Common.Inst.ShowConfirmDialog(DataTableManager.GetTableString(50244), null);
         }
-        else if (GameMain.saveData.MapMarkTileID.Contains(Convert.ToUInt32(LocalCampStage.Inst.SlimeUint.Cell.name)))
+        else if (GameMain.saveData.MapMarkTileID.Contains(Convert.ToUInt32(LocalCampStage.Inst.SlimeCharacter.Cell.name)))
         {
             // MapMarkDescript is indexed in step with MapMarkTileID. The cell's GameObject name is
             // parsed as the tile ID, so a non-numeric name makes Convert.ToUInt32 throw.
-            int num = GameMain.saveData.MapMarkTileID.IndexOf(Convert.ToUInt32(LocalCampStage.Inst.SlimeUint.Cell.name));
+            int num = GameMain.saveData.MapMarkTileID.IndexOf(Convert.ToUInt32(LocalCampStage.Inst.SlimeCharacter.Cell.name));
 
             UI000_Common.Inst.ShowConfirmDialog(DataTableManager.GetTableString(50223) + "\n" + GameMain.saveData.MapMarkDescript[num], null);
         }
@@ -382,7 +382,7 @@ public class UI014_LocalCamp : MonoBehaviour {
         // last.
         LocalCampStage.Inst.DestoryMap();
 
-        Destroy(LocalCampStage.Inst.SlimeUint.gameObject);
+        Destroy(LocalCampStage.Inst.SlimeCharacter.gameObject);
 
         //移除可能要移除的獎勵文字
         if (LocalCampStage.Inst.RewardFlyObj != null)

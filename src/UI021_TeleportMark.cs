@@ -44,7 +44,7 @@ public class UI021_TeleportMark : MonoBehaviour
     {
         SoundManager.Inst.PlayAudio("Sound/Audio/Click06");
         GameMain.saveData.MapMarkSrageID.Add((ushort)GameMain.Inst.LocalAreaID);
-        GameMain.saveData.MapMarkTileID.Add(LocalCampStage.Inst.SlimeUint.Cell.CData.ID);
+        GameMain.saveData.MapMarkTileID.Add(LocalCampStage.Inst.SlimeCharacter.Cell.CData.ID);
         GameMain.saveData.MapMarkDescript.Add(DescriptInput.value);
         gameObject.SetActive(false);
         UI000_Common.Inst.ShowConfirmDialog(DataTableManager.GetTableString(51021), null);

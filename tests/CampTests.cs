@@ -34,7 +34,7 @@ public class CampTests
 
     static Vector3 SlimeAt()
     {
-        return LocalCampStage.Inst.SlimeUint.transform.position;
+        return LocalCampStage.Inst.SlimeCharacter.transform.position;
     }
 
     [Fact]
@@ -43,9 +43,9 @@ public class CampTests
         using (Game game = Camp())
         {
             // The slime starts on the 23rd tile; 935 is no neighbour of it and is ignored.
-            Assert.Equal("922", LocalCampStage.Inst.SlimeUint.Cell.name);
+            Assert.Equal("922", LocalCampStage.Inst.SlimeCharacter.Cell.name);
             game.Run("tap 935", "wait 1");
-            Assert.Equal("922", LocalCampStage.Inst.SlimeUint.Cell.name);
+            Assert.Equal("922", LocalCampStage.Inst.SlimeCharacter.Cell.name);
 
             game.Run("tap 921", "wait 1");
             Vector3 tile = GameObject.Find("921").transform.position;
@@ -65,14 +65,14 @@ public class CampTests
             game.Run("tap 923", "wait 2");
             Assert.Equal(5100, GameMain.saveData.Coin);
             Assert.Contains(923u, GameMain.saveData.TreasureTakeRecord);
-            Assert.Null(LocalCampStage.Inst.SlimeUint.Cell.GetDecorate());
+            Assert.Null(LocalCampStage.Inst.SlimeCharacter.Cell.GetDecorate());
             string shown = game.Run("show UI Root/UI000_Common/GetPanel");
             Assert.Contains("Board/NameLabel: Coins", shown);
             Assert.Contains("Board/AmountLabel: x100", shown);
 
             // The slime cannot move while the panel is up.
             game.Run("tap 913", "wait 1");
-            Assert.Equal("923", LocalCampStage.Inst.SlimeUint.Cell.name);
+            Assert.Equal("923", LocalCampStage.Inst.SlimeCharacter.Cell.name);
             game.Run("call UI000_Common.CloseGetPanel", "tap 913", "wait 1");
             Assert.Equal(9, GameMain.saveData.Hp);
 
@@ -89,7 +89,7 @@ public class CampTests
         {
             FillBag();
             game.Run("tap 921", "wait 1");
-            Assert.Equal("922", LocalCampStage.Inst.SlimeUint.Cell.name);
+            Assert.Equal("922", LocalCampStage.Inst.SlimeCharacter.Cell.name);
             Assert.Contains("The item bag is full.", game.Run("show UI Root/UI000_Common"));
         }
     }
@@ -111,7 +111,7 @@ public class CampTests
             Assert.Equal(60002, GameMain.saveData.CurrentStageID);
             Assert.Equal(0u, GameMain.saveData.LocalCampTileID);
             Assert.Contains("TitleLabel: Green Plains 2", game.Run("show UI Root/UI014_LocalCamp/UpPanel"));
-            Assert.Equal("1022", LocalCampStage.Inst.SlimeUint.Cell.name);
+            Assert.Equal("1022", LocalCampStage.Inst.SlimeCharacter.Cell.name);
         }
     }
 
@@ -164,7 +164,7 @@ public class CampTests
             Assert.Contains("Leave Green Plains 1 for Green Plains 3?", game.Run("show UI Root/UI000_Common"));
             game.Run("call UI000_Common.YesClick", "wait 2");
             Assert.Equal(60003, GameMain.saveData.CurrentStageID);
-            Assert.Equal("1122", LocalCampStage.Inst.SlimeUint.Cell.name);
+            Assert.Equal("1122", LocalCampStage.Inst.SlimeCharacter.Cell.name);
         }
     }
 
@@ -267,7 +267,7 @@ public class CampTests
             game.Run("tap 924", "wait 1");
             Assert.Contains("Grid/0/DesLabel: Chest", game.Run("show UI Root/UI022_TeleportList"));
             game.Run("call UI022_TeleportList.GotoMapMark \"BoardLists/Scroll View/Grid/0\"", "wait 2");
-            Assert.Equal("923", LocalCampStage.Inst.SlimeUint.Cell.name);
+            Assert.Equal("923", LocalCampStage.Inst.SlimeCharacter.Cell.name);
             Assert.Equal(28, GameMain.saveData.Gold);
 
             game.Run("tap 924", "wait 1", "call UI022_TeleportList.RemoveTeleportMark \"BoardLists/Scroll View/Grid/0\"");

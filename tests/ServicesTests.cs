@@ -233,7 +233,7 @@ public class ServicesTests
             GameMain.Inst.SecretStoreRefreshTimeHour = new List<int>();
             game.Run("call UI014_LocalCamp.Back", "wait 1", "call UI002_Main.OpenTown", "wait 3", "tap 5221", "wait 1", "tap 5211", "wait 1");
             Assert.False(UI026_SecretStoreList.Inst.gameObject.activeSelf);
-            Assert.Equal("5211", LocalCampStage.Inst.SlimeUint.Cell.name);
+            Assert.Equal("5211", LocalCampStage.Inst.SlimeCharacter.Cell.name);
 
             // Open from its hour on.
             GameMain.Inst.SecretStoreRefreshTimeHour = new List<int> { DateTime.Now.Hour };
