@@ -319,25 +319,25 @@ public class UI014_LocalCamp : MonoBehaviour {
         {
             // MapMarkDescript is indexed in step with MapMarkTileID. The cell's GameObject name is
             // parsed as the tile ID, so a non-numeric name makes Convert.ToUInt32 throw.
-            int num = GameMain.saveData.MapMarkTileID.IndexOf(Convert.ToUInt32(LocalCampStage.Inst.SlimeCharacter.Cell.name));
+            int markIndex = GameMain.saveData.MapMarkTileID.IndexOf(Convert.ToUInt32(LocalCampStage.Inst.SlimeCharacter.Cell.name));
 
-            UI000_Common.Inst.ShowConfirmDialog(DataTableManager.GetTableString(50223) + "\n" + GameMain.saveData.MapMarkDescript[num], null);
+            UI000_Common.Inst.ShowConfirmDialog(DataTableManager.GetTableString(50223) + "\n" + GameMain.saveData.MapMarkDescript[markIndex], null);
         }
         //角色移動中不可點
         else if (LocalCampStage.Inst!=null && LocalCampStage.Inst.SlimeAction == LocalCampStage.enumSlimeAction.moveing)
         {
             UI000_Common.Inst.ShowConfirmDialog(DataTableManager.GetTableString(50245), null);
         }
-        else if (GameMain.saveData.MapMarkSrageID.Count >= 50)
+        else if (GameMain.saveData.MapMarkSrageID.Count >= GameMain.MAP_MARK_LIMIT)
         {
             // Hard cap of 50 markers regardless of expansions.
             UI000_Common.Inst.ShowConfirmDialog(DataTableManager.GetTableString(50201), null);
         }
-        else if (GameMain.saveData.MapMarkSrageID.Count >= 10 + GameMain.saveData.MapMarkExpandAmount * 5)
+        else if (GameMain.saveData.MapMarkSrageID.Count >= GameMain.MAP_MARK_INIT_AMOUNT + GameMain.saveData.MapMarkExpandAmount * 5)
         {
             // Soft cap is 10 plus 5 per expansion. For example, 2 expansions allow 20 markers. The
             // message shows the count against this cap.
-            UI000_Common.Inst.ShowConfirmDialog(DataTableManager.GetTableString(50274) +GameMain.saveData.MapMarkSrageID.Count+" / "+ (10 + GameMain.saveData.MapMarkExpandAmount * 5)+DataTableManager.GetTableString(50275), null);            
+            UI000_Common.Inst.ShowConfirmDialog(DataTableManager.GetTableString(50274) +GameMain.saveData.MapMarkSrageID.Count+" / "+ (GameMain.MAP_MARK_INIT_AMOUNT + GameMain.saveData.MapMarkExpandAmount * 5)+DataTableManager.GetTableString(50275), null);            
         }
         else
         {
@@ -557,7 +557,7 @@ public class UI014_LocalCamp : MonoBehaviour {
         PlayerExp.fillAmount = UI002_Main.Inst.getExpLine();
         HeartLabel.text = GameMain.saveData.Hp.ToString(); 
         // The maximum heart value is fixed at 10 here and is not read from save data.
-        HeartMaxLabel.text = "/" + 10.ToString();
+        HeartMaxLabel.text = "/" + GameMain.SLIME_HP_LIMIT.ToString();
         MoveMaxLabel.text = "/" + GameMain.saveData.EnergyLimitValue.ToString();
         BackLabel.text = DataTableManager.GetTableString(50027);
         TeamLabel.text = DataTableManager.GetTableString(50028);
@@ -768,12 +768,12 @@ public class UI014_LocalCamp : MonoBehaviour {
         {
             // Time left is in ticks of 100 ns, comparable because UseItemEndTime is compared
             // against local DateTime.Now.
-            long lastTime = GameMain.saveData.UseItemEndTime - DateTime.Now.Ticks;
+            long leftTime = GameMain.saveData.UseItemEndTime - DateTime.Now.Ticks;
        
             // After expiry the label keeps its last shown value.
-            if (lastTime > 0)
+            if (leftTime > 0)
             {
-                TimeSpan dt = new TimeSpan(lastTime);
+                TimeSpan dt = new TimeSpan(leftTime);
                 
                 //ＵＩ
                 ItemEffectTimeLabel.text = dt.Minutes.ToString("00") + ":" + dt.Seconds.ToString("00");
