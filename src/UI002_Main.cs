@@ -172,7 +172,7 @@ public class UI002_Main : MonoBehaviour {
 
         HeartLabel.text = GameMain.saveData.Hp.ToString();
         // The maximum heart count is fixed at 10 here, not read from the save data.
-        HeartMaxLabel.text = "/" + 10;
+        HeartMaxLabel.text = "/" + GameMain.SLIME_HP_LIMIT;
 
         MoveMaxLabel.text = "/" + GameMain.saveData.EnergyLimitValue;
 
@@ -229,8 +229,7 @@ public class UI002_Main : MonoBehaviour {
         // visible.
         for (int i = 0; i < AreaGameObjs.Count; i++)
         {
-            GameObject obj = AreaGameObjs[i];
-            obj.SetActive(false);
+            AreaGameObjs[i].SetActive(false);
         }
 
         StageData currentMap = DataTableManager.GetStageData(GameMain.saveData.NewestStageID);
@@ -252,8 +251,8 @@ public class UI002_Main : MonoBehaviour {
                    // world position through the UI 3D camera. That camera must be active first, or
                    // the model is not seen.
                    Slime = UI012_EatMain.Inst.GetSlimeForData();
-                   Camera _domeCamera = GameMain.Inst._UI3DCamera.GetComponent<Camera>();
-                   Vector3 pos = GameMain.Inst.UIPosTransWorldPos(slimepos.transform.localPosition, _domeCamera);
+                   Camera ui3DCamera = GameMain.Inst._UI3DCamera.GetComponent<Camera>();
+                   Vector3 pos = GameMain.Inst.UIPosTransWorldPos(slimepos.transform.localPosition, ui3DCamera);
                    Slime.transform.position = pos;
                 }
                
@@ -293,7 +292,7 @@ public class UI002_Main : MonoBehaviour {
                     //播放粒子
                     fx = ParticlePool.Inst.LoadParticle(9827);
                     GameMain.Inst._UIDialogue3DCamera.SetActive(true);
-                    Camera _domeCamera = GameMain.Inst._UIDialogue3DCamera.GetComponent<Camera>();
+                    Camera dialogueCamera = GameMain.Inst._UIDialogue3DCamera.GetComponent<Camera>();
 
                     if (fx != null)
                     {
@@ -719,8 +718,8 @@ public class UI002_Main : MonoBehaviour {
                     GameObject slimepos = AreaGameObjs[k].transform.Find("SlimePos").gameObject;
                     GameMain.Inst._UI3DCamera.SetActive(true);
                     Slime = UI012_EatMain.Inst.GetSlimeForData();
-                    Camera _domeCamera = GameMain.Inst._UI3DCamera.GetComponent<Camera>();
-                    Vector3 pos = GameMain.Inst.UIPosTransWorldPos(slimepos.transform.localPosition, _domeCamera);
+                    Camera ui3DCamera = GameMain.Inst._UI3DCamera.GetComponent<Camera>();
+                    Vector3 pos = GameMain.Inst.UIPosTransWorldPos(slimepos.transform.localPosition, ui3DCamera);
                     Slime.transform.position = pos;
                 }
 
@@ -762,7 +761,7 @@ public class UI002_Main : MonoBehaviour {
                     fx = ParticlePool.Inst.LoadParticle(9827);
                    
                     GameMain.Inst._UIDialogue3DCamera.SetActive(true);
-                    Camera _domeCamera = GameMain.Inst._UIDialogue3DCamera.GetComponent<Camera>();
+                    Camera dialogueCamera = GameMain.Inst._UIDialogue3DCamera.GetComponent<Camera>();
 
                     if (fx != null)
                     {
