@@ -29,12 +29,12 @@ public class UI005_WorldMap : MonoBehaviour
 	{
 		for (int i=0; i<AreaGameObjs.Count; i++)
 		{
-			GameObject tl = AreaGameObjs[i];
+			GameObject area = AreaGameObjs[i];
 			int result;
-			if (int.TryParse(tl.name, out result))
+			if (int.TryParse(area.name, out result))
 			{
 				WorldMapData tWorld = DataTableManager.GetWorldMapData((UInt32)result);
-				tl.transform.Find("NameLabel").GetComponent<UILabel>().text = DataTableManager.GetTableString(tWorld.NameID);
+				area.transform.Find("NameLabel").GetComponent<UILabel>().text = DataTableManager.GetTableString(tWorld.NameID);
 			}
 		}
 		
@@ -54,12 +54,12 @@ public class UI005_WorldMap : MonoBehaviour
 	{
 		// The clicked object's name is the area id; only areas registered in Awake are accepted,
 		// any other click is ignored.
-		int StageID = System.Convert.ToInt32(Area.name);
+		int areaID = System.Convert.ToInt32(Area.name);
 		
 		//該區域是否可點
-		if (AreaIds.Contains(StageID))
+		if (AreaIds.Contains(areaID))
 		{
-			GameMain.Inst.WorldAreaID = StageID;
+			GameMain.Inst.WorldAreaID = areaID;
 			//進入Local地圖
 			UI006_LocalMap.Inst.Open();
 		}
