@@ -57,8 +57,7 @@ public class MissionSlot : MonoBehaviour {
                 if (GameMain.saveData.MissionActionRecord[i] == mData.ID)
                 {
                     // Shows "monster name : current / target", e.g. "Slime : 3 / 5".
-                    string name = DataTableManager.GetTableString(DataTableManager.GetMonsterData(mData.Request).NameID)  + " : " + GameMain.saveData.MissionCourseRecord[i].ToString() + " / " + mData.Param;
-                    _Course.text = name;
+                    _Course.text = DataTableManager.GetTableString(DataTableManager.GetMonsterData(mData.Request).NameID)  + " : " + GameMain.saveData.MissionCourseRecord[i].ToString() + " / " + mData.Param;
 
                     // Exact equality: progress above Param shows as not complete.
                     if (GameMain.saveData.MissionCourseRecord[i] == mData.Param)
@@ -83,8 +82,7 @@ public class MissionSlot : MonoBehaviour {
             {
                 if (GameMain.saveData.MissionActionRecord[i] == mData.ID)
                 {
-                    string name = DataTableManager.GetTableString(DataTableManager.GetItemData(mData.Request).NameID)  + " : " + GameMain.saveData.MissionCourseRecord[i].ToString() + " / " + mData.Param;
-                    _Course.text = name;
+                    _Course.text = DataTableManager.GetTableString(DataTableManager.GetItemData(mData.Request).NameID)  + " : " + GameMain.saveData.MissionCourseRecord[i].ToString() + " / " + mData.Param;
 
                     if (GameMain.saveData.MissionCourseRecord[i] == mData.Param)
                     {
@@ -111,9 +109,9 @@ public class MissionSlot : MonoBehaviour {
                     // Request is a stage ID here; the text takes that stage's area name in place
                     // of "{#a}".
                     StageData sData = DataTableManager.GetStageData(mData.Request);
-                    string cName = DataTableManager.GetTableString(sData.AreaNameID);
+                    string areaName = DataTableManager.GetTableString(sData.AreaNameID);
 
-                    _Course.text = DataTableManager.GetTableString(19003).Replace("{#a}", cName);
+                    _Course.text = DataTableManager.GetTableString(19003).Replace("{#a}", areaName);
 
                     // Area progress is a flag: 1 means reached, whatever Param holds.
                     if (GameMain.saveData.MissionCourseRecord[i] == 1)
@@ -140,8 +138,8 @@ public class MissionSlot : MonoBehaviour {
                 if (GameMain.saveData.MissionActionRecord[i] == mData.ID)
                 {
                     // The counter text is shown, and completion below checks it against Param.
-                    string name = DataTableManager.GetTableString(DataTableManager.GetMonsterData(mData.Request).NameID) + " : " + GameMain.saveData.MissionCourseRecord[i].ToString() + " / " + mData.Param;
-                    _Course.text = DataTableManager.GetTableString(19004).Replace("{#a}", name);
+                    string progress = DataTableManager.GetTableString(DataTableManager.GetMonsterData(mData.Request).NameID) + " : " + GameMain.saveData.MissionCourseRecord[i].ToString() + " / " + mData.Param;
+                    _Course.text = DataTableManager.GetTableString(19004).Replace("{#a}", progress);
 
                     if (GameMain.saveData.MissionCourseRecord[i] == mData.Param)
                     {
