@@ -198,11 +198,11 @@ public class UI006_LocalMap : MonoBehaviour
 			ClearVewBoardTs.ResetToBeginning();
 			ClearVewBoardTs.PlayForward();
 			//星星特效
-			fx = ParticlePool.Inst.LoadParticle((UInt16)9813);
+			fx = ParticlePool.Inst.LoadParticle(9813);
 			if(fx!=null){
 				fx.gameObject.SetActive(true);
 			};
-			fx1 = ParticlePool.Inst.LoadParticle((UInt16)9814);
+			fx1 = ParticlePool.Inst.LoadParticle(9814);
 			if(fx1!=null){
 				fx1.gameObject.SetActive(true);
 			};
@@ -215,7 +215,7 @@ public class UI006_LocalMap : MonoBehaviour
 	{
 		// 播放ED動畫
 		SoundManager.Inst.PlayMusic("Sound/Music/ED");
-		ED = (GameObject)Instantiate(CommonFunction.LoadGameObject("OPED", "ED"));
+		ED = Instantiate(CommonFunction.LoadGameObject("OPED", "ED"));
 		Director_ED Dir = ED.GetComponentInChildren<Director_ED>();
 		if (Dir)
 		{
@@ -386,7 +386,7 @@ public class UI006_LocalMap : MonoBehaviour
 			//提示是否轉換地圖
 			string TipString = DataTableManager.GetTableString(50128);
 			
-			StageData cData = DataTableManager.GetStageData((UInt16)GameMain.saveData.CurrentStageID);
+			StageData cData = DataTableManager.GetStageData(GameMain.saveData.CurrentStageID);
 			StageData tData = DataTableManager.GetStageData((UInt16)ClickStageID);
 			
 			if (cData != null && tData != null)
@@ -429,7 +429,7 @@ public class UI006_LocalMap : MonoBehaviour
 			MissionData tData = DataTableManager.GetMissionData(GameMain.saveData.MissionActionRecord[i]);
 			if (tData != null && tData.Type == (UInt16)MissionAction.MoveMap) {
 				if (tData.Request == GameMain.saveData.CurrentStageID) {
-					GameMain.saveData.MissionCourseRecord[i] = (UInt16)1;
+					GameMain.saveData.MissionCourseRecord[i] = 1;
 				}
 			}
 		}
