@@ -30,10 +30,10 @@ public class UI006_LocalMap : MonoBehaviour
 		Inst = this;
 		stages = new List<GameObject>();
 		
-		Transform st = transform.Find("Stages").transform;
-		for (int i=0; i<st.childCount; i++)
+		Transform stagesRoot = transform.Find("Stages").transform;
+		for (int i=0; i<stagesRoot.childCount; i++)
 		{
-			stages.Add(st.GetChild(i).gameObject);
+			stages.Add(stagesRoot.GetChild(i).gameObject);
 		}
 		BgTexture = transform.Find("Bg").GetComponent<UITexture>();
 		Tween = GetComponent<TweenAlpha>();
@@ -67,7 +67,7 @@ public class UI006_LocalMap : MonoBehaviour
 		//換圖档
 		BgTexture.mainTexture = CommonFunction.LoadTextureAsset("Bg/LocalMap/L_" + WorldData.BgID.ToString());
 		
-		GameObject st = null;
+		GameObject areaGroup = null;
 		for (int i=0; i<stages.Count; i++)
 		{
 			stages[i].SetActive(false);
@@ -78,26 +78,26 @@ public class UI006_LocalMap : MonoBehaviour
 			// id as a string.
 			if (stages[i].name == GameMain.Inst.WorldAreaID.ToString())
 			{
-				st = stages[i];
-				st.SetActive(true);
+				areaGroup = stages[i];
+				areaGroup.SetActive(true);
 				break;
 			}
 		}
 		
-		if (st != null)
+		if (areaGroup != null)
 		{
-			for (int i=0; i<st.transform.childCount; i++)
+			for (int i=0; i<areaGroup.transform.childCount; i++)
 			{
-				GameObject stage = st.transform.GetChild(i).gameObject;
+				GameObject stage = areaGroup.transform.GetChild(i).gameObject;
 				
 				stage.SetActive(false);
 				stage.transform.Find("NewIcon").gameObject.SetActive(false);
 				stage.transform.Find("ClearIcon").gameObject.SetActive(false);
 			}
 			
-			for (int i=0; i<st.transform.childCount; i++)
+			for (int i=0; i<areaGroup.transform.childCount; i++)
 			{
-				GameObject stage = st.transform.GetChild(i).gameObject;
+				GameObject stage = areaGroup.transform.GetChild(i).gameObject;
 				int StageID = 0;
 				// A child whose name does not parse stays 0 and is left hidden, so placeholder
 				// children need non-numeric names.
@@ -191,9 +191,8 @@ public class UI006_LocalMap : MonoBehaviour
 			
 			ClearVewTitle.text = DataTableManager.GetTableString(50160); 
 			
-			StageData SDa = DataTableManager.GetStageData(GameMain.saveData.NewestStageID);
-			string s = DataTableManager.GetTableString(50178);
-			ClearVewContent.text = s.Replace("{#a}", DataTableManager.GetTableString(DataTableManager.GetWorldMapData(SDa.WorldID).NameID));
+			StageData newestStage = DataTableManager.GetStageData(GameMain.saveData.NewestStageID);
+			ClearVewContent.text = DataTableManager.GetTableString(50178).Replace("{#a}", DataTableManager.GetTableString(DataTableManager.GetWorldMapData(newestStage.WorldID).NameID));
 			ClearVewBtnLabel.text = DataTableManager.GetTableString(50063);
 			ClearVewBoardTs.ResetToBeginning();
 			ClearVewBoardTs.PlayForward();
@@ -282,13 +281,13 @@ public class UI006_LocalMap : MonoBehaviour
 		GameMain.Inst._UI3DCamera.SetActive(true);
 		
 		//本區域
-		GameObject st = null;
+		GameObject areaGroup = null;
 		for (int i=0; i<stages.Count; i++)
 		{
 			if (stages[i].name == GameMain.Inst.WorldAreaID.ToString())
 			{
-				st = stages[i];
-				st.SetActive(true);
+				areaGroup = stages[i];
+				areaGroup.SetActive(true);
 				break;
 			}
 		}
@@ -302,9 +301,9 @@ public class UI006_LocalMap : MonoBehaviour
 		GameObject ColdStage = null, HotStage = null;
 		
 		//找出目前的冷熱物件
-		for (int i=0; i<st.transform.childCount; i++)
+		for (int i=0; i<areaGroup.transform.childCount; i++)
 		{
-			GameObject stage = st.transform.GetChild(i).gameObject;
+			GameObject stage = areaGroup.transform.GetChild(i).gameObject;
 			int _sid = 0;
 			int.TryParse(stage.name, out _sid);
 			
