@@ -13,7 +13,7 @@ public class LocalCampStage : MonoBehaviour
     const int RowTileCount = 9;
 
     public UnityStandardAssets.Utility.SmoothFollow CameraFollow;
-    public CharacterSlimeUnit SlimeUint;
+    public CharacterSlimeUnit SlimeCharacter;
     //可行走的格子
     List<HexCellLocal> OpenedBehaviourTiles;
     public bool IsCampInitComplete;
@@ -102,7 +102,7 @@ public class LocalCampStage : MonoBehaviour
                 {
                     // Fallback spawn is the 23rd table entry (index 22); if the table has 22 or
                     // fewer entries SlimeTileID stays 0 and no slime is created, so later code
-                    // that reads SlimeUint fails.
+                    // that reads SlimeCharacter fails.
                     if (i == 22)
                     {
                         SlimeTileID = camps[i].ID;
@@ -168,13 +168,13 @@ public class LocalCampStage : MonoBehaviour
                 // Odd-offset hex layout: each row shifts by half a tile (x + z*0.5 - z/2, with
                 // integer z/2), tile width is sqrt(3) ≈ 1.7320508 and rows are 1.5 apart. Example:
                 // z=3 gives x offset 3*0.5 - 1 = 0.5, so odd rows sit half a tile right.
-                newHex.x = ((float)x + ((float)z) * 0.5f - z / 2) * 1.7320508f + OriginPos;
+                newHex.x = (x + z * 0.5f - z / 2) * 1.7320508f + OriginPos;
                 newHex.y = 0;
                 newHex.z = z * 1.5f;
 
                 CampMapData data = camps[TileCounter];
 
-                GameObject obj = null;
+                GameObject tileModel = null;
                 if (data.TileClass == 12)
                 {
                     // A bare placeholder keeps Tiles aligned with grid index math used by
@@ -186,24 +186,24 @@ public class LocalCampStage : MonoBehaviour
 
                 if (!string.IsNullOrEmpty(data.ParmA))
                 {
-                    obj = GameMain.Inst.GetModel("Tile", data.ParmA);
-                    if (obj == null)
+                    tileModel = GameMain.Inst.GetModel("Tile", data.ParmA);
+                    if (tileModel == null)
                     {
-                        obj = GameMain.Inst.GetModel("Tile", "ground_012");
+                        tileModel = GameMain.Inst.GetModel("Tile", "ground_012");
                     }
                 }
                 else
                 {
-                    obj = GameMain.Inst.GetModel("Tile", "ground_012");
+                    tileModel = GameMain.Inst.GetModel("Tile", "ground_012");
                 }
 
 
 
-                HexCellLocal newCell = obj.AddComponent<HexCellLocal>();
+                HexCellLocal newCell = tileModel.AddComponent<HexCellLocal>();
 
                 int[] AngleA = new int[] { 0, 60, 120, 180, 240, 300 };
-                int random_1 = UnityEngine.Random.Range(0, AngleA.Length);
-                int angle = AngleA[random_1];
+                int angleIndex = UnityEngine.Random.Range(0, AngleA.Length);
+                int angle = AngleA[angleIndex];
                 // Random rotation in 60° steps keeps the hexagon outline aligned while varying the
                 // look of each tile.
                 newCell.transform.rotation = Quaternion.Euler(newCell.transform.eulerAngles.x, +angle, 0);
@@ -217,22 +217,22 @@ public class LocalCampStage : MonoBehaviour
                 {
                     GameObject TempMeshObj;
 
-                    if (obj.GetComponentInChildren<MeshRenderer>() != null)
+                    if (tileModel.GetComponentInChildren<MeshRenderer>() != null)
                     {
-                        TempMeshObj = obj.GetComponentInChildren<MeshRenderer>().gameObject;
+                        TempMeshObj = tileModel.GetComponentInChildren<MeshRenderer>().gameObject;
                     }
-                    else if (obj.GetComponentInChildren<SkinnedMeshRenderer>() != null)
+                    else if (tileModel.GetComponentInChildren<SkinnedMeshRenderer>() != null)
                     {
-                        TempMeshObj = obj.GetComponentInChildren<SkinnedMeshRenderer>().gameObject;
+                        TempMeshObj = tileModel.GetComponentInChildren<SkinnedMeshRenderer>().gameObject;
                     }
                     else
                     {
-                        TempMeshObj = obj.gameObject;
+                        TempMeshObj = tileModel.gameObject;
                     }
 
                     // The collider uses a shared hex mesh rather than the model's own mesh so
                     // clicks resolve to a uniform hex shape; class 1 tiles get the tall variant.
-                    MeshCollider NowCollider = TempMeshObj.AddComponent<MeshCollider>() as MeshCollider;
+                    MeshCollider NowCollider = TempMeshObj.AddComponent<MeshCollider>();
                     NowCollider.sharedMesh = GameMain.Inst.TileTallMesh;
                     // Convex is set on the collider mesh.
                     NowCollider.convex = true;
@@ -241,27 +241,27 @@ public class LocalCampStage : MonoBehaviour
                 {
                     GameObject TempMeshObj;
 
-                    if (obj.GetComponentInChildren<MeshRenderer>() != null)
+                    if (tileModel.GetComponentInChildren<MeshRenderer>() != null)
                     {
-                        TempMeshObj = obj.GetComponentInChildren<MeshRenderer>().gameObject;
+                        TempMeshObj = tileModel.GetComponentInChildren<MeshRenderer>().gameObject;
                     }
-                    else if (obj.GetComponentInChildren<SkinnedMeshRenderer>() != null)
+                    else if (tileModel.GetComponentInChildren<SkinnedMeshRenderer>() != null)
                     {
-                        TempMeshObj = obj.GetComponentInChildren<SkinnedMeshRenderer>().gameObject;
+                        TempMeshObj = tileModel.GetComponentInChildren<SkinnedMeshRenderer>().gameObject;
                     }
                     else
                     {
-                        TempMeshObj = obj.gameObject;
+                        TempMeshObj = tileModel.gameObject;
                     }
 
-                    MeshCollider NowCollider = TempMeshObj.AddComponent<MeshCollider>() as MeshCollider;
+                    MeshCollider NowCollider = TempMeshObj.AddComponent<MeshCollider>();
                     NowCollider.sharedMesh = GameMain.Inst.TileNormalMesh;
                     NowCollider.convex = true;
                 }
 
                 newCell.Init(data);
                 Tiles.Add(newCell);
-                obj.name = data.ID.ToString();
+                tileModel.name = data.ID.ToString();
                 newCell.transform.SetParent(transform, false);
                 newCell.transform.position = newHex;
                 newCell.coordinates = HexCoordinates.FromOffsetCoordinates(x, z);
@@ -281,37 +281,37 @@ public class LocalCampStage : MonoBehaviour
                         YOffset = 0.7f;
                     }
 
-                    if (data.TileClass == 3)
+                    if (data.TileClass == MapTileClass.Trap)
                     {
-                        GameObject obj3 = null;
+                        GameObject trapModel = null;
                         //取得主角史萊姆現在所在的格子是重火場 , 那就要生成 重火場的模型 在這個格子上.
-                        obj3 = GameMain.Inst.GetModel("Tile", data.ParmB);
-                        if (obj3 == null)
+                        trapModel = GameMain.Inst.GetModel("Tile", data.ParmB);
+                        if (trapModel == null)
                         {
-                            obj3 = GameMain.Inst.GetModel("Tile", "ground_012");
+                            trapModel = GameMain.Inst.GetModel("Tile", "ground_012");
                         }
-                        newCell.SetDecorate(obj3);
+                        newCell.SetDecorate(trapModel);
                     }
 
-                    GameObject obj2 = UI012_EatMain.Inst.GetSlimeForData();
-                    SlimeUint = obj2.AddComponent<CharacterSlimeUnit>();
-                    SlimeUint.Cell = newCell;
+                    GameObject slimeModel = UI012_EatMain.Inst.GetSlimeForData();
+                    SlimeCharacter = slimeModel.AddComponent<CharacterSlimeUnit>();
+                    SlimeCharacter.Cell = newCell;
                     Vector3 NowPos = new Vector3(newCell.transform.position.x, newCell.transform.position.y + YOffset, newCell.transform.position.z);
-                    SlimeUint.transform.position = NowPos;
+                    SlimeCharacter.transform.position = NowPos;
                 }
                 else
                 {
                     //若不是主角所在的格子, 那就依照類型來生成生物或者寶箱.
 
-                    GameObject obj6 = null;
+                    GameObject decorate = null;
 
                     //如果特殊部分的格子要加入物件的話
                     if (!string.IsNullOrEmpty(data.ParmB))
                     {
-                        obj6 = GameMain.Inst.GetModel("Tile", data.ParmB);
-                        if (obj6 == null)
+                        decorate = GameMain.Inst.GetModel("Tile", data.ParmB);
+                        if (decorate == null)
                         {
-                            obj6 = GameMain.Inst.GetModel("Tile", "ground_012");
+                            decorate = GameMain.Inst.GetModel("Tile", "ground_012");
                         }
                     }
 
@@ -321,14 +321,14 @@ public class LocalCampStage : MonoBehaviour
                         //如果沒有在取得的清單中 , 只有未取得的寶箱 , 才會生成寶箱
                         if (!GameMain.saveData.TreasureTakeRecord.Contains(data.ID))
                         {
-                            obj6 = GameMain.Inst.GetModel("Models/Objects", "Treasure");
-                            if (obj6 == null)
+                            decorate = GameMain.Inst.GetModel("Models/Objects", "Treasure");
+                            if (decorate == null)
                             {
-                                obj6 = GameMain.Inst.GetModel("Tile", "ground_012");
+                                decorate = GameMain.Inst.GetModel("Tile", "ground_012");
                             }
                             // Decorations are turned by 180 - angle to cancel the tile's random
                             // rotation so they face the same way on every tile.
-                            obj6.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
+                            decorate.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
                         }
                     }
                     else if (data.TileClass == 14)
@@ -336,7 +336,7 @@ public class LocalCampStage : MonoBehaviour
                         //如果沒有在取得的清單中 , 只有未取得的寶箱 , 才會生成寶箱
                         if (!GameMain.saveData.TreasureTakeRecord.Contains(data.ID))
                         {
-                            obj6 = GameMain.Inst.GetModel("Particles", "GlowChance");
+                            decorate = GameMain.Inst.GetModel("Particles", "GlowChance");
                         }
                     }
                     //如果是主線任務
@@ -350,26 +350,26 @@ public class LocalCampStage : MonoBehaviour
                             MonsterData MonData = DataTableManager.GetMonsterData(data.ParmC);
                             if (MonData != null)
                             {
-                                obj6 = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
+                                decorate = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
 
                                 //因為表上出現錯誤了 , 換新怪就換這裡比較省事.
-                                if (obj6 == null)
+                                if (decorate == null)
                                 {
-                                    obj6 = GameMain.Inst.GetModel("Models/Monster", "monster_071");
+                                    decorate = GameMain.Inst.GetModel("Models/Monster", "monster_071");
                                 }
 
                                 //如果有表上的對話ID , 那就生成NPC對話
                                 if (data.ParmE != 0)
                                 {
-                                    MonsterTalkSelf SetTalk = obj6.AddComponent<MonsterTalkSelf>();
+                                    MonsterTalkSelf SetTalk = decorate.AddComponent<MonsterTalkSelf>();
                                     SetTalk.Init(DataTableManager.GetTableString(data.ParmE));
                                 }
 
                                 //取得NPC上方的圖示.
-                                NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                 SetHint.Init(NPCTipHint.enumNPCHintType.Mission);
 
-                                obj6.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
+                                decorate.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
                             }
 
                         }
@@ -380,19 +380,19 @@ public class LocalCampStage : MonoBehaviour
                         //在剛開始遊戲的時候 , 只有下一個關卡可以生成傳送門 , 已經完成的任務會顯示完成的mark
                         if (GameMain.saveData.NewestStageID == data.LocalMapID && GameMain.saveData.CompleteNewestStageID == data.LocalMapID)
                         {
-                            obj6 = GameMain.Inst.GetModel("Models/Objects", "Teleport");
-                            if (obj6 == null)
+                            decorate = GameMain.Inst.GetModel("Models/Objects", "Teleport");
+                            if (decorate == null)
                             {
-                                obj6 = GameMain.Inst.GetModel("Tile", "ground_012");
+                                decorate = GameMain.Inst.GetModel("Tile", "ground_012");
                             }
                         }
                     }
                     else if (data.TileClass == 19)
                     {
-                        obj6 = GameMain.Inst.GetModel("Models/Objects", "Teleport");
-                        if (obj6 == null)
+                        decorate = GameMain.Inst.GetModel("Models/Objects", "Teleport");
+                        if (decorate == null)
                         {
-                            obj6 = GameMain.Inst.GetModel("Tile", "ground_012");
+                            decorate = GameMain.Inst.GetModel("Tile", "ground_012");
                         }
                     }
                     else if (data.TileClass == 13)
@@ -401,22 +401,22 @@ public class LocalCampStage : MonoBehaviour
                         if (!GameMain.saveData.ChanceTakeRecord.Contains(data.ID))
                         {
                             MonsterData MonData = DataTableManager.GetMonsterData(data.ParmC);
-                            obj6 = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
+                            decorate = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
 
                             //因為表上出現錯誤了 , 換新怪就換這裡比較省事.
-                            if (obj6 == null)
+                            if (decorate == null)
                             {
-                                obj6 = GameMain.Inst.GetModel("Models/Monster", "monster_071");
+                                decorate = GameMain.Inst.GetModel("Models/Monster", "monster_071");
                             }
 
                             //如果有表上的對話ID , 那就生成NPC對話
                             if (data.ParmE != 0)
                             {
-                                MonsterTalkSelf SetTalk = obj6.AddComponent<MonsterTalkSelf>();
+                                MonsterTalkSelf SetTalk = decorate.AddComponent<MonsterTalkSelf>();
                                 SetTalk.Init(DataTableManager.GetTableString(data.ParmE));
                             }
 
-                            obj6.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
+                            decorate.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
                         }
                     }
 
@@ -428,45 +428,45 @@ public class LocalCampStage : MonoBehaviour
                         MonsterData MonData = DataTableManager.GetMonsterData(data.ParmC);
                         if (MonData != null)
                         {
-                            obj6 = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
+                            decorate = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
 
                             //因為表上出現錯誤了 , 換新怪就換這裡比較省事.
-                            if (obj6 == null)
+                            if (decorate == null)
                             {
-                                obj6 = GameMain.Inst.GetModel("Models/Monster", "monster_071");
+                                decorate = GameMain.Inst.GetModel("Models/Monster", "monster_071");
                             }
 
 
-                            obj6.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
+                            decorate.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
 
 
                             //如果有表上的對話ID , 那就生成NPC對話
                             if (data.ParmE != 0)
                             {
-                                MonsterTalkSelf SetTalk = obj6.AddComponent<MonsterTalkSelf>();
+                                MonsterTalkSelf SetTalk = decorate.AddComponent<MonsterTalkSelf>();
                                 SetTalk.Init(DataTableManager.GetTableString(data.ParmE));
                             }
 
                             if (data.TileClass == 16)
                             {
                                 //取得NPC上方的圖示.
-                                NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                 SetHint.Init(NPCTipHint.enumNPCHintType.AbilityTeach);
                             }
                             else if (data.TileClass == 17)
                             {
                                 //取得NPC上方的圖示.
-                                NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                 SetHint.Init(NPCTipHint.enumNPCHintType.TalentTeach);
                             }
                             else if (data.TileClass == 20)
                             {
-                                NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                 SetHint.Init(NPCTipHint.enumNPCHintType.EmergencyMis);
                             }
                             else if (data.TileClass == 21)
                             {
-                                NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                 SetHint.Init(NPCTipHint.enumNPCHintType.Hotel);
                             }
 
@@ -481,28 +481,28 @@ public class LocalCampStage : MonoBehaviour
                             MonsterData MonData = DataTableManager.GetMonsterData(data.ParmC);
                             if (MonData != null)
                             {
-                                obj6 = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
+                                decorate = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
 
                                 //因為表上出現錯誤了 , 換新怪就換這裡比較省事.
-                                if (obj6 == null)
+                                if (decorate == null)
                                 {
-                                    obj6 = GameMain.Inst.GetModel("Models/Monster", "monster_071");
+                                    decorate = GameMain.Inst.GetModel("Models/Monster", "monster_071");
                                 }
 
 
-                                obj6.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
+                                decorate.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
 
 
                                 //如果有表上的對話ID , 那就生成NPC對話
                                 if (data.ParmE != 0)
                                 {
-                                    MonsterTalkSelf SetTalk = obj6.AddComponent<MonsterTalkSelf>();
+                                    MonsterTalkSelf SetTalk = decorate.AddComponent<MonsterTalkSelf>();
                                     SetTalk.Init(DataTableManager.GetTableString(data.ParmE));
                                 }
 
 
                                 //取得NPC上方的圖示.
-                                NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                 SetHint.Init(NPCTipHint.enumNPCHintType.SecretStore);
                             }
                         }
@@ -522,18 +522,18 @@ public class LocalCampStage : MonoBehaviour
                             MonsterData MonData = DataTableManager.GetMonsterData(data.ParmC);
                             if (MonData != null)
                             {
-                                obj6 = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
+                                decorate = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
 
                                 //因為表上出現錯誤了 , 換新怪就換這裡比較省事.
-                                if (obj6 == null)
+                                if (decorate == null)
                                 {
-                                    obj6 = GameMain.Inst.GetModel("Models/Monster", "monster_071");
+                                    decorate = GameMain.Inst.GetModel("Models/Monster", "monster_071");
                                 }
 
                                 //如果有表上的對話ID , 那就生成NPC對話
                                 if (data.ParmE != 0)
                                 {
-                                    MonsterTalkSelf SetTalk = obj6.AddComponent<MonsterTalkSelf>();
+                                    MonsterTalkSelf SetTalk = decorate.AddComponent<MonsterTalkSelf>();
                                     SetTalk.Init(DataTableManager.GetTableString(data.ParmE));
                                 }
 
@@ -542,20 +542,20 @@ public class LocalCampStage : MonoBehaviour
                                 if (data.TileClass == 9)
                                 {
                                     //取得NPC上方的圖示.
-                                    NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                    NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                     SetHint.Init(NPCTipHint.enumNPCHintType.Store);
                                 }
                                 else if (data.TileClass == 10)
                                 {
                                     //取得NPC上方的圖示.
-                                    NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                    NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                     SetHint.Init(NPCTipHint.enumNPCHintType.Boss);
                                 }
 
-                                NPCUnderTip SetLvHint = obj6.AddComponent<NPCUnderTip>();
+                                NPCUnderTip SetLvHint = decorate.AddComponent<NPCUnderTip>();
                                 SetLvHint.Init("LV." + DataTableManager.GetCampData(data.ParmD).Difficult);
 
-                                obj6.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
+                                decorate.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
                             }
                         }
                     }
@@ -565,44 +565,44 @@ public class LocalCampStage : MonoBehaviour
                         MonsterData MonData = DataTableManager.GetMonsterData(data.ParmC);
                         if (MonData != null)
                         {
-                            obj6 = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
+                            decorate = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
 
                             //因為表上出現錯誤了 , 換新怪就換這裡比較省事.
-                            if (obj6 == null)
+                            if (decorate == null)
                             {
-                                obj6 = GameMain.Inst.GetModel("Models/Monster", "monster_071");
+                                decorate = GameMain.Inst.GetModel("Models/Monster", "monster_071");
                             }
 
                             //如果有表上的對話ID , 那就生成NPC對話
                             if (data.ParmE != 0)
                             {
-                                MonsterTalkSelf SetTalk = obj6.AddComponent<MonsterTalkSelf>();
+                                MonsterTalkSelf SetTalk = decorate.AddComponent<MonsterTalkSelf>();
                                 SetTalk.Init(DataTableManager.GetTableString(data.ParmE));
                             }
 
                             if (data.TileClass == 9)
                             {
                                 //取得NPC上方的圖示.
-                                NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                 SetHint.Init(NPCTipHint.enumNPCHintType.Store);
                             }
                             else if (data.TileClass == 10)
                             {
                                 //取得NPC上方的圖示.
-                                NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                                NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                                 SetHint.Init(NPCTipHint.enumNPCHintType.Boss);
                             }
 
-                            obj6.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
+                            decorate.transform.rotation = Quaternion.Euler(0, 180 - angle, 0);
 
                         }
                     }
 
 
 
-                    if (obj6 != null)
+                    if (decorate != null)
                     {
-                        newCell.SetDecorate(obj6);
+                        newCell.SetDecorate(decorate);
                     }
                 }
 
@@ -617,9 +617,9 @@ public class LocalCampStage : MonoBehaviour
 
     void InitCarema()
     {
-        if (SlimeUint != null && SlimeUint.transform)
+        if (SlimeCharacter != null && SlimeCharacter.transform)
         {
-            CameraFollow.SetTarget(SlimeUint.transform);
+            CameraFollow.SetTarget(SlimeCharacter.transform);
         }
         else
         {
@@ -661,7 +661,7 @@ public class LocalCampStage : MonoBehaviour
         {
             if (OpenedBehaviourTiles.Contains(cell))
             {
-                if (cell.CData.TileClass == 0 || cell.CData.TileClass == 1 || cell.CData.TileClass == 4 || cell.CData.TileClass == 5 || cell.CData.TileClass == 7 || cell.CData.TileClass == 3)
+                if (cell.CData.TileClass == 0 || cell.CData.TileClass == 1 || cell.CData.TileClass == MapTileClass.DropTrap || cell.CData.TileClass == 5 || cell.CData.TileClass == 7 || cell.CData.TileClass == MapTileClass.Trap)
                 {
 
                     List<HexCellLocal> targetPath = new List<HexCellLocal>();
@@ -771,7 +771,7 @@ public class LocalCampStage : MonoBehaviour
                             GameMain.saveData.Energy -= 3;
                             GameMain.Inst.BattleCampID = cell.CData.ParmD;
                             GameMain.Inst.IsBossFight = true;
-                            GameMain.Inst.BattleStageID = SlimeUint.Cell.CData.LocalMapID;
+                            GameMain.Inst.BattleStageID = SlimeCharacter.Cell.CData.LocalMapID;
                             StageData sData = DataTableManager.GetStageData(cell.CData.LocalMapID);
                             GameMain.Inst.BattleStageName = DataTableManager.GetTableString(sData.AreaNameID);
                             GameMain.Inst.BattleCampTileID = cell.CData.ID;
@@ -917,64 +917,64 @@ public class LocalCampStage : MonoBehaviour
             if (!CheckGeneralLevelIsColddown(HexData.CData.ID))
             {
                 //如果角色不站在上面
-                if (SlimeUint != null && SlimeUint.Cell != HexData)
+                if (SlimeCharacter != null && SlimeCharacter.Cell != HexData)
                 {
                     // The cooldown entry is removed before the ID, because its index is found
                     // through the ID list; reversing the two lines would look up -1.
                     GameMain.saveData.GeneralLevelColdDownTime.RemoveAt(GameMain.saveData.GeneralLevelWinID.IndexOf(HexData.CData.ID));
                     GameMain.saveData.GeneralLevelWinID.Remove(HexData.CData.ID);
 
-                    GameObject obj6 = null;
+                    GameObject decorate = null;
 
                     //生成NPC
                     MonsterData MonData = DataTableManager.GetMonsterData(HexData.CData.ParmC);
                     if (MonData != null)
                     {
-                        obj6 = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
+                        decorate = GameMain.Inst.GetModel("Models/Monster", MonData.Model);
 
                         //因為表上出現錯誤了 , 換新怪就換這裡比較省事.
-                        if (obj6 == null)
+                        if (decorate == null)
                         {
-                            obj6 = GameMain.Inst.GetModel("Models/Monster", "monster_071");
+                            decorate = GameMain.Inst.GetModel("Models/Monster", "monster_071");
                         }
 
                         //如果有表上的對話ID , 那就生成NPC對話
                         if (HexData.CData.ParmE != 0)
                         {
-                            MonsterTalkSelf SetTalk = obj6.AddComponent<MonsterTalkSelf>();
+                            MonsterTalkSelf SetTalk = decorate.AddComponent<MonsterTalkSelf>();
                             SetTalk.Init(DataTableManager.GetTableString(HexData.CData.ParmE));
                         }
 
                         if (HexData.CData.TileClass == 10)
                         {
                             //取得NPC上方的圖示.
-                            NPCTipHint SetHint = obj6.AddComponent<NPCTipHint>();
+                            NPCTipHint SetHint = decorate.AddComponent<NPCTipHint>();
                             SetHint.Init(NPCTipHint.enumNPCHintType.Boss);
                         }
 
 
-                        NPCUnderTip SetLvHint = obj6.AddComponent<NPCUnderTip>();
+                        NPCUnderTip SetLvHint = decorate.AddComponent<NPCUnderTip>();
                         SetLvHint.Init("LV." + DataTableManager.GetCampData(HexData.CData.ParmD).Difficult);
 
                         //生成動畫
-                        obj6.transform.GetComponentInChildren<Animator>().Play("attack");
+                        decorate.transform.GetComponentInChildren<Animator>().Play("attack");
 
                         //生成落下種子的動畫
-                        TweenPosition PlaceAniTween = obj6.transform.GetComponentInChildren<Animator>().gameObject.AddComponent<TweenPosition>();
+                        TweenPosition PlaceAniTween = decorate.transform.GetComponentInChildren<Animator>().gameObject.AddComponent<TweenPosition>();
                         PlaceAniTween.from = GameMain.Inst._MonPlaceTween.from;
                         PlaceAniTween.to = GameMain.Inst._MonPlaceTween.to;
                         PlaceAniTween.duration = GameMain.Inst._MonPlaceTween.duration;
                         PlaceAniTween.animationCurve = GameMain.Inst._MonPlaceTween.animationCurve;
                         PlaceAniTween.PlayForward();
 
-                        obj6.transform.rotation = Quaternion.Euler(0, 180 - HexData.transform.localEulerAngles.y, 0);
+                        decorate.transform.rotation = Quaternion.Euler(0, 180 - HexData.transform.localEulerAngles.y, 0);
                     }
 
 
 
-                    if (obj6 != null)
+                    if (decorate != null)
                     {
-                        HexData.SetDecorate(obj6);
+                        HexData.SetDecorate(decorate);
 
                         //生成生種子的特效
                         ushort Effect = 9900;
@@ -982,7 +982,7 @@ public class LocalCampStage : MonoBehaviour
                         FXMotion tempFx = ParticlePool.Inst.LoadParticle(Effect);
                         if (tempFx)
                         {
-                            tempFx.transform.position = obj6.transform.position;
+                            tempFx.transform.position = decorate.transform.position;
                             tempFx.gameObject.SetActive(true);
                         }
                     }
@@ -1001,31 +1001,31 @@ public class LocalCampStage : MonoBehaviour
 
 
             //做出NPC消失的旅程
-            if (TakeMission.Type == 0)
+            if (TakeMission.Type == MissionConditionType.HasNoWork)
             {
                 //出現該任務
                 GameMain.saveData.MissionActionRecord.Add(TakeMission.ID);
                 GameMain.saveData.MissionCourseRecord.Add(0);
             }
-            else if (TakeMission.Type == 1)
+            else if (TakeMission.Type == MissionConditionType.HasKillMonster)
             {
                 //出現該任務
                 GameMain.saveData.MissionActionRecord.Add(TakeMission.ID);
                 GameMain.saveData.MissionCourseRecord.Add(0);
             }
-            else if (TakeMission.Type == 2)
+            else if (TakeMission.Type == MissionConditionType.GetItem)
             {
                 //出現該任務
                 GameMain.saveData.MissionActionRecord.Add(TakeMission.ID);
                 GameMain.saveData.MissionCourseRecord.Add(0);
             }
-            else if (TakeMission.Type == 3)
+            else if (TakeMission.Type == MissionConditionType.EnterStage)
             {
                 //出現該任務
                 GameMain.saveData.MissionActionRecord.Add(TakeMission.ID);
                 GameMain.saveData.MissionCourseRecord.Add(0);
             }
-            else if (TakeMission.Type == 4)
+            else if (TakeMission.Type == MissionConditionType.EnterArea)
             {
                 //出現該任務
                 GameMain.saveData.MissionActionRecord.Add(TakeMission.ID);
@@ -1083,7 +1083,7 @@ public class LocalCampStage : MonoBehaviour
         CurrentMoveHoles = new List<HexCellLocal>();
         // Neighbours are searched on a copy of Tiles, filtered to cells the slime can enter, then
         // deduplicated.
-        List<HexCellLocal> tempCurrentMoveHoles = SlimeUint.Cell.GetNeighbours(new List<HexCellLocal>(Tiles)).FindAll(new System.Predicate<HexCellLocal>(SlimeUint.IsCellTraversable));
+        List<HexCellLocal> tempCurrentMoveHoles = SlimeCharacter.Cell.GetNeighbours(new List<HexCellLocal>(Tiles)).FindAll(new System.Predicate<HexCellLocal>(SlimeCharacter.IsCellTraversable));
         for (int i = 0; i < tempCurrentMoveHoles.Count; i++)
         {
             if (!CurrentMoveHoles.Contains(tempCurrentMoveHoles[i]))
@@ -1139,7 +1139,7 @@ public class LocalCampStage : MonoBehaviour
             SoundManager.Inst.PlayAudio("Sound/Audio/MoveWalk");
         }
         SlimeAction = enumSlimeAction.moveing;
-        SlimeUint.PlayAnim("move");
+        SlimeCharacter.PlayAnim("move");
         float SlimeItemAddSpeed = 1;
         if (GameMain.saveData.UseItemID != 0L)
         {
@@ -1147,7 +1147,7 @@ public class LocalCampStage : MonoBehaviour
             if (iData.UseClass == 3)
             {
                 // ParamA of 0 would make this infinity and the slime would not move.
-                SlimeItemAddSpeed = 1f / (float)iData.ParamA;
+                SlimeItemAddSpeed = 1f / iData.ParamA;
             }
         }
         else
@@ -1156,7 +1156,7 @@ public class LocalCampStage : MonoBehaviour
         }
 
         float dis = Mathf.Sqrt(3);//地格距離
-        float AniTime = SlimeUint.GetAnimClipTime("move");//取得動畫時間
+        float AniTime = SlimeCharacter.GetAnimClipTime("move");//取得動畫時間
         // One tile step takes a third of the move clip; the speed item divides by ParamA, e.g.
         // clip 1.5 s with ParamA 2 gives 0.25 s per tile.
         AniTime = AniTime / 3 * SlimeItemAddSpeed;//取得一部要花幾秒
@@ -1166,12 +1166,12 @@ public class LocalCampStage : MonoBehaviour
         MaxMoveDis = dis / AniTime * Time.fixedDeltaTime;//求出一個FPS移動多大的單位.
 
         CloseTileMask();
-        PreTile = SlimeUint.Cell;
+        PreTile = SlimeCharacter.Cell;
         for (int i = 0; i < path.Count; i++)
         {
 
             var cell = path[i];
-            SlimeUint.Turned(cell);
+            SlimeCharacter.Turned(cell);
 
             if (cell.CData.TileClass == 1)
             {
@@ -1188,7 +1188,7 @@ public class LocalCampStage : MonoBehaviour
 
             // Cell is reassigned before the hop finishes, so the tile logic already treats the
             // slime as on the target tile during the move.
-            SlimeUint.Cell = cell;
+            SlimeCharacter.Cell = cell;
 
             // The coroutine waits for LateUpdate to set IsMoveGoal; LateUpdate returns early while
             // any listed panel is open, so movement pauses with it.
@@ -1203,11 +1203,11 @@ public class LocalCampStage : MonoBehaviour
 
 
 
-        SlimeUint.Anim.SetBool("ToMove", false);
-        SlimeUint.Direction = CharacterSlimeUnit.Forward.forward;//方向翻轉
-        SlimeUint.SetCharacterForward(new Vector3(0, (int)SlimeUint.Direction, 0));//角色按照方向旋轉360度
-        SlimeUint.Anim.SetBool("ToMove", false);
-        SlimeUint.PlayAnim("idle");
+        SlimeCharacter.Anim.SetBool("ToMove", false);
+        SlimeCharacter.Direction = CharacterSlimeUnit.Forward.forward;//方向翻轉
+        SlimeCharacter.SetCharacterForward(new Vector3(0, (int)SlimeCharacter.Direction, 0));//角色按照方向旋轉360度
+        SlimeCharacter.Anim.SetBool("ToMove", false);
+        SlimeCharacter.PlayAnim("idle");
         HilightMoveHole();
         StartCoroutine(ExcuBehaviourEnd());
     }
@@ -1258,16 +1258,16 @@ public class LocalCampStage : MonoBehaviour
 
             if (IsOnTallGround)
             {
-                SlimeUint.transform.position = Vector3.MoveTowards(SlimeUint.transform.position, new Vector3(MoveTargetPos.x, 1.4f, MoveTargetPos.z), MaxMoveDis * (60 / tempApsFps));
+                SlimeCharacter.transform.position = Vector3.MoveTowards(SlimeCharacter.transform.position, new Vector3(MoveTargetPos.x, 1.4f, MoveTargetPos.z), MaxMoveDis * (60 / tempApsFps));
             }
             else
             {
-                SlimeUint.transform.position = Vector3.MoveTowards(SlimeUint.transform.position, new Vector3(MoveTargetPos.x, 0.7f, MoveTargetPos.z), MaxMoveDis * (60 / tempApsFps));
+                SlimeCharacter.transform.position = Vector3.MoveTowards(SlimeCharacter.transform.position, new Vector3(MoveTargetPos.x, 0.7f, MoveTargetPos.z), MaxMoveDis * (60 / tempApsFps));
             }
 
             // Exact equality works because MoveTowards lands exactly on the target once within one
             // step; MoveTargetPos already carries the same height used here.
-            if (SlimeUint.transform.position == MoveTargetPos)
+            if (SlimeCharacter.transform.position == MoveTargetPos)
             {
                 IsMoveGoal = true;
             }
@@ -1437,7 +1437,7 @@ public class LocalCampStage : MonoBehaviour
 
         // Returns the first clip whose name contains the given text, so "move" also matches any
         // longer name that includes it.
-        AnimationClip[] clips = SlimeUint.Anim.runtimeAnimatorController.animationClips;
+        AnimationClip[] clips = SlimeCharacter.Anim.runtimeAnimatorController.animationClips;
         for (int i = 0; i < clips.Length; i++)
         {
             if (clips[i].name.Contains(clipName))
@@ -1462,16 +1462,16 @@ public class LocalCampStage : MonoBehaviour
         if (SlimeAction == enumSlimeAction.moveing)
         {
             //踩到地雷不受移動限制
-            if (SlimeUint.Cell.CData.TileClass == 3)
+            if (SlimeCharacter.Cell.CData.TileClass == MapTileClass.Trap)
             {
-                SlimeUint.Cell.PlayDecorate();
-                SlimeUint.LessHp(1);
+                SlimeCharacter.Cell.PlayDecorate();
+                SlimeCharacter.LessHp(1);
             }
             //傳送門
-            else if (SlimeUint.Cell.CData.TileClass == 15)
+            else if (SlimeCharacter.Cell.CData.TileClass == 15)
             {
                 //在剛開始遊戲的時候 , 只有下一個關卡可以生成傳送門 , 已經完成的任務會顯示完成的mark
-                if (GameMain.saveData.NewestStageID == SlimeUint.Cell.CData.LocalMapID && GameMain.saveData.CompleteNewestStageID == SlimeUint.Cell.CData.LocalMapID)
+                if (GameMain.saveData.NewestStageID == SlimeCharacter.Cell.CData.LocalMapID && GameMain.saveData.CompleteNewestStageID == SlimeCharacter.Cell.CData.LocalMapID)
                 {
                     StageData Laststage = DataTableManager.GetLastStage();
 
@@ -1531,15 +1531,15 @@ public class LocalCampStage : MonoBehaviour
                     }
                 }
             }
-            else if (SlimeUint.Cell.CData.TileClass == 6 || SlimeUint.Cell.CData.TileClass == 10 || SlimeUint.Cell.CData.TileClass == 13 || SlimeUint.Cell.CData.TileClass == 14)
+            else if (SlimeCharacter.Cell.CData.TileClass == 6 || SlimeCharacter.Cell.CData.TileClass == 10 || SlimeCharacter.Cell.CData.TileClass == 13 || SlimeCharacter.Cell.CData.TileClass == 14)
             {
 
             }
             //寶箱
-            else if (SlimeUint.Cell.CData.TileClass == 7 && !GameMain.saveData.TreasureTakeRecord.Contains(SlimeUint.Cell.CData.ID))
+            else if (SlimeCharacter.Cell.CData.TileClass == 7 && !GameMain.saveData.TreasureTakeRecord.Contains(SlimeCharacter.Cell.CData.ID))
             {
                 //開啟前要播放粒子
-                SlimeUint.Cell.OpenTreasure(SlimeUint.transform.Find("buff_1").transform.position);
+                SlimeCharacter.Cell.OpenTreasure(SlimeCharacter.transform.Find("buff_1").transform.position);
 
                 //開啟 延遲1秒結算
                 yield return new WaitForSeconds(1f);
@@ -1550,7 +1550,7 @@ public class LocalCampStage : MonoBehaviour
                 //開啟 延遲0.5秒出現獎勵
                 yield return new WaitForSeconds(0.5f);
 
-                CampMapData data = SlimeUint.Cell.CData;
+                CampMapData data = SlimeCharacter.Cell.CData;
 
                 // ParmC selects the reward kind and ParmD its amount or ID; ParmD is cast to int,
                 // so values above int.MaxValue wrap negative.
@@ -1594,9 +1594,9 @@ public class LocalCampStage : MonoBehaviour
                 }
 
                 //關掉寶箱
-                SlimeUint.Cell.DisableDecorate();
+                SlimeCharacter.Cell.DisableDecorate();
 
-                GameMain.saveData.TreasureTakeRecord.Add(SlimeUint.Cell.CData.ID);
+                GameMain.saveData.TreasureTakeRecord.Add(SlimeCharacter.Cell.CData.ID);
             }
 
             SlimeAction = enumSlimeAction.none;
@@ -1606,19 +1606,19 @@ public class LocalCampStage : MonoBehaviour
         if (GameMain.Inst.LocalAreaID == GameMain.Inst.TOWN_MAP_ID)
         {
             // In town the position is kept only on GameMain, elsewhere in the save data.
-            GameMain.Inst.SlimePlaceTileInTown = SlimeUint.Cell.CData.ID;
+            GameMain.Inst.SlimePlaceTileInTown = SlimeCharacter.Cell.CData.ID;
         }
         // A portal that moved on has left this stage, and its cleared tile stays cleared.
-        else if (GameMain.saveData.CurrentStageID == SlimeUint.Cell.CData.LocalMapID)
+        else if (GameMain.saveData.CurrentStageID == SlimeCharacter.Cell.CData.LocalMapID)
         {
-            GameMain.saveData.LocalCampTileID = SlimeUint.Cell.CData.ID;
+            GameMain.saveData.LocalCampTileID = SlimeCharacter.Cell.CData.ID;
         }
 
         if (UI030_NewLession.Inst != null && !GameMain.saveData.NewTeachIsOvered_2)
         {
-            if (SlimeUint.Cell.name == "920" ||
-                SlimeUint.Cell.name == "921" ||
-                SlimeUint.Cell.name == "922")
+            if (SlimeCharacter.Cell.name == "920" ||
+                SlimeCharacter.Cell.name == "921" ||
+                SlimeCharacter.Cell.name == "922")
             {
                 UI030_NewLession.Inst.Open("2_1");
             }
@@ -1693,7 +1693,7 @@ public class LocalCampStage : MonoBehaviour
         if (RewardType == 0)
         {
             GameMain.saveData.Energy = GameMain.saveData.EnergyLimitValue;
-            GameMain.saveData.Hp = 10;
+            GameMain.saveData.Hp = GameMain.SLIME_HP_LIMIT;
             GameMain.saveData.EnergyLessPointTime = 0;
             // Energy is refilled to the limit and the recover timers are reset to now so offline
             // recovery starts again from full.

@@ -30,10 +30,10 @@ public class UI006_LocalMap : MonoBehaviour
 		Inst = this;
 		stages = new List<GameObject>();
 		
-		Transform st = transform.Find("Stages").transform;
-		for (int i=0; i<st.childCount; i++)
+		Transform stagesRoot = transform.Find("Stages").transform;
+		for (int i=0; i<stagesRoot.childCount; i++)
 		{
-			stages.Add(st.GetChild(i).gameObject);
+			stages.Add(stagesRoot.GetChild(i).gameObject);
 		}
 		BgTexture = transform.Find("Bg").GetComponent<UITexture>();
 		Tween = GetComponent<TweenAlpha>();
@@ -67,7 +67,7 @@ public class UI006_LocalMap : MonoBehaviour
 		//換圖档
 		BgTexture.mainTexture = CommonFunction.LoadTextureAsset("Bg/LocalMap/L_" + WorldData.BgID.ToString());
 		
-		GameObject st = null;
+		GameObject areaGroup = null;
 		for (int i=0; i<stages.Count; i++)
 		{
 			stages[i].SetActive(false);
@@ -78,26 +78,26 @@ public class UI006_LocalMap : MonoBehaviour
 			// id as a string.
 			if (stages[i].name == GameMain.Inst.WorldAreaID.ToString())
 			{
-				st = stages[i];
-				st.SetActive(true);
+				areaGroup = stages[i];
+				areaGroup.SetActive(true);
 				break;
 			}
 		}
 		
-		if (st != null)
+		if (areaGroup != null)
 		{
-			for (int i=0; i<st.transform.childCount; i++)
+			for (int i=0; i<areaGroup.transform.childCount; i++)
 			{
-				GameObject stage = st.transform.GetChild(i).gameObject;
+				GameObject stage = areaGroup.transform.GetChild(i).gameObject;
 				
 				stage.SetActive(false);
 				stage.transform.Find("NewIcon").gameObject.SetActive(false);
 				stage.transform.Find("ClearIcon").gameObject.SetActive(false);
 			}
 			
-			for (int i=0; i<st.transform.childCount; i++)
+			for (int i=0; i<areaGroup.transform.childCount; i++)
 			{
-				GameObject stage = st.transform.GetChild(i).gameObject;
+				GameObject stage = areaGroup.transform.GetChild(i).gameObject;
 				int StageID = 0;
 				// A child whose name does not parse stays 0 and is left hidden, so placeholder
 				// children need non-numeric names.
@@ -191,18 +191,17 @@ public class UI006_LocalMap : MonoBehaviour
 			
 			ClearVewTitle.text = DataTableManager.GetTableString(50160); 
 			
-			StageData SDa = DataTableManager.GetStageData(GameMain.saveData.NewestStageID);
-			string s = DataTableManager.GetTableString(50178);
-			ClearVewContent.text = s.Replace("{#a}", DataTableManager.GetTableString(DataTableManager.GetWorldMapData(SDa.WorldID).NameID));
+			StageData newestStage = DataTableManager.GetStageData(GameMain.saveData.NewestStageID);
+			ClearVewContent.text = DataTableManager.GetTableString(50178).Replace("{#a}", DataTableManager.GetTableString(DataTableManager.GetWorldMapData(newestStage.WorldID).NameID));
 			ClearVewBtnLabel.text = DataTableManager.GetTableString(50063);
 			ClearVewBoardTs.ResetToBeginning();
 			ClearVewBoardTs.PlayForward();
 			//星星特效
-			fx = ParticlePool.Inst.LoadParticle((UInt16)9813);
+			fx = ParticlePool.Inst.LoadParticle(9813);
 			if(fx!=null){
 				fx.gameObject.SetActive(true);
 			};
-			fx1 = ParticlePool.Inst.LoadParticle((UInt16)9814);
+			fx1 = ParticlePool.Inst.LoadParticle(9814);
 			if(fx1!=null){
 				fx1.gameObject.SetActive(true);
 			};
@@ -215,7 +214,7 @@ public class UI006_LocalMap : MonoBehaviour
 	{
 		// 播放ED動畫
 		SoundManager.Inst.PlayMusic("Sound/Music/ED");
-		ED = (GameObject)Instantiate(CommonFunction.LoadGameObject("OPED", "ED"));
+		ED = Instantiate(CommonFunction.LoadGameObject("OPED", "ED"));
 		Director_ED Dir = ED.GetComponentInChildren<Director_ED>();
 		if (Dir)
 		{
@@ -282,13 +281,13 @@ public class UI006_LocalMap : MonoBehaviour
 		GameMain.Inst._UI3DCamera.SetActive(true);
 		
 		//本區域
-		GameObject st = null;
+		GameObject areaGroup = null;
 		for (int i=0; i<stages.Count; i++)
 		{
 			if (stages[i].name == GameMain.Inst.WorldAreaID.ToString())
 			{
-				st = stages[i];
-				st.SetActive(true);
+				areaGroup = stages[i];
+				areaGroup.SetActive(true);
 				break;
 			}
 		}
@@ -302,9 +301,9 @@ public class UI006_LocalMap : MonoBehaviour
 		GameObject ColdStage = null, HotStage = null;
 		
 		//找出目前的冷熱物件
-		for (int i=0; i<st.transform.childCount; i++)
+		for (int i=0; i<areaGroup.transform.childCount; i++)
 		{
-			GameObject stage = st.transform.GetChild(i).gameObject;
+			GameObject stage = areaGroup.transform.GetChild(i).gameObject;
 			int _sid = 0;
 			int.TryParse(stage.name, out _sid);
 			
@@ -386,7 +385,7 @@ public class UI006_LocalMap : MonoBehaviour
 			//提示是否轉換地圖
 			string TipString = DataTableManager.GetTableString(50128);
 			
-			StageData cData = DataTableManager.GetStageData((UInt16)GameMain.saveData.CurrentStageID);
+			StageData cData = DataTableManager.GetStageData(GameMain.saveData.CurrentStageID);
 			StageData tData = DataTableManager.GetStageData((UInt16)ClickStageID);
 			
 			if (cData != null && tData != null)
@@ -429,7 +428,7 @@ public class UI006_LocalMap : MonoBehaviour
 			MissionData tData = DataTableManager.GetMissionData(GameMain.saveData.MissionActionRecord[i]);
 			if (tData != null && tData.Type == (UInt16)MissionAction.MoveMap) {
 				if (tData.Request == GameMain.saveData.CurrentStageID) {
-					GameMain.saveData.MissionCourseRecord[i] = (UInt16)1;
+					GameMain.saveData.MissionCourseRecord[i] = 1;
 				}
 			}
 		}
