@@ -233,11 +233,11 @@ public class UI012_EatMain : MonoBehaviour {
 		//史萊姆特性值
 		MonElementLabel.text = GameMain.saveData.EatMonElement + " / " + 100;
 		//吸收消耗要素
-		int ExpLevel = GameMain.Inst.ExpTransLevel (GameMain.saveData.Exp) * 100;
+		int cost = GameMain.Inst.ExpTransLevel (GameMain.saveData.Exp) * 100;
 		// This must match the cost that ToGeneration checks and subtracts.
 		TalentData tData = DataTableManager.GetTalentData (1);
-		ExpLevel -= (int)(ExpLevel * (tData.GetTalentPercect (GameMain.saveData.TalentLevel [1]) / 100f));
-		EatCoinLabel.text = ExpLevel.ToString ();
+		cost -= (int)(cost * (tData.GetTalentPercect (GameMain.saveData.TalentLevel [1]) / 100f));
+		EatCoinLabel.text = cost.ToString ();
 		//史萊姆點擊ICON
 		SlimeClickTapIcon.gameObject.SetActive (true);
 		//史萊姆特性改變ICON
@@ -268,22 +268,22 @@ public class UI012_EatMain : MonoBehaviour {
 		MoveSlimeFinish ();
 
 		//史萊姆點擊獲得的金錢
-		TalentData ttData = DataTableManager.GetTalentData (7);
+		TalentData coinTalent = DataTableManager.GetTalentData (7);
 		// Coins per tap are the base amount, plus talent 7's value as a flat amount, plus one coin
 		// per 5 player levels (the float is truncated). For example, base 10 + 3 + level 23/5 = 4
 		// gives 17.
-		SlimeClickCoin = GameMain.Inst.SlimeClickBaseMoney + ttData.GetTalentPercect (GameMain.saveData.TalentLevel [7]) + (int)(GameMain.saveData.Level / 5f);
+		SlimeClickCoin = GameMain.Inst.SlimeClickBaseMoney + coinTalent.GetTalentPercect (GameMain.saveData.TalentLevel [7]) + (int)(GameMain.saveData.Level / 5f);
 
 		//獲取資料
-		TalentData te = DataTableManager.GetTalentData (6);
+		TalentData tapTimeTalent = DataTableManager.GetTalentData (6);
 		// Tick reduction per tap is the base, raised by talent 6's percent. For example, a base of
 		// 10000000 with 50% gives 15000000 ticks, which is 1.5 s.
-		ClickSubtrackTime = GameMain.Inst.SlimeClickBaseSubtrackTime + (long)(GameMain.Inst.SlimeClickBaseSubtrackTime * (int)te.GetTalentPercect (GameMain.saveData.TalentLevel [6]) / 100f);
+		ClickSubtrackTime = GameMain.Inst.SlimeClickBaseSubtrackTime + (long)(GameMain.Inst.SlimeClickBaseSubtrackTime * tapTimeTalent.GetTalentPercect (GameMain.saveData.TalentLevel [6]) / 100f);
 		//史萊姆點擊機率獲得商城幣
-		TalentData tkhj = DataTableManager.GetTalentData (8);
+		TalentData goldTalent = DataTableManager.GetTalentData (8);
 		// Gold chance is out of 10000, compared against Random.Range(1, 10001) in
 		// SlimeAttackFinish. For example, a rate of 25 is a 0.25% chance per tap.
-		GetGoldRate = GameMain.Inst.SlimeClickBaseGetGoldRate + tkhj.GetTalentPercect (GameMain.saveData.TalentLevel [8]);
+		GetGoldRate = GameMain.Inst.SlimeClickBaseGetGoldRate + goldTalent.GetTalentPercect (GameMain.saveData.TalentLevel [8]);
 
 		SlimeLessOpenTimeTicks = (GameMain.saveData.SlimeTreasureFinishTime - DateTime.Now.Ticks);
 		SlimeTreasureIcon.spriteName = "TreasR" + GameMain.saveData.SlimeTreasureRare;
@@ -364,8 +364,8 @@ public class UI012_EatMain : MonoBehaviour {
 				List<ItemData> RandomItems = DataTableManager.GetItemFromRare (GameMain.saveData.SlimeTreasureRare+1,8);
 				UI000_Common.Inst.OpneSlimeGetItems (RandomItems, GetNewTreasure);
 				for (int i = 0; i < RandomItems.Count; i++) {
-					ItemUnit p = ItemManager.Inst.CreateItem (RandomItems [i].ID);
-					ItemManager.Inst.AddItem (p);
+					ItemUnit item = ItemManager.Inst.CreateItem (RandomItems [i].ID);
+					ItemManager.Inst.AddItem (item);
 				}
 			}
 		}
@@ -377,21 +377,21 @@ public class UI012_EatMain : MonoBehaviour {
 	/// gives break points at 1, 2 and 3 hours of a 4-hour wait.
 	/// </summary>
 	public void GetNewTreasure () {
-		int i = GetTreasureRare ();
+		int rare = GetTreasureRare ();
 		long nowTicks = DateTime.Now.Ticks;
-		GameMain.saveData.SlimeTreasureFinishTime = nowTicks + (GameMain.TreasureWaitTime [i]);
+		GameMain.saveData.SlimeTreasureFinishTime = nowTicks + (GameMain.TreasureWaitTime [rare]);
 		GameMain.saveData.SlimeTreasureStartTime = nowTicks;
 		// The list is replaced instead of cleared, so the sprite logic in Init and
 		// SlimeAttackFinish always sees exactly three entries.
 		GameMain.saveData.SlimeTreasureBrokeTime = new List<long> ();
-		GameMain.saveData.SlimeTreasureBrokeTime.Add (nowTicks + (long)(GameMain.TreasureWaitTime [i] * 0.25));
-		GameMain.saveData.SlimeTreasureBrokeTime.Add (nowTicks + (long)(GameMain.TreasureWaitTime [i] * 0.5));
-		GameMain.saveData.SlimeTreasureBrokeTime.Add (nowTicks + (long)(GameMain.TreasureWaitTime [i] * 0.75));
+		GameMain.saveData.SlimeTreasureBrokeTime.Add (nowTicks + (long)(GameMain.TreasureWaitTime [rare] * 0.25));
+		GameMain.saveData.SlimeTreasureBrokeTime.Add (nowTicks + (long)(GameMain.TreasureWaitTime [rare] * 0.5));
+		GameMain.saveData.SlimeTreasureBrokeTime.Add (nowTicks + (long)(GameMain.TreasureWaitTime [rare] * 0.75));
 		SlimeTreasureBg.spriteName = "rock_01";
-		GameMain.saveData.SlimeTreasureRare = i;
+		GameMain.saveData.SlimeTreasureRare = rare;
 		// Setting this to a non-zero value makes FixedUpdate start counting down again on the next
 		// step.
-		SlimeLessOpenTimeTicks = GameMain.TreasureWaitTime [i];
+		SlimeLessOpenTimeTicks = GameMain.TreasureWaitTime [rare];
 		SlimeTreasureIcon.spriteName = "TreasR" + GameMain.saveData.SlimeTreasureRare;
 	}
 
@@ -467,25 +467,24 @@ public class UI012_EatMain : MonoBehaviour {
 			effect.transform.position = SlimeAttackPos.position;
 			effect.gameObject.SetActive (true);
 		}
-		FXMotion effect2 = ParticlePool.Inst.LoadParticle (9822);
-		if (effect2 != null) {
-			effect2.transform.position = SlimeAttackPos.position;
-			effect2.gameObject.SetActive (true);
+		FXMotion shotEffect = ParticlePool.Inst.LoadParticle (9822);
+		if (shotEffect != null) {
+			shotEffect.transform.position = SlimeAttackPos.position;
+			shotEffect.gameObject.SetActive (true);
 		}
 		// Without the shot effect there is no flight to wait for: the tap pays at once.
-		if (effect2 == null) {
+		if (shotEffect == null) {
 			SlimeAttackFinish ();
 			return;
 		}
 		TweenPosition tween;
-		if (effect2.GetComponent<TweenPosition> () == null) {
-			tween = effect2.gameObject.AddComponent<TweenPosition> ();
+		if (shotEffect.GetComponent<TweenPosition> () == null) {
+			tween = shotEffect.gameObject.AddComponent<TweenPosition> ();
 		} else {
-			tween = effect2.GetComponent<TweenPosition> ();
+			tween = shotEffect.GetComponent<TweenPosition> ();
 		}
 		tween.from = SlimeAttackPos.position;
-		Vector3 v = new Vector3 (-200, 0, 3);
-		tween.to = v;
+		tween.to = new Vector3 (-200, 0, 3);
 		tween.duration = 0.5f;
 		// The last argument true makes this a one-shot callback, so a reused pooled tween does not
 		// pay out more than once per tap.
@@ -509,21 +508,21 @@ public class UI012_EatMain : MonoBehaviour {
 		//加商城幣
 		GameMain.saveData.Coin += SlimeClickCoin;
 		//獲得商城幣機率
-		int GetGoldR = UnityEngine.Random.Range (1, 10001);
-		if (GetGoldRate >= GetGoldR) {
+		int goldRoll = UnityEngine.Random.Range (1, 10001);
+		if (GetGoldRate >= goldRoll) {
 			GameMain.saveData.Gold += 1;
 			GoldLabel.text = GameMain.saveData.Gold.ToString ();
-			print ("恭喜得到商城幣 ! 機率 : "+ ((float)(GetGoldRate/10000f)).ToString ());
-			var c = ParticlePool.Inst.LoadParticle (9826);
-			if (c != null) {
-				c.transform.position = new Vector3 (-200, 0.59f, 4.11f);
-				c.gameObject.SetActive (true);
+			print ("恭喜得到商城幣 ! 機率 : "+ (GetGoldRate/10000f).ToString ());
+			var rewardEffect = ParticlePool.Inst.LoadParticle (9826);
+			if (rewardEffect != null) {
+				rewardEffect.transform.position = new Vector3 (-200, 0.59f, 4.11f);
+				rewardEffect.gameObject.SetActive (true);
 			}
 		} else {
-			var c = ParticlePool.Inst.LoadParticle (9821);
-			if (c != null) {
-				c.transform.position = new Vector3 (-200, 0.59f, 4.11f);
-				c.gameObject.SetActive (true);
+			var rewardEffect = ParticlePool.Inst.LoadParticle (9821);
+			if (rewardEffect != null) {
+				rewardEffect.transform.position = new Vector3 (-200, 0.59f, 4.11f);
+				rewardEffect.gameObject.SetActive (true);
 			}
 		}
 
@@ -548,10 +547,10 @@ public class UI012_EatMain : MonoBehaviour {
 				if (old >= GameMain.saveData.SlimeTreasureBrokeTime [i]) {
 					if (GameMain.saveData.SlimeTreasureFinishTime < GameMain.saveData.SlimeTreasureBrokeTime [i]) {
 						//下一個階段來了
-						var b = ParticlePool.Inst.LoadParticle (9823);
-						if (b != null) {
-							b.transform.position = new Vector3 (-200, 0.59f, 4.11f);
-							b.gameObject.SetActive (true);
+						var breakEffect = ParticlePool.Inst.LoadParticle (9823);
+						if (breakEffect != null) {
+							breakEffect.transform.position = new Vector3 (-200, 0.59f, 4.11f);
+							breakEffect.gameObject.SetActive (true);
 						}
 						if (i == 0) {
 							SlimeTreasureBg.spriteName = "rock_04";
@@ -608,15 +607,15 @@ public class UI012_EatMain : MonoBehaviour {
 		SlimeStartMoveWaitTime = UnityEngine.Random.Range (3f, 8f);
 		SlimeMoveDuration = UnityEngine.Random.Range (3f, 8f);
 		Anim.SetBool ("ToMove", false);
-		string name = string.Empty;
-		// The upper bound is exclusive, so rt is 1 to 4.
-		int rt = UnityEngine.Random.Range (1, 5);
-		if (rt == 1) {
-			name = "idle";
+		string idleClip = string.Empty;
+		// The upper bound is exclusive, so idleIndex is 1 to 4.
+		int idleIndex = UnityEngine.Random.Range (1, 5);
+		if (idleIndex == 1) {
+			idleClip = "idle";
 		} else {
-			name = "idle_0" + rt;
+			idleClip = "idle_0" + idleIndex;
 		}
-		Anim.CrossFade (name, 0.5f);
+		Anim.CrossFade (idleClip, 0.5f);
 		// It avoids choosing the point the slime is already on by stepping to a neighbor. With a
 		// single move point the index becomes -1 and the lookup fails.
 		int randomInt=UnityEngine.Random.Range(0,SlimeMovePoints.Count);
