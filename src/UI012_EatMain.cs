@@ -1025,15 +1025,15 @@ public class UI012_EatMain : MonoBehaviour {
 	/// roll to get the monster itself. The captured unit is deleted at the end whatever the
 	/// outcome.
 	/// </summary>
-	public void ToRetrive (PlayerBaseUnit pab) {
+	public void ToRetrive (PlayerBaseUnit caughtMon) {
 		//吸收代表史萊姆價格吸收價格
 		this.gameObject.SetActive (true);
-		Dictionary<uint, int> minusItem = new Dictionary<uint, int> ();
+		Dictionary<uint, int> dropCounts = new Dictionary<uint, int> ();
 		Dictionary<uint, byte> ItemChance = new Dictionary<uint, byte> ();
 		string MonGetItems = string.Empty;
 
 		//捕獲的怪物判定素材的獲得
-		ItemChance = MonsterData.GetMonsterDropItem (pab.MData.Item);
+		ItemChance = MonsterData.GetMonsterDropItem (caughtMon.MData.Item);
 		//掉落概率值判定
 		//天賦圖鑑增加 level
 		TalentData TDataCollect = DataTableManager.GetTalentData (3);
@@ -1049,36 +1049,36 @@ public class UI012_EatMain : MonoBehaviour {
 			allRate += (byte)(allRate * tCollect);
 			if (Rate < allRate) {
 				//成功機率
-				ItemData temp = DataTableManager.GetItemData (value.Key);
+				ItemData dropData = DataTableManager.GetItemData (value.Key);
 				//判斷重複item
-				if (minusItem.ContainsKey (temp.ID)) {
-					int tempInt = minusItem [temp.ID];
-					minusItem [temp.ID] = ++tempInt;
+				if (dropCounts.ContainsKey (dropData.ID)) {
+					int count = dropCounts [dropData.ID];
+					dropCounts [dropData.ID] = ++count;
 				} else {
-					minusItem.Add (temp.ID, 1);
+					dropCounts.Add (dropData.ID, 1);
 				}
 			}
 		}
 
 		//播放獲得物品動畫
-		PlayGetItemAnimation (minusItem);
+		PlayGetItemAnimation (dropCounts);
 
-		foreach (var value in minusItem) {
+		foreach (var value in dropCounts) {
 			for (int i = 0; i < value.Value ; i++) {
 				//增加
-				ItemUnit temp = ItemManager.Inst.CreateItem (value.Key);
-				ItemManager.Inst.AddItem (temp);
-				MonGetItems += DataTableManager.GetTableString (temp.IData.NameID) + "\n";
+				ItemUnit item = ItemManager.Inst.CreateItem (value.Key);
+				ItemManager.Inst.AddItem (item);
+				MonGetItems += DataTableManager.GetTableString (item.IData.NameID) + "\n";
 			}
 		}
 
 		//add exp
-		int addExp = pab.MData.Exp;
+		int addExp = caughtMon.MData.Exp;
 
 		//經驗轉換
 		var oldLevel = GameMain.Inst.ExpTransLevel (GameMain.saveData.Exp) ;
 		//天賦  4  增生 經驗值 提升
-		addExp += Mathf.RoundToInt (pab.MData.Exp * ((float)(DataTableManager.GetTalentData (5).GetTalentPercect(GameMain.saveData.TalentLevel[5])/100f)));
+		addExp += Mathf.RoundToInt (caughtMon.MData.Exp * (DataTableManager.GetTalentData (5).GetTalentPercect(GameMain.saveData.TalentLevel[5])/100f));
 		//吸收的魔獸經驗值
 		GameMain.Inst.AddSlimeExp ((uint)addExp);
 		PlayerExp.fillAmount = UI002_Main.Inst.getExpLine ();
@@ -1090,7 +1090,7 @@ public class UI012_EatMain : MonoBehaviour {
 		int OldElement = GameMain.saveData.EatMonElement;
 		// Each rarity step adds 5 element, capped at 100. For example, rarity 3 at an element of
 		// 90 adds only 10.
-		int AddElement = pab.MData.Rare * 5;
+		int AddElement = caughtMon.MData.Rare * 5;
 		if (GameMain.saveData.EatMonElement + AddElement > 100) {
 			AddElement = 100 - GameMain.saveData.EatMonElement;
 			GameMain.saveData.EatMonElement = 100;
@@ -1106,25 +1106,25 @@ public class UI012_EatMain : MonoBehaviour {
 		PlayLabelAnimation (MonElementPlusValue, "+ " + AddElement);
 
 		//天賦  5 為 增生時 捕獲魔物機率 提升
-		TalentData TD = DataTableManager.GetTalentData (4);
+		TalentData catchTalent = DataTableManager.GetTalentData (4);
 
-		byte Probability = System.Convert.ToByte (UnityEngine.Random.Range (1, 101));
+		byte roll = System.Convert.ToByte (UnityEngine.Random.Range (1, 101));
 		// Capture chance is 10 minus rarity squared, plus talent 4, with a minimum of 1. For
 		// example, rarity 2 with a talent of 3 gives 10 - 4 + 3 = 9, which succeeds when the 1–100
 		// roll is 9 or less.
-		int Prob = 10 - (int)Mathf.Pow (pab.MData.Rare, 2) + TD.GetTalentPercect (GameMain.saveData.TalentLevel [4]);
-		if (Prob < 1) {
-			Prob = 1;
+		int chance = 10 - (int)Mathf.Pow (caughtMon.MData.Rare, 2) + catchTalent.GetTalentPercect (GameMain.saveData.TalentLevel [4]);
+		if (chance < 1) {
+			chance = 1;
 		}
-		print ("吸收獲得怪物機率 : " + Prob + " , 隨機來的 : " + Probability);
-		if (Prob >= Probability) {
+		print ("吸收獲得怪物機率 : " + chance + " , 隨機來的 : " + roll);
+		if (chance >= roll) {
 			// PlayerPack is keyed by monster ID, so owning the same kind adds an evolution count
 			// instead of creating a unit.
-			if (GameMain.Inst.PlayerPack.ContainsKey (pab.ID)) {
-				StartCoroutine (ToRetriveAnimationGetSameMonster (GameMain.Inst.PlayerPack [pab.ID], pab));
+			if (GameMain.Inst.PlayerPack.ContainsKey (caughtMon.ID)) {
+				StartCoroutine (ToRetriveAnimationGetSameMonster (GameMain.Inst.PlayerPack [caughtMon.ID], caughtMon));
 			} else {
-				PlayerBaseUnit NewMons = PlayerBaseUnit.CreatePlayer (pab.MData.ID);
-				StartCoroutine (ToRetriveAnimationGetNewMonster (pab, NewMons));
+				PlayerBaseUnit NewMons = PlayerBaseUnit.CreatePlayer (caughtMon.MData.ID);
+				StartCoroutine (ToRetriveAnimationGetNewMonster (caughtMon, NewMons));
 			}
 		} else {
 			if (!IsLevelUp) {
@@ -1143,11 +1143,11 @@ public class UI012_EatMain : MonoBehaviour {
 					}
 				}
 			}
-			StartCoroutine (ToRetriveAnimationNoneMon (pab));
+			StartCoroutine (ToRetriveAnimationNoneMon (caughtMon));
 		}
 		// This runs right after the coroutine has started. The coroutine reads only the passed
 		// unit's data, so the unit can be removed from capture storage now.
-		PlayerBaseUnit.DeleteCatchPlayer (pab.Ability.UID);
+		PlayerBaseUnit.DeleteCatchPlayer (caughtMon.Ability.UID);
 	}
 
 	/// <summary>
@@ -1449,12 +1449,12 @@ public class UI012_EatMain : MonoBehaviour {
 			if (materialUIDs [i] == 0) {
 				continue;
 			}
-			ItemUnit temp = ItemManager.Inst.GetItem (materialUIDs [i]);
-			if (temp != null) {
-				LastMaterialItems.Add (temp);
+			ItemUnit item = ItemManager.Inst.GetItem (materialUIDs [i]);
+			if (item != null) {
+				LastMaterialItems.Add (item);
 				// EattedItems drives all the weight calculators below until the next generation
 				// resets it. A material picked twice is counted twice.
-				GameMain.saveData.EattedItems.Add (temp.ID);
+				GameMain.saveData.EattedItems.Add (item.ID);
 			}
 		}
 
@@ -1465,8 +1465,8 @@ public class UI012_EatMain : MonoBehaviour {
 		}
 
 		//天賦  2 增生 素材經驗提升
-		TalentData TD1 = DataTableManager.GetTalentData (2);
-		ExpItem += Mathf.RoundToInt (ExpItem * ((float)(TD1.GetTalentPercect(GameMain.saveData.TalentLevel[2])/100f)));
+		TalentData expTalent = DataTableManager.GetTalentData (2);
+		ExpItem += Mathf.RoundToInt (ExpItem * (expTalent.GetTalentPercect(GameMain.saveData.TalentLevel[2])/100f));
 		
 		var oldLevel = GameMain.Inst.ExpTransLevel(GameMain.saveData.Exp) ;
 		GameMain.Inst.AddSlimeExp ((uint)ExpItem);
@@ -1477,7 +1477,7 @@ public class UI012_EatMain : MonoBehaviour {
 			IsLevelUp = true;
 		}
 
-		int AddElement = GameMain.saveData.EatMonElement;
+		int OldElement = GameMain.saveData.EatMonElement;
 		if (GameMain.saveData.EatMonElement + MutationRateItem > 100) {
 			// Overflow above 100 is cut off, and the amount shown is only what fit. For example,
 			// 85 + 30 gives 100, shown as +15.
@@ -1486,7 +1486,7 @@ public class UI012_EatMain : MonoBehaviour {
 		} else {
 			GameMain.saveData.EatMonElement += (byte)MutationRateItem; 
 		}
-		if (AddElement < 50 && GameMain.saveData.EatMonElement >= 50) {
+		if (OldElement < 50 && GameMain.saveData.EatMonElement >= 50) {
 			SlimeGetTire ();
 		}
 		//判斷原子
@@ -1510,12 +1510,12 @@ public class UI012_EatMain : MonoBehaviour {
 			if (LastMaterialItems [i].IData.ID == 0) {
 				continue;
 			}
-			GameObject MonD = GameMain.Inst.GetModel ("Models/Item", LastMaterialItems [i].Art3D);
-			if (MonD == null) {
-				MonD = GameMain.Inst.GetModel ("Models/Item", "i_50005");
+			GameObject itemModel = GameMain.Inst.GetModel ("Models/Item", LastMaterialItems [i].Art3D);
+			if (itemModel == null) {
+				itemModel = GameMain.Inst.GetModel ("Models/Item", "i_50005");
 			}
-			ItemObjs.Add (MonD);
-			MonD.SetActive (false);
+			ItemObjs.Add (itemModel);
+			itemModel.SetActive (false);
 		}
 		// The coroutine puts models under fx1 children in list order. fx1 needs at least as many
 		// children as there are models.
@@ -1565,15 +1565,15 @@ public class UI012_EatMain : MonoBehaviour {
 			var Parent = fx1 != null ? fx1.transform.GetChild (counter) : null;
 			//吸收素材材料動畫 驅除
 			ItemObjs[i].SetActive (true);
-			GameObject MonD = ItemObjs [i];
-			MonD.transform.parent = Parent;
-			MonD.layer = Slime.layer;
-			MonD.transform.localPosition = Vector3.zero;
-			MonD.transform.localScale = Vector3.one;
-			if (MonD == null) {
-				MonD = GameMain.Inst.GetModel ("Models/Item", "i_50005");
+			GameObject itemModel = ItemObjs [i];
+			itemModel.transform.parent = Parent;
+			itemModel.layer = Slime.layer;
+			itemModel.transform.localPosition = Vector3.zero;
+			itemModel.transform.localScale = Vector3.one;
+			if (itemModel == null) {
+				itemModel = GameMain.Inst.GetModel ("Models/Item", "i_50005");
 			}
-			MonD.SetActive (true);
+			itemModel.SetActive (true);
 			counter++;
 		}
 		if (fx != null) {
@@ -1611,8 +1611,8 @@ public class UI012_EatMain : MonoBehaviour {
 	/// </summary>
 	void SlimeGetTire () {
 		// Range(1, 101) gives 1 to 100, so the last else is never reached.
-		int type1 = UnityEngine.Random.Range (1, 101);
-		if (type1 <= 50) {
+		int traitRoll = UnityEngine.Random.Range (1, 101);
+		if (traitRoll <= 50) {
 			int r = GetAttriResult (null);
 			if (r == 0) {
 				GameMain.saveData.SlimeType = 1;
@@ -1634,7 +1634,7 @@ public class UI012_EatMain : MonoBehaviour {
 				GameMain.saveData.SlimeType = 7;
 				print ("50%決定屬性有誤 Result : "+r);
 			}
-		} else if (type1 > 50 && type1 <= 75) {
+		} else if (traitRoll > 50 && traitRoll <= 75) {
 			int body = GetBodyType ();
 			if (body + 1 == 1) {
 				GameMain.saveData.SlimeType = 9;
@@ -1646,7 +1646,7 @@ public class UI012_EatMain : MonoBehaviour {
 				GameMain.saveData.SlimeType = 10;
 				print ("50%決定體型有誤 Result : " + body);
 			}
-		} else if (type1 > 75) {
+		} else if (traitRoll > 75) {
 			int move = GetMoveType ();
 			if (move == 0) {
 				GameMain.saveData.SlimeType = 12;
@@ -1657,7 +1657,7 @@ public class UI012_EatMain : MonoBehaviour {
 				print ("50%決定飛行有誤 Result : " + move);
 			}
 		} else {
-			print ("進行第一階段變化有錯 : ClassA" + type1);
+			print ("進行第一階段變化有錯 : ClassA" + traitRoll);
 			GameMain.saveData.SlimeType = 12;
 		}
 		ChangeSlimeTypeIcon ();
@@ -1674,15 +1674,15 @@ public class UI012_EatMain : MonoBehaviour {
 			return ;
 		}
 		// The shown cost, reduced by the talent, is both checked and subtracted further down.
-		int expLevel = GameMain.Inst.ExpTransLevel (GameMain.saveData.Exp) * 100;
+		int cost = GameMain.Inst.ExpTransLevel (GameMain.saveData.Exp) * 100;
 		TalentData tData = DataTableManager.GetTalentData (1);
-		expLevel -= (int)(expLevel * (tData.GetTalentPercect (GameMain.saveData.TalentLevel [1]) / 100f));
+		cost -= (int)(cost * (tData.GetTalentPercect (GameMain.saveData.TalentLevel [1]) / 100f));
 		if (GameMain.saveData.EatMonElement < 100) {
 			string tip = DataTableManager.GetTableString (50106);
-			string not = (100 - GameMain.saveData.EatMonElement).ToString ();
-			tip = tip.Replace ("{#a}", not);
+			string missing = (100 - GameMain.saveData.EatMonElement).ToString ();
+			tip = tip.Replace ("{#a}", missing);
 			UI000_Common.Inst.ShowConfirmDialog (tip, null);
-		} else if (GameMain.saveData.Coin < expLevel) {
+		} else if (GameMain.saveData.Coin < cost) {
 			UI000_Common.Inst.ShowConfirmDialog (DataTableManager.GetTableString (50102), null);
 		} else if (GameMain.Inst.CheckPlayerPackFull ()) {
 			UI000_Common.Inst.ShowConfirmDialog (DataTableManager.GetTableString (50096), null);
@@ -1814,7 +1814,7 @@ public class UI012_EatMain : MonoBehaviour {
 				if (GameMain.Inst.PlayerPack.ContainsKey (mData.ID)) {
 					GameMain.saveData.EatMonElement = 0;
 					GameMain.saveData.SlimeType = 0;
-					GameMain.saveData.Coin -= expLevel;
+					GameMain.saveData.Coin -= cost;
 					GameMain.saveData.EattedItems = new List<uint>();
 					//增加進化次數
 					GameMain.Inst.PlayerPack [mData.ID].Ability.EvoCount += 1;
@@ -1840,7 +1840,7 @@ public class UI012_EatMain : MonoBehaviour {
 					if (NewMons != null) {
 						GameMain.saveData.EatMonElement = 0;
 						GameMain.saveData.SlimeType = 0;
-						GameMain.saveData.Coin -= expLevel;
+						GameMain.saveData.Coin -= cost;
 						GameMain.saveData.EattedItems = new List<uint>();
 						//新獲得怪物存入遊戲內  背包中
 						StartCoroutine (ToGenerationAnimationGetNewMonter (NewMons));
