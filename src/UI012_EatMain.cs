@@ -644,7 +644,7 @@ public class UI012_EatMain : MonoBehaviour {
 	public GameObject GetSlimeForData () {
 		
 		GameObject baseObj;
-		Material _m = null;
+		Material material = null;
 		FXMotion _fx = null;
 		string folder = "Models/Slime";
 		// SlimeType values used in this class: 0 is none, 1–8 are attribute types, 9–11 are body
@@ -656,28 +656,28 @@ public class UI012_EatMain : MonoBehaviour {
 		}
 
 		if (GameMain.saveData.SlimeType == 2) {
-			_m = CommonFunction.LoadMaterialAsset (folder + "/monster_000_1");
+			material = CommonFunction.LoadMaterialAsset (folder + "/monster_000_1");
 			_fx = ParticlePool.Inst.LoadParticle (9702);
 		} else if (GameMain.saveData.SlimeType == 3) {
-			_m = CommonFunction.LoadMaterialAsset (folder + "/monster_000_2");
+			material = CommonFunction.LoadMaterialAsset (folder + "/monster_000_2");
 			_fx = ParticlePool.Inst.LoadParticle (9702);
 		} else if (GameMain.saveData.SlimeType == 4) {
-			_m = CommonFunction.LoadMaterialAsset (folder + "/monster_000_3");
+			material = CommonFunction.LoadMaterialAsset (folder + "/monster_000_3");
 			_fx = ParticlePool.Inst.LoadParticle (9703);
 		} else if (GameMain.saveData.SlimeType == 5) {
-			_m = CommonFunction.LoadMaterialAsset (folder + "/monster_000_4");
+			material = CommonFunction.LoadMaterialAsset (folder + "/monster_000_4");
 			_fx = ParticlePool.Inst.LoadParticle (9704);
 		} else if (GameMain.saveData.SlimeType == 6) {
-			_m = CommonFunction.LoadMaterialAsset (folder + "/monster_000_5");
+			material = CommonFunction.LoadMaterialAsset (folder + "/monster_000_5");
 			_fx = ParticlePool.Inst.LoadParticle (9705);
 		} else if (GameMain.saveData.SlimeType == 7) {
-			_m = CommonFunction.LoadMaterialAsset (folder + "/monster_000_6");
+			material = CommonFunction.LoadMaterialAsset (folder + "/monster_000_6");
 			_fx = ParticlePool.Inst.LoadParticle (9706);
 		} else if (GameMain.saveData.SlimeType == 8) {
-			_m = CommonFunction.LoadMaterialAsset (folder + "/monster_000_7");
+			material = CommonFunction.LoadMaterialAsset (folder + "/monster_000_7");
 			_fx = ParticlePool.Inst.LoadParticle (9707);
 		} else {
-			_m = CommonFunction.LoadMaterialAsset (folder + "/monster_000_0");
+			material = CommonFunction.LoadMaterialAsset (folder + "/monster_000_0");
 		}
 		SkinnedMeshRenderer[] renders = baseObj.GetComponentsInChildren<SkinnedMeshRenderer> ();
 		for (int i = 0; i < renders.Length; i++) {
@@ -685,7 +685,7 @@ public class UI012_EatMain : MonoBehaviour {
 			// kept but all slots look the same.
 			List<Material> MList = new List<Material> ();
 			for (int j = 0; j < renders [i].materials.Length; j++) {
-				MList.Add (_m);
+				MList.Add (material);
 			}
 			renders [i].materials = MList.ToArray ();
 		}
@@ -2327,26 +2327,26 @@ public class UI012_EatMain : MonoBehaviour {
 	/// one before and fades after 2 s plus 0.4 s per row.
 	/// </summary>
 	void PlayGetItemAnimation (Dictionary<uint,int> Items) {
-		int tempY = 0;
-		int PartyCharHeight = 80;
+		int row = 0;
+		int RowHeight = 80;
 		foreach (var value in Items) {
-			ItemData tData = DataTableManager.GetItemData (value.Key);
-			GameObject Temp = NGUITools.AddChild (GetItemPool.gameObject, GetItemInst);
-			Temp.SetActive (true);
-			Temp.transform.Find ("Bg").GetComponent<UISprite> ().spriteName = "Item_Color" + tData.Rare;
+			ItemData itemData = DataTableManager.GetItemData (value.Key);
+			GameObject rowObj = NGUITools.AddChild (GetItemPool.gameObject, GetItemInst);
+			rowObj.SetActive (true);
+			rowObj.transform.Find ("Bg").GetComponent<UISprite> ().spriteName = "Item_Color" + itemData.Rare;
 			if (value.Value > 1) {
-				Temp.transform.Find ("Label").GetComponent<UILabel> ().text = DataTableManager.GetTableString (tData.NameID) + " x" + value.Value;
+				rowObj.transform.Find ("Label").GetComponent<UILabel> ().text = DataTableManager.GetTableString (itemData.NameID) + " x" + value.Value;
 			} else {
-				Temp.transform.Find ("Label").GetComponent<UILabel> ().text = DataTableManager.GetTableString (tData.NameID);
+				rowObj.transform.Find ("Label").GetComponent<UILabel> ().text = DataTableManager.GetTableString (itemData.NameID);
 			}
-			Temp.transform.localPosition = new Vector3 (GetItemInst.transform.localPosition.x, GetItemInst.transform.localPosition.y + (tempY * (PartyCharHeight)), 0f);
-			TweenRotation tween = Temp.GetComponent<TweenRotation> ();
+			rowObj.transform.localPosition = new Vector3 (GetItemInst.transform.localPosition.x, GetItemInst.transform.localPosition.y + (row * (RowHeight)), 0f);
+			TweenRotation tween = rowObj.GetComponent<TweenRotation> ();
 			tween.enabled = true;
-			tween.delay = tempY * 0.3f;
-			TweenAlpha tween1 = Temp.GetComponent<TweenAlpha> ();
+			tween.delay = row * 0.3f;
+			TweenAlpha tween1 = rowObj.GetComponent<TweenAlpha> ();
 			tween1.enabled = true;
-			tween1.delay = 2f + tempY * 0.4f;
-			tempY++;
+			tween1.delay = 2f + row * 0.4f;
+			row++;
 		}
 	}
 
