@@ -73,10 +73,10 @@ public class MonsterTalkSelf : MonoBehaviour {
             }
 
             // Moved every frame, even while hidden, so the bubble shows in the right place.
-            Vector3 v3 = GameMain.Inst.WorldPosTransUIPos(Talk_offset.position, GameMain.Inst._UI3DMapCamera.GetComponent<Camera>() );
+            Vector3 uiPos = GameMain.Inst.WorldPosTransUIPos(Talk_offset.position, GameMain.Inst._UI3DMapCamera.GetComponent<Camera>() );
             // 100 UI units above the anchor point.
-            v3.y += 100;
-            TalkObj.localPosition = v3;
+            uiPos.y += 100;
+            TalkObj.localPosition = uiPos;
         }
     }    
 }

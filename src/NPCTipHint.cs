@@ -102,8 +102,8 @@ public class NPCTipHint : MonoBehaviour {
         // Unlike the speech bubble, this adds no offset: the icon sits right on the anchor.
         if (NPCTipObj)
         {
-            Vector3 v3 = GameMain.Inst.WorldPosTransUIPos(offset.position, GameMain.Inst._UI3DMapCamera.GetComponent<Camera>());
-            NPCTipObj.localPosition = v3;
+            Vector3 uiPos = GameMain.Inst.WorldPosTransUIPos(offset.position, GameMain.Inst._UI3DMapCamera.GetComponent<Camera>());
+            NPCTipObj.localPosition = uiPos;
         }
     }
 }

@@ -45,9 +45,9 @@ public class NPCUnderTip : MonoBehaviour {
 	void Update () {
         if (TalkObj)
         {
-            Vector3 v3 = GameMain.Inst.WorldPosTransUIPos(Obj_offset.position, GameMain.Inst._UI3DMapCamera.GetComponent<Camera>());
-            v3.y -= 80;
-            TalkObj.localPosition = v3;
+            Vector3 uiPos = GameMain.Inst.WorldPosTransUIPos(Obj_offset.position, GameMain.Inst._UI3DMapCamera.GetComponent<Camera>());
+            uiPos.y -= 80;
+            TalkObj.localPosition = uiPos;
         }
     }
 }
