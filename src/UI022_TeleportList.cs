@@ -158,12 +158,12 @@ public class UI022_TeleportList : MonoBehaviour
         if (obj != null)
         {
             // The slot's name must be a plain integer index; any other name makes Convert throw.
-            int _Value = System.Convert.ToInt32(obj.name);
+            int markIndex = System.Convert.ToInt32(obj.name);
 
             //如果大於List的總數量。
-            if (_Value >= GameMain.saveData.MapMarkSrageID.Count)
+            if (markIndex >= GameMain.saveData.MapMarkSrageID.Count)
             {
-                print("這個 Teleport index 有錯 ListIndex : " + _Value);
+                print("這個 Teleport index 有錯 ListIndex : " + markIndex);
                 return;
             }
 
@@ -183,18 +183,18 @@ public class UI022_TeleportList : MonoBehaviour
             // Closes the list first, so its slots are gone before the camp is torn down.
             Back();
 
-            GameMain.Inst.LocalAreaID = GameMain.saveData.MapMarkSrageID[_Value];
+            GameMain.Inst.LocalAreaID = GameMain.saveData.MapMarkSrageID[markIndex];
             // The stage ID is cast to ushort, so values above 65535 wrap around.
             GameMain.saveData.CurrentStageID = (ushort)GameMain.Inst.LocalAreaID;
-            GameMain.saveData.LocalCampTileID = GameMain.saveData.MapMarkTileID[_Value];
+            GameMain.saveData.LocalCampTileID = GameMain.saveData.MapMarkTileID[markIndex];
             GameMain.saveData.Gold -= 2;
 
             // Marks any type 3 mission whose Request equals the new stage as done, since arriving
             // counts as a visit.
             for (int i = 0; i < GameMain.saveData.MissionActionRecord.Count; i++)
             {
-                MissionData spmission = DataTableManager.GetMissionData(GameMain.saveData.MissionActionRecord[i]);
-                if (spmission != null && spmission.Type == 3 && spmission.Request == GameMain.saveData.CurrentStageID)
+                MissionData mission = DataTableManager.GetMissionData(GameMain.saveData.MissionActionRecord[i]);
+                if (mission != null && mission.Type == 3 && mission.Request == GameMain.saveData.CurrentStageID)
                 {
                     GameMain.saveData.MissionCourseRecord[i] = 1;
                 }
@@ -220,12 +220,12 @@ public class UI022_TeleportList : MonoBehaviour
     {
         if (obj != null)
         {
-            int _Value = System.Convert.ToInt32(obj.name);
+            int markIndex = System.Convert.ToInt32(obj.name);
 
             //如果大於List的總數量。
-            if (_Value >= GameMain.saveData.MapMarkSrageID.Count)
+            if (markIndex >= GameMain.saveData.MapMarkSrageID.Count)
             {
-                print("這個 Teleport index 有錯 ListIndex : " + _Value);
+                print("這個 Teleport index 有錯 ListIndex : " + markIndex);
                 return;
             }
 
@@ -233,9 +233,9 @@ public class UI022_TeleportList : MonoBehaviour
 
             // The three mark lists run in parallel by index and must shrink together, or later
             // marks would lose their matching tiles and descriptions.
-            GameMain.saveData.MapMarkSrageID.RemoveAt(_Value);
-            GameMain.saveData.MapMarkTileID.RemoveAt(_Value);
-            GameMain.saveData.MapMarkDescript.RemoveAt(_Value);
+            GameMain.saveData.MapMarkSrageID.RemoveAt(markIndex);
+            GameMain.saveData.MapMarkTileID.RemoveAt(markIndex);
+            GameMain.saveData.MapMarkDescript.RemoveAt(markIndex);
 
             // After a removal the indices move, so every slot is rebuilt to keep names and entries
             // in step.

@@ -130,10 +130,10 @@ public class UI027_UrgentMissionList : MonoBehaviour {
         gameObject.SetActive(true);
         for (int i = 0; i < OpenMissionID.Count; i++)
         {
-            GameObject lobj = NGUITools.AddChild(MissionGrid.gameObject, MissionInst);
+            GameObject slotObj = NGUITools.AddChild(MissionGrid.gameObject, MissionInst);
             UrgentMissionData _uData = DataTableManager.GetUrgentMissionData(OpenMissionID[i]);
-            lobj.GetComponent<UrgentMissionSlot>().Init(_uData,OpenMissionLastTime[i]);
-            StoreObjs.Add(lobj.transform);
+            slotObj.GetComponent<UrgentMissionSlot>().Init(_uData,OpenMissionLastTime[i]);
+            StoreObjs.Add(slotObj.transform);
         }
 
         MissionGrid.repositionNow = true;
@@ -142,8 +142,8 @@ public class UI027_UrgentMissionList : MonoBehaviour {
     /// <summary>
     /// 點擊緊急任務開始戰鬥
     /// </summary>
-    /// <param name="uData"></param>
-    public void BattleClick(UrgentMissionSlot uData)
+    /// <param name="slot"></param>
+    public void BattleClick(UrgentMissionSlot slot)
     {
         //----檢查背包是否已滿 : 檢查怪物清單是否已滿----
 
@@ -159,7 +159,7 @@ public class UI027_UrgentMissionList : MonoBehaviour {
         }
 
         //----如果步數不足 阻擋 / 如果愛心不足 阻擋----
-        if (GameMain.saveData.Energy < uData._uData.APCost)
+        if (GameMain.saveData.Energy < slot._uData.APCost)
         {
             UI000_Common.Inst.ShowConfirmDialog(DataTableManager.GetTableString(50239), null);
             return;
@@ -177,7 +177,7 @@ public class UI027_UrgentMissionList : MonoBehaviour {
 
 
         // 檢查該緊急任務能否進行 : 不行代表當日場次已滿 , 不進行
-        if (!GameMain.saveData.UrgentMissionCanPlay[GameMain.saveData.UrgentOpenSort.IndexOf(uData._uData.ID)])
+        if (!GameMain.saveData.UrgentMissionCanPlay[GameMain.saveData.UrgentOpenSort.IndexOf(slot._uData.ID)])
             return;
 
 
@@ -191,17 +191,17 @@ public class UI027_UrgentMissionList : MonoBehaviour {
         if (GameMain.saveData.Energy == GameMain.saveData.EnergyLimitValue)
             GameMain.saveData.EnergyLessPointTime = DateTime.Now.Ticks;
 
-        GameMain.Inst.BattleCampID = uData._uData.CampID;
+        GameMain.Inst.BattleCampID = slot._uData.CampID;
         // Energy is spent only after every check above has passed, so a refused click costs
         // nothing.
-        GameMain.saveData.Energy -= uData._uData.APCost;
+        GameMain.saveData.Energy -= slot._uData.APCost;
         // The round is used once its battle starts; CheckUrgentMissionIsStarting frees the next one.
-        GameMain.saveData.UrgentMissionCanPlay[GameMain.saveData.UrgentOpenSort.IndexOf(uData._uData.ID)] = false;
-        // Back runs before StartBattle; it destroys the slots, and uData belongs to one of them.
+        GameMain.saveData.UrgentMissionCanPlay[GameMain.saveData.UrgentOpenSort.IndexOf(slot._uData.ID)] = false;
+        // Back runs before StartBattle; it destroys the slots, and slot belongs to one of them.
         // Its fields are read before and after, which still works because Destroy takes effect at
         // the end of the frame.
         Back();
-        GameMain.Inst.BattleStageName = DataTableManager.GetTableString(uData._uData.NameID);
+        GameMain.Inst.BattleStageName = DataTableManager.GetTableString(slot._uData.NameID);
         UI014_LocalCamp.Inst.StartBattle();
     }
 

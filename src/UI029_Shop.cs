@@ -80,11 +80,11 @@ public class UI029_Shop : MonoBehaviour {
 
         for (int i = 0; i < GameMain.Inst.ShopData.Count ; i++)
         {
-            GameObject lobj = NGUITools.AddChild(MissionGrid.gameObject, BoardInst);
+            GameObject slotObj = NGUITools.AddChild(MissionGrid.gameObject, BoardInst);
             // The slot is recorded before Init, so it is still destroyed by Back even if Init
             // throws.
-            StoreObjs.Add(lobj.transform);
-            lobj.GetComponent<ShopSlot>().Init(GameMain.Inst.ShopData[i]);
+            StoreObjs.Add(slotObj.transform);
+            slotObj.GetComponent<ShopSlot>().Init(GameMain.Inst.ShopData[i]);
         }
 
         MissionGrid.repositionNow = true;
