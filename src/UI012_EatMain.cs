@@ -53,7 +53,7 @@ public class UI012_EatMain : MonoBehaviour {
 	/// Amount in DateTime ticks (100 ns each) that one slime tap removes from the treasure timer.
 	/// 10000000 ticks is one second. Init replaces it with a talent-scaled value.
 	/// </summary>
-	private long ClickSubtrackTime = 10000000;
+	private long ClickSubtrackTime = TimeSpan.TicksPerSecond;
 	//史萊姆點擊獲得的金錢
 	private UILabel SlimeTreasureTimeLabel;
 	private UISprite SlimeTreasureIcon;
@@ -188,7 +188,7 @@ public class UI012_EatMain : MonoBehaviour {
 			if (UI030_NewLession.Inst != null) {
 				if (!GameMain.saveData.NewTeachIsOvered_7_2) {
 					if (GameMain.saveData.NewTeachIsOvered_7) {
-						if (GameMain.saveData.EatMonElement == 100) {
+						if (GameMain.saveData.EatMonElement == GameMain.SLIME_MONELEMENT_LIMIT) {
 							UI030_NewLession.Inst.Open ("7_2");
 						}
 					}
@@ -210,7 +210,7 @@ public class UI012_EatMain : MonoBehaviour {
 		PlayerExp.fillAmount = UI002_Main.Inst.getExpLine ();
 		HeartLabel.text = GameMain.saveData.Hp.ToString ();
 		// The heart maximum is a fixed 10 here, not a value read from save data.
-		HeartMaxLabel.text = "/" + 10.ToString ();
+		HeartMaxLabel.text = "/" + GameMain.SLIME_HP_LIMIT.ToString ();
 		MoveMaxLabel.text = "/" + GameMain.saveData.EnergyLimitValue.ToString ();
 		//吸收要素
 		EatBtnLabel.text = DataTableManager.GetTableString (50039);
@@ -231,7 +231,7 @@ public class UI012_EatMain : MonoBehaviour {
 			AudioSprite.spriteName = "Main_setting_sound_off";
 		}
 		//史萊姆特性值
-		MonElementLabel.text = GameMain.saveData.EatMonElement + " / " + 100;
+		MonElementLabel.text = GameMain.saveData.EatMonElement + " / " + GameMain.SLIME_MONELEMENT_LIMIT;
 		//吸收消耗要素
 		int cost = GameMain.Inst.ExpTransLevel (GameMain.saveData.Exp) * 100;
 		// This must match the cost that ToGeneration checks and subtracts.
@@ -1091,9 +1091,9 @@ public class UI012_EatMain : MonoBehaviour {
 		// Each rarity step adds 5 element, capped at 100. For example, rarity 3 at an element of
 		// 90 adds only 10.
 		int AddElement = caughtMon.MData.Rare * 5;
-		if (GameMain.saveData.EatMonElement + AddElement > 100) {
-			AddElement = 100 - GameMain.saveData.EatMonElement;
-			GameMain.saveData.EatMonElement = 100;
+		if (GameMain.saveData.EatMonElement + AddElement > GameMain.SLIME_MONELEMENT_LIMIT) {
+			AddElement = GameMain.SLIME_MONELEMENT_LIMIT - GameMain.saveData.EatMonElement;
+			GameMain.saveData.EatMonElement = GameMain.SLIME_MONELEMENT_LIMIT;
 		} else {
 			GameMain.saveData.EatMonElement += (byte)AddElement;
 		}
@@ -1102,7 +1102,7 @@ public class UI012_EatMain : MonoBehaviour {
 			SlimeGetTire ();
 		}
 
-		MonElementLabel.text = GameMain.saveData.EatMonElement.ToString () + " / " + 100;
+		MonElementLabel.text = GameMain.saveData.EatMonElement.ToString () + " / " + GameMain.SLIME_MONELEMENT_LIMIT;
 		PlayLabelAnimation (MonElementPlusValue, "+ " + AddElement);
 
 		//天賦  5 為 增生時 捕獲魔物機率 提升
@@ -1136,7 +1136,7 @@ public class UI012_EatMain : MonoBehaviour {
 				if (UI030_NewLession.Inst != null) {
 					if (!GameMain.saveData.NewTeachIsOvered_7_2) {
 						if (GameMain.saveData.NewTeachIsOvered_7_1) {
-							if (GameMain.saveData.EatMonElement >= 100) {
+							if (GameMain.saveData.EatMonElement >= GameMain.SLIME_MONELEMENT_LIMIT) {
 								UI030_NewLession.Inst.Open ("7_2");
 							}
 						}
@@ -1478,11 +1478,11 @@ public class UI012_EatMain : MonoBehaviour {
 		}
 
 		int OldElement = GameMain.saveData.EatMonElement;
-		if (GameMain.saveData.EatMonElement + MutationRateItem > 100) {
+		if (GameMain.saveData.EatMonElement + MutationRateItem > GameMain.SLIME_MONELEMENT_LIMIT) {
 			// Overflow above 100 is cut off, and the amount shown is only what fit. For example,
 			// 85 + 30 gives 100, shown as +15.
-			MutationRateItem = (100 - GameMain.saveData.EatMonElement);
-			GameMain.saveData.EatMonElement = 100;
+			MutationRateItem = (GameMain.SLIME_MONELEMENT_LIMIT - GameMain.saveData.EatMonElement);
+			GameMain.saveData.EatMonElement = GameMain.SLIME_MONELEMENT_LIMIT;
 		} else {
 			GameMain.saveData.EatMonElement += (byte)MutationRateItem; 
 		}
@@ -1490,7 +1490,7 @@ public class UI012_EatMain : MonoBehaviour {
 			SlimeGetTire ();
 		}
 		//判斷原子
-		MonElementLabel.text = GameMain.saveData.EatMonElement.ToString () + " / " + 100;
+		MonElementLabel.text = GameMain.saveData.EatMonElement.ToString () + " / " + GameMain.SLIME_MONELEMENT_LIMIT;
 		//變化的原子數值
 		PlayLabelAnimation (MonElementPlusValue, "+ " + MutationRateItem);
 
@@ -1530,7 +1530,7 @@ public class UI012_EatMain : MonoBehaviour {
 			if (UI030_NewLession.Inst != null) {
 				if (!GameMain.saveData.NewTeachIsOvered_7_2) {
 					if (GameMain.saveData.NewTeachIsOvered_7_1) {
-						if (GameMain.saveData.EatMonElement >= 100) {
+						if (GameMain.saveData.EatMonElement >= GameMain.SLIME_MONELEMENT_LIMIT) {
 							UI030_NewLession.Inst.Open ("7_2");
 						}
 					}
@@ -1677,9 +1677,9 @@ public class UI012_EatMain : MonoBehaviour {
 		int cost = GameMain.Inst.ExpTransLevel (GameMain.saveData.Exp) * 100;
 		TalentData tData = DataTableManager.GetTalentData (1);
 		cost -= (int)(cost * (tData.GetTalentPercect (GameMain.saveData.TalentLevel [1]) / 100f));
-		if (GameMain.saveData.EatMonElement < 100) {
+		if (GameMain.saveData.EatMonElement < GameMain.SLIME_MONELEMENT_LIMIT) {
 			string tip = DataTableManager.GetTableString (50106);
-			string missing = (100 - GameMain.saveData.EatMonElement).ToString ();
+			string missing = (GameMain.SLIME_MONELEMENT_LIMIT - GameMain.saveData.EatMonElement).ToString ();
 			tip = tip.Replace ("{#a}", missing);
 			UI000_Common.Inst.ShowConfirmDialog (tip, null);
 		} else if (GameMain.saveData.Coin < cost) {
@@ -2063,12 +2063,12 @@ public class UI012_EatMain : MonoBehaviour {
 		//進化素材轉換數值
 		for (int i = 0; i < GameMain.saveData.EattedItems.Count; i++) {
 			ItemData traceData = DataTableManager.GetItemData (GameMain.saveData.EattedItems [i]);
-			if (traceData.Rare != 99) {
+			if (traceData.Rare != GameMain.ITEM_EMPTY_VALUE) {
 				// A Rare of 0 gives index -1 and throws. The Rare2 branch below only logs that
 				// case before indexing.
 				RareRates [traceData.Rare - 1] += 0.5f;
 			}
-			if (traceData.Rare2 != 99) {
+			if (traceData.Rare2 != GameMain.ITEM_EMPTY_VALUE) {
 				if (traceData.Rare2 == 0) {
 					print (traceData.ID);
 				}
@@ -2110,7 +2110,7 @@ public class UI012_EatMain : MonoBehaviour {
 
 		for (int i = 0; i < GameMain.saveData.EattedItems.Count; i++) {
 			ItemData traceItem = DataTableManager.GetItemData (GameMain.saveData.EattedItems [i]);
-			if (traceItem.BodyType != 99) {
+			if (traceItem.BodyType != GameMain.ITEM_EMPTY_VALUE) {
 				// The body type is 1-based in item data, with 99 meaning none.
 				BodyRate [traceItem.BodyType - 1] += 0.5f;
 			}
@@ -2150,7 +2150,7 @@ public class UI012_EatMain : MonoBehaviour {
 
 		for (int i = 0; i < GameMain.saveData.EattedItems.Count; i++) {
 			ItemData traceData = DataTableManager.GetItemData (GameMain.saveData.EattedItems [i]);
-			if (traceData.MoveType != 99) {
+			if (traceData.MoveType != GameMain.ITEM_EMPTY_VALUE) {
 				MRate [traceData.MoveType] += 0.5f;
 			}
 		}
@@ -2190,7 +2190,7 @@ public class UI012_EatMain : MonoBehaviour {
 		OccuRate.Add (25f);//獵人
 		for (int i = 0; i < GameMain.saveData.EattedItems.Count; i++) {
 			ItemData traceData = DataTableManager.GetItemData (GameMain.saveData.EattedItems [i]);
-			if (traceData.Occupation != 99) {
+			if (traceData.Occupation != GameMain.ITEM_EMPTY_VALUE) {
 				// Occupation is 1-based in item data, with 99 meaning none.
 				OccuRate [traceData.Occupation - 1] += 0.5f;
 			}
@@ -2231,7 +2231,7 @@ public class UI012_EatMain : MonoBehaviour {
 		AttriRate.Add (1f);
 		for (int i = 0; i < GameMain.saveData.EattedItems.Count; i++) {
 			ItemData traceData = DataTableManager.GetItemData (GameMain.saveData.EattedItems [i]);
-			if (traceData.Attribute != 99) {
+			if (traceData.Attribute != GameMain.ITEM_EMPTY_VALUE) {
 				AttriRate [traceData.Attribute] += 0.5f;
 			}
 		}
@@ -2250,7 +2250,7 @@ public class UI012_EatMain : MonoBehaviour {
 		Dictionary<uint,float> ItemToMonRates = new Dictionary<uint, float> ();
 		for (int i = 0; i < GameMain.saveData.EattedItems.Count; i++) {
 			ItemData traceData = DataTableManager.GetItemData (GameMain.saveData.EattedItems [i]);
-			if (traceData.Race != 99) {
+			if (traceData.Race != GameMain.ITEM_EMPTY_VALUE) {
 				if (ItemToMonRates.ContainsKey (traceData.Race)) {
 					ItemToMonRates [traceData.Race] += 0.5f;
 				} else {
@@ -2295,7 +2295,7 @@ public class UI012_EatMain : MonoBehaviour {
 		}
 		for (int i = 0; i < GameMain.saveData.EattedItems.Count; i++) {
 			ItemData traceData = DataTableManager.GetItemData (GameMain.saveData.EattedItems [i]);
-			if (traceData.Race != 99) {
+			if (traceData.Race != GameMain.ITEM_EMPTY_VALUE) {
 				RaceRate [(int)(traceData.Race-5000)] += 1;
 			}
 		}
@@ -2445,7 +2445,7 @@ public class UI012_EatMain : MonoBehaviour {
 	/// screen.
 	/// </summary>
 	public void AddAllEatValue () {
-		GameMain.saveData.EatMonElement = 100;
+		GameMain.saveData.EatMonElement = GameMain.SLIME_MONELEMENT_LIMIT;
 		Init ();
 	}
 
@@ -2503,7 +2503,7 @@ public class UI012_EatMain : MonoBehaviour {
 		if (UI030_NewLession.Inst != null) {
 			if (!GameMain.saveData.NewTeachIsOvered_7_2) {
 				if (GameMain.saveData.NewTeachIsOvered_7_1) {
-					if (GameMain.saveData.EatMonElement >= 100) {
+					if (GameMain.saveData.EatMonElement >= GameMain.SLIME_MONELEMENT_LIMIT) {
 						UI030_NewLession.Inst.Open ("7_2");
 					}
 				}

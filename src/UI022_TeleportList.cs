@@ -107,7 +107,7 @@ public class UI022_TeleportList : MonoBehaviour
         PlayerLevel.text = GameMain.saveData.Level.ToString();
         HeartLabel.text = GameMain.saveData.Hp.ToString();
         // The stamina maximum is fixed at 10 here, not read from the save.
-        HeartMaxLabel.text = "/" + 10.ToString();
+        HeartMaxLabel.text = "/" + GameMain.SLIME_HP_LIMIT.ToString();
         MoveMaxLabel.text = "/" + GameMain.saveData.EnergyLimitValue.ToString();
 
         TitleLabel.text = DataTableManager.GetTableString(50220);
@@ -135,7 +135,7 @@ public class UI022_TeleportList : MonoBehaviour
 
         // The cap is 10 marks plus 5 per expansion: with two expansions and 7 marks it reads "7 /
         // 20".
-        TeleprtLimitLabel.text = GameMain.saveData.MapMarkSrageID.Count + " / " + (10 + GameMain.saveData.MapMarkExpandAmount * 5);
+        TeleprtLimitLabel.text = GameMain.saveData.MapMarkSrageID.Count + " / " + (GameMain.MAP_MARK_INIT_AMOUNT + GameMain.saveData.MapMarkExpandAmount * 5);
     }
 
     /// <summary>
@@ -194,7 +194,7 @@ public class UI022_TeleportList : MonoBehaviour
             for (int i = 0; i < GameMain.saveData.MissionActionRecord.Count; i++)
             {
                 MissionData mission = DataTableManager.GetMissionData(GameMain.saveData.MissionActionRecord[i]);
-                if (mission != null && mission.Type == 3 && mission.Request == GameMain.saveData.CurrentStageID)
+                if (mission != null && mission.Type == MissionConditionType.EnterStage && mission.Request == GameMain.saveData.CurrentStageID)
                 {
                     GameMain.saveData.MissionCourseRecord[i] = 1;
                 }

@@ -72,7 +72,7 @@ public class UI027_UrgentMissionList : MonoBehaviour {
         PlayerLevel.text = GameMain.saveData.Level.ToString();
         PlayerExp.fillAmount = UI002_Main.Inst.getExpLine();
         HeartLabel.text = GameMain.saveData.Hp.ToString();
-        HeartMaxLabel.text = "/" + 10.ToString();
+        HeartMaxLabel.text = "/" + GameMain.SLIME_HP_LIMIT.ToString();
         MoveMaxLabel.text = "/" + GameMain.saveData.EnergyLimitValue.ToString();
         TitleLabel.text = DataTableManager.GetTableString(50205);
         BackBtnLabel.text = DataTableManager.GetTableString(50027);
@@ -317,8 +317,8 @@ public class UI027_UrgentMissionList : MonoBehaviour {
             long StartTime = GameMain.saveData.UrgentStartTime[GameMain.saveData.UrgentOpenSort.IndexOf(data.ID)];
             // DateTime ticks are 100 ns, so there are 10,000,000 per second. For example,
             // LastMinute 30 gives 30*60*10^7 = 18,000,000,000 ticks.
-            long LastTime = data.LastMinute * 60 * 10000000L;// 設定關卡開啟時間
-            long ColdTime = data.ColdDownMinute * 60 * 10000000L;// 設定關卡冷卻時間
+            long LastTime = data.LastMinute * 60 * TimeSpan.TicksPerSecond;// 設定關卡開啟時間
+            long ColdTime = data.ColdDownMinute * 60 * TimeSpan.TicksPerSecond;// 設定關卡冷卻時間
             long checkLeftTime = DateTime.Now.Ticks - StartTime;// 確認剩餘時間差
             int checkBackCount = 0;// 確認回合數
             // Walks whole open-plus-cooldown cycles from the start time. With 30 min open and 90
