@@ -53,7 +53,7 @@ public class UI012_EatMain : MonoBehaviour {
 	/// Amount in DateTime ticks (100 ns each) that one slime tap removes from the treasure timer.
 	/// 10000000 ticks is one second. Init replaces it with a talent-scaled value.
 	/// </summary>
-	private long ClickSubtrackTime = 10000000;
+	private long ClickSubtrackTime = TimeSpan.TicksPerSecond;
 	//史萊姆點擊獲得的金錢
 	private UILabel SlimeTreasureTimeLabel;
 	private UISprite SlimeTreasureIcon;
@@ -188,7 +188,7 @@ public class UI012_EatMain : MonoBehaviour {
 			if (UI030_NewLession.Inst != null) {
 				if (!GameMain.saveData.NewTeachIsOvered_7_2) {
 					if (GameMain.saveData.NewTeachIsOvered_7) {
-						if (GameMain.saveData.EatMonElement == 100) {
+						if (GameMain.saveData.EatMonElement == GameMain.SLIME_MONELEMENT_LIMIT) {
 							UI030_NewLession.Inst.Open ("7_2");
 						}
 					}
@@ -210,7 +210,7 @@ public class UI012_EatMain : MonoBehaviour {
 		PlayerExp.fillAmount = UI002_Main.Inst.getExpLine ();
 		HeartLabel.text = GameMain.saveData.Hp.ToString ();
 		// The heart maximum is a fixed 10 here, not a value read from save data.
-		HeartMaxLabel.text = "/" + 10.ToString ();
+		HeartMaxLabel.text = "/" + GameMain.SLIME_HP_LIMIT.ToString ();
 		MoveMaxLabel.text = "/" + GameMain.saveData.EnergyLimitValue.ToString ();
 		//吸收要素
 		EatBtnLabel.text = DataTableManager.GetTableString (50039);
@@ -231,13 +231,13 @@ public class UI012_EatMain : MonoBehaviour {
 			AudioSprite.spriteName = "Main_setting_sound_off";
 		}
 		//史萊姆特性值
-		MonElementLabel.text = GameMain.saveData.EatMonElement + " / " + 100;
+		MonElementLabel.text = GameMain.saveData.EatMonElement + " / " + GameMain.SLIME_MONELEMENT_LIMIT;
 		//吸收消耗要素
-		int ExpLevel = GameMain.Inst.ExpTransLevel (GameMain.saveData.Exp) * 100;
+		int cost = GameMain.Inst.ExpTransLevel (GameMain.saveData.Exp) * 100;
 		// This must match the cost that ToGeneration checks and subtracts.
 		TalentData tData = DataTableManager.GetTalentData (1);
-		ExpLevel -= (int)(ExpLevel * (tData.GetTalentPercect (GameMain.saveData.TalentLevel [1]) / 100f));
-		EatCoinLabel.text = ExpLevel.ToString ();
+		cost -= (int)(cost * (tData.GetTalentPercect (GameMain.saveData.TalentLevel [1]) / 100f));
+		EatCoinLabel.text = cost.ToString ();
 		//史萊姆點擊ICON
 		SlimeClickTapIcon.gameObject.SetActive (true);
 		//史萊姆特性改變ICON
@@ -268,22 +268,22 @@ public class UI012_EatMain : MonoBehaviour {
 		MoveSlimeFinish ();
 
 		//史萊姆點擊獲得的金錢
-		TalentData ttData = DataTableManager.GetTalentData (7);
+		TalentData coinTalent = DataTableManager.GetTalentData (7);
 		// Coins per tap are the base amount, plus talent 7's value as a flat amount, plus one coin
 		// per 5 player levels (the float is truncated). For example, base 10 + 3 + level 23/5 = 4
 		// gives 17.
-		SlimeClickCoin = GameMain.Inst.SlimeClickBaseMoney + ttData.GetTalentPercect (GameMain.saveData.TalentLevel [7]) + (int)(GameMain.saveData.Level / 5f);
+		SlimeClickCoin = GameMain.Inst.SlimeClickBaseMoney + coinTalent.GetTalentPercect (GameMain.saveData.TalentLevel [7]) + (int)(GameMain.saveData.Level / 5f);
 
 		//獲取資料
-		TalentData te = DataTableManager.GetTalentData (6);
+		TalentData tapTimeTalent = DataTableManager.GetTalentData (6);
 		// Tick reduction per tap is the base, raised by talent 6's percent. For example, a base of
 		// 10000000 with 50% gives 15000000 ticks, which is 1.5 s.
-		ClickSubtrackTime = GameMain.Inst.SlimeClickBaseSubtrackTime + (long)(GameMain.Inst.SlimeClickBaseSubtrackTime * (int)te.GetTalentPercect (GameMain.saveData.TalentLevel [6]) / 100f);
+		ClickSubtrackTime = GameMain.Inst.SlimeClickBaseSubtrackTime + (long)(GameMain.Inst.SlimeClickBaseSubtrackTime * tapTimeTalent.GetTalentPercect (GameMain.saveData.TalentLevel [6]) / 100f);
 		//史萊姆點擊機率獲得商城幣
-		TalentData tkhj = DataTableManager.GetTalentData (8);
+		TalentData goldTalent = DataTableManager.GetTalentData (8);
 		// Gold chance is out of 10000, compared against Random.Range(1, 10001) in
 		// SlimeAttackFinish. For example, a rate of 25 is a 0.25% chance per tap.
-		GetGoldRate = GameMain.Inst.SlimeClickBaseGetGoldRate + tkhj.GetTalentPercect (GameMain.saveData.TalentLevel [8]);
+		GetGoldRate = GameMain.Inst.SlimeClickBaseGetGoldRate + goldTalent.GetTalentPercect (GameMain.saveData.TalentLevel [8]);
 
 		SlimeLessOpenTimeTicks = (GameMain.saveData.SlimeTreasureFinishTime - DateTime.Now.Ticks);
 		SlimeTreasureIcon.spriteName = "TreasR" + GameMain.saveData.SlimeTreasureRare;
@@ -364,8 +364,8 @@ public class UI012_EatMain : MonoBehaviour {
 				List<ItemData> RandomItems = DataTableManager.GetItemFromRare (GameMain.saveData.SlimeTreasureRare+1,8);
 				UI000_Common.Inst.OpneSlimeGetItems (RandomItems, GetNewTreasure);
 				for (int i = 0; i < RandomItems.Count; i++) {
-					ItemUnit p = ItemManager.Inst.CreateItem (RandomItems [i].ID);
-					ItemManager.Inst.AddItem (p);
+					ItemUnit item = ItemManager.Inst.CreateItem (RandomItems [i].ID);
+					ItemManager.Inst.AddItem (item);
 				}
 			}
 		}
@@ -377,21 +377,21 @@ public class UI012_EatMain : MonoBehaviour {
 	/// gives break points at 1, 2 and 3 hours of a 4-hour wait.
 	/// </summary>
 	public void GetNewTreasure () {
-		int i = GetTreasureRare ();
+		int rare = GetTreasureRare ();
 		long nowTicks = DateTime.Now.Ticks;
-		GameMain.saveData.SlimeTreasureFinishTime = nowTicks + (GameMain.TreasureWaitTime [i]);
+		GameMain.saveData.SlimeTreasureFinishTime = nowTicks + (GameMain.TreasureWaitTime [rare]);
 		GameMain.saveData.SlimeTreasureStartTime = nowTicks;
 		// The list is replaced instead of cleared, so the sprite logic in Init and
 		// SlimeAttackFinish always sees exactly three entries.
 		GameMain.saveData.SlimeTreasureBrokeTime = new List<long> ();
-		GameMain.saveData.SlimeTreasureBrokeTime.Add (nowTicks + (long)(GameMain.TreasureWaitTime [i] * 0.25));
-		GameMain.saveData.SlimeTreasureBrokeTime.Add (nowTicks + (long)(GameMain.TreasureWaitTime [i] * 0.5));
-		GameMain.saveData.SlimeTreasureBrokeTime.Add (nowTicks + (long)(GameMain.TreasureWaitTime [i] * 0.75));
+		GameMain.saveData.SlimeTreasureBrokeTime.Add (nowTicks + (long)(GameMain.TreasureWaitTime [rare] * 0.25));
+		GameMain.saveData.SlimeTreasureBrokeTime.Add (nowTicks + (long)(GameMain.TreasureWaitTime [rare] * 0.5));
+		GameMain.saveData.SlimeTreasureBrokeTime.Add (nowTicks + (long)(GameMain.TreasureWaitTime [rare] * 0.75));
 		SlimeTreasureBg.spriteName = "rock_01";
-		GameMain.saveData.SlimeTreasureRare = i;
+		GameMain.saveData.SlimeTreasureRare = rare;
 		// Setting this to a non-zero value makes FixedUpdate start counting down again on the next
 		// step.
-		SlimeLessOpenTimeTicks = GameMain.TreasureWaitTime [i];
+		SlimeLessOpenTimeTicks = GameMain.TreasureWaitTime [rare];
 		SlimeTreasureIcon.spriteName = "TreasR" + GameMain.saveData.SlimeTreasureRare;
 	}
 
@@ -467,25 +467,24 @@ public class UI012_EatMain : MonoBehaviour {
 			effect.transform.position = SlimeAttackPos.position;
 			effect.gameObject.SetActive (true);
 		}
-		FXMotion effect2 = ParticlePool.Inst.LoadParticle (9822);
-		if (effect2 != null) {
-			effect2.transform.position = SlimeAttackPos.position;
-			effect2.gameObject.SetActive (true);
+		FXMotion shotEffect = ParticlePool.Inst.LoadParticle (9822);
+		if (shotEffect != null) {
+			shotEffect.transform.position = SlimeAttackPos.position;
+			shotEffect.gameObject.SetActive (true);
 		}
 		// Without the shot effect there is no flight to wait for: the tap pays at once.
-		if (effect2 == null) {
+		if (shotEffect == null) {
 			SlimeAttackFinish ();
 			return;
 		}
 		TweenPosition tween;
-		if (effect2.GetComponent<TweenPosition> () == null) {
-			tween = effect2.gameObject.AddComponent<TweenPosition> ();
+		if (shotEffect.GetComponent<TweenPosition> () == null) {
+			tween = shotEffect.gameObject.AddComponent<TweenPosition> ();
 		} else {
-			tween = effect2.GetComponent<TweenPosition> ();
+			tween = shotEffect.GetComponent<TweenPosition> ();
 		}
 		tween.from = SlimeAttackPos.position;
-		Vector3 v = new Vector3 (-200, 0, 3);
-		tween.to = v;
+		tween.to = new Vector3 (-200, 0, 3);
 		tween.duration = 0.5f;
 		// The last argument true makes this a one-shot callback, so a reused pooled tween does not
 		// pay out more than once per tap.
@@ -509,21 +508,21 @@ public class UI012_EatMain : MonoBehaviour {
 		//加商城幣
 		GameMain.saveData.Coin += SlimeClickCoin;
 		//獲得商城幣機率
-		int GetGoldR = UnityEngine.Random.Range (1, 10001);
-		if (GetGoldRate >= GetGoldR) {
+		int goldRoll = UnityEngine.Random.Range (1, 10001);
+		if (GetGoldRate >= goldRoll) {
 			GameMain.saveData.Gold += 1;
 			GoldLabel.text = GameMain.saveData.Gold.ToString ();
-			print ("恭喜得到商城幣 ! 機率 : "+ ((float)(GetGoldRate/10000f)).ToString ());
-			var c = ParticlePool.Inst.LoadParticle (9826);
-			if (c != null) {
-				c.transform.position = new Vector3 (-200, 0.59f, 4.11f);
-				c.gameObject.SetActive (true);
+			print ("恭喜得到商城幣 ! 機率 : "+ (GetGoldRate/10000f).ToString ());
+			var rewardEffect = ParticlePool.Inst.LoadParticle (9826);
+			if (rewardEffect != null) {
+				rewardEffect.transform.position = new Vector3 (-200, 0.59f, 4.11f);
+				rewardEffect.gameObject.SetActive (true);
 			}
 		} else {
-			var c = ParticlePool.Inst.LoadParticle (9821);
-			if (c != null) {
-				c.transform.position = new Vector3 (-200, 0.59f, 4.11f);
-				c.gameObject.SetActive (true);
+			var rewardEffect = ParticlePool.Inst.LoadParticle (9821);
+			if (rewardEffect != null) {
+				rewardEffect.transform.position = new Vector3 (-200, 0.59f, 4.11f);
+				rewardEffect.gameObject.SetActive (true);
 			}
 		}
 
@@ -548,10 +547,10 @@ public class UI012_EatMain : MonoBehaviour {
 				if (old >= GameMain.saveData.SlimeTreasureBrokeTime [i]) {
 					if (GameMain.saveData.SlimeTreasureFinishTime < GameMain.saveData.SlimeTreasureBrokeTime [i]) {
 						//下一個階段來了
-						var b = ParticlePool.Inst.LoadParticle (9823);
-						if (b != null) {
-							b.transform.position = new Vector3 (-200, 0.59f, 4.11f);
-							b.gameObject.SetActive (true);
+						var breakEffect = ParticlePool.Inst.LoadParticle (9823);
+						if (breakEffect != null) {
+							breakEffect.transform.position = new Vector3 (-200, 0.59f, 4.11f);
+							breakEffect.gameObject.SetActive (true);
 						}
 						if (i == 0) {
 							SlimeTreasureBg.spriteName = "rock_04";
@@ -608,15 +607,15 @@ public class UI012_EatMain : MonoBehaviour {
 		SlimeStartMoveWaitTime = UnityEngine.Random.Range (3f, 8f);
 		SlimeMoveDuration = UnityEngine.Random.Range (3f, 8f);
 		Anim.SetBool ("ToMove", false);
-		string name = string.Empty;
-		// The upper bound is exclusive, so rt is 1 to 4.
-		int rt = UnityEngine.Random.Range (1, 5);
-		if (rt == 1) {
-			name = "idle";
+		string idleClip = string.Empty;
+		// The upper bound is exclusive, so idleIndex is 1 to 4.
+		int idleIndex = UnityEngine.Random.Range (1, 5);
+		if (idleIndex == 1) {
+			idleClip = "idle";
 		} else {
-			name = "idle_0" + rt;
+			idleClip = "idle_0" + idleIndex;
 		}
-		Anim.CrossFade (name, 0.5f);
+		Anim.CrossFade (idleClip, 0.5f);
 		// It avoids choosing the point the slime is already on by stepping to a neighbor. With a
 		// single move point the index becomes -1 and the lookup fails.
 		int randomInt=UnityEngine.Random.Range(0,SlimeMovePoints.Count);
@@ -645,7 +644,7 @@ public class UI012_EatMain : MonoBehaviour {
 	public GameObject GetSlimeForData () {
 		
 		GameObject baseObj;
-		Material _m = null;
+		Material material = null;
 		FXMotion _fx = null;
 		string folder = "Models/Slime";
 		// SlimeType values used in this class: 0 is none, 1–8 are attribute types, 9–11 are body
@@ -657,28 +656,28 @@ public class UI012_EatMain : MonoBehaviour {
 		}
 
 		if (GameMain.saveData.SlimeType == 2) {
-			_m = CommonFunction.LoadMaterialAsset (folder + "/monster_000_1");
+			material = CommonFunction.LoadMaterialAsset (folder + "/monster_000_1");
 			_fx = ParticlePool.Inst.LoadParticle (9702);
 		} else if (GameMain.saveData.SlimeType == 3) {
-			_m = CommonFunction.LoadMaterialAsset (folder + "/monster_000_2");
+			material = CommonFunction.LoadMaterialAsset (folder + "/monster_000_2");
 			_fx = ParticlePool.Inst.LoadParticle (9702);
 		} else if (GameMain.saveData.SlimeType == 4) {
-			_m = CommonFunction.LoadMaterialAsset (folder + "/monster_000_3");
+			material = CommonFunction.LoadMaterialAsset (folder + "/monster_000_3");
 			_fx = ParticlePool.Inst.LoadParticle (9703);
 		} else if (GameMain.saveData.SlimeType == 5) {
-			_m = CommonFunction.LoadMaterialAsset (folder + "/monster_000_4");
+			material = CommonFunction.LoadMaterialAsset (folder + "/monster_000_4");
 			_fx = ParticlePool.Inst.LoadParticle (9704);
 		} else if (GameMain.saveData.SlimeType == 6) {
-			_m = CommonFunction.LoadMaterialAsset (folder + "/monster_000_5");
+			material = CommonFunction.LoadMaterialAsset (folder + "/monster_000_5");
 			_fx = ParticlePool.Inst.LoadParticle (9705);
 		} else if (GameMain.saveData.SlimeType == 7) {
-			_m = CommonFunction.LoadMaterialAsset (folder + "/monster_000_6");
+			material = CommonFunction.LoadMaterialAsset (folder + "/monster_000_6");
 			_fx = ParticlePool.Inst.LoadParticle (9706);
 		} else if (GameMain.saveData.SlimeType == 8) {
-			_m = CommonFunction.LoadMaterialAsset (folder + "/monster_000_7");
+			material = CommonFunction.LoadMaterialAsset (folder + "/monster_000_7");
 			_fx = ParticlePool.Inst.LoadParticle (9707);
 		} else {
-			_m = CommonFunction.LoadMaterialAsset (folder + "/monster_000_0");
+			material = CommonFunction.LoadMaterialAsset (folder + "/monster_000_0");
 		}
 		SkinnedMeshRenderer[] renders = baseObj.GetComponentsInChildren<SkinnedMeshRenderer> ();
 		for (int i = 0; i < renders.Length; i++) {
@@ -686,7 +685,7 @@ public class UI012_EatMain : MonoBehaviour {
 			// kept but all slots look the same.
 			List<Material> MList = new List<Material> ();
 			for (int j = 0; j < renders [i].materials.Length; j++) {
-				MList.Add (_m);
+				MList.Add (material);
 			}
 			renders [i].materials = MList.ToArray ();
 		}
@@ -1026,15 +1025,15 @@ public class UI012_EatMain : MonoBehaviour {
 	/// roll to get the monster itself. The captured unit is deleted at the end whatever the
 	/// outcome.
 	/// </summary>
-	public void ToRetrive (PlayerBaseUnit pab) {
+	public void ToRetrive (PlayerBaseUnit caughtMon) {
 		//吸收代表史萊姆價格吸收價格
 		this.gameObject.SetActive (true);
-		Dictionary<uint, int> minusItem = new Dictionary<uint, int> ();
+		Dictionary<uint, int> dropCounts = new Dictionary<uint, int> ();
 		Dictionary<uint, byte> ItemChance = new Dictionary<uint, byte> ();
 		string MonGetItems = string.Empty;
 
 		//捕獲的怪物判定素材的獲得
-		ItemChance = MonsterData.GetMonsterDropItem (pab.MData.Item);
+		ItemChance = MonsterData.GetMonsterDropItem (caughtMon.MData.Item);
 		//掉落概率值判定
 		//天賦圖鑑增加 level
 		TalentData TDataCollect = DataTableManager.GetTalentData (3);
@@ -1050,36 +1049,36 @@ public class UI012_EatMain : MonoBehaviour {
 			allRate += (byte)(allRate * tCollect);
 			if (Rate < allRate) {
 				//成功機率
-				ItemData temp = DataTableManager.GetItemData (value.Key);
+				ItemData dropData = DataTableManager.GetItemData (value.Key);
 				//判斷重複item
-				if (minusItem.ContainsKey (temp.ID)) {
-					int tempInt = minusItem [temp.ID];
-					minusItem [temp.ID] = ++tempInt;
+				if (dropCounts.ContainsKey (dropData.ID)) {
+					int count = dropCounts [dropData.ID];
+					dropCounts [dropData.ID] = ++count;
 				} else {
-					minusItem.Add (temp.ID, 1);
+					dropCounts.Add (dropData.ID, 1);
 				}
 			}
 		}
 
 		//播放獲得物品動畫
-		PlayGetItemAnimation (minusItem);
+		PlayGetItemAnimation (dropCounts);
 
-		foreach (var value in minusItem) {
+		foreach (var value in dropCounts) {
 			for (int i = 0; i < value.Value ; i++) {
 				//增加
-				ItemUnit temp = ItemManager.Inst.CreateItem (value.Key);
-				ItemManager.Inst.AddItem (temp);
-				MonGetItems += DataTableManager.GetTableString (temp.IData.NameID) + "\n";
+				ItemUnit item = ItemManager.Inst.CreateItem (value.Key);
+				ItemManager.Inst.AddItem (item);
+				MonGetItems += DataTableManager.GetTableString (item.IData.NameID) + "\n";
 			}
 		}
 
 		//add exp
-		int addExp = pab.MData.Exp;
+		int addExp = caughtMon.MData.Exp;
 
 		//經驗轉換
 		var oldLevel = GameMain.Inst.ExpTransLevel (GameMain.saveData.Exp) ;
 		//天賦  4  增生 經驗值 提升
-		addExp += Mathf.RoundToInt (pab.MData.Exp * ((float)(DataTableManager.GetTalentData (5).GetTalentPercect(GameMain.saveData.TalentLevel[5])/100f)));
+		addExp += Mathf.RoundToInt (caughtMon.MData.Exp * (DataTableManager.GetTalentData (5).GetTalentPercect(GameMain.saveData.TalentLevel[5])/100f));
 		//吸收的魔獸經驗值
 		GameMain.Inst.AddSlimeExp ((uint)addExp);
 		PlayerExp.fillAmount = UI002_Main.Inst.getExpLine ();
@@ -1091,10 +1090,10 @@ public class UI012_EatMain : MonoBehaviour {
 		int OldElement = GameMain.saveData.EatMonElement;
 		// Each rarity step adds 5 element, capped at 100. For example, rarity 3 at an element of
 		// 90 adds only 10.
-		int AddElement = pab.MData.Rare * 5;
-		if (GameMain.saveData.EatMonElement + AddElement > 100) {
-			AddElement = 100 - GameMain.saveData.EatMonElement;
-			GameMain.saveData.EatMonElement = 100;
+		int AddElement = caughtMon.MData.Rare * 5;
+		if (GameMain.saveData.EatMonElement + AddElement > GameMain.SLIME_MONELEMENT_LIMIT) {
+			AddElement = GameMain.SLIME_MONELEMENT_LIMIT - GameMain.saveData.EatMonElement;
+			GameMain.saveData.EatMonElement = GameMain.SLIME_MONELEMENT_LIMIT;
 		} else {
 			GameMain.saveData.EatMonElement += (byte)AddElement;
 		}
@@ -1103,29 +1102,29 @@ public class UI012_EatMain : MonoBehaviour {
 			SlimeGetTire ();
 		}
 
-		MonElementLabel.text = GameMain.saveData.EatMonElement.ToString () + " / " + 100;
+		MonElementLabel.text = GameMain.saveData.EatMonElement.ToString () + " / " + GameMain.SLIME_MONELEMENT_LIMIT;
 		PlayLabelAnimation (MonElementPlusValue, "+ " + AddElement);
 
 		//天賦  5 為 增生時 捕獲魔物機率 提升
-		TalentData TD = DataTableManager.GetTalentData (4);
+		TalentData catchTalent = DataTableManager.GetTalentData (4);
 
-		byte Probability = System.Convert.ToByte (UnityEngine.Random.Range (1, 101));
+		byte roll = System.Convert.ToByte (UnityEngine.Random.Range (1, 101));
 		// Capture chance is 10 minus rarity squared, plus talent 4, with a minimum of 1. For
 		// example, rarity 2 with a talent of 3 gives 10 - 4 + 3 = 9, which succeeds when the 1–100
 		// roll is 9 or less.
-		int Prob = 10 - (int)Mathf.Pow (pab.MData.Rare, 2) + TD.GetTalentPercect (GameMain.saveData.TalentLevel [4]);
-		if (Prob < 1) {
-			Prob = 1;
+		int chance = 10 - (int)Mathf.Pow (caughtMon.MData.Rare, 2) + catchTalent.GetTalentPercect (GameMain.saveData.TalentLevel [4]);
+		if (chance < 1) {
+			chance = 1;
 		}
-		print ("吸收獲得怪物機率 : " + Prob + " , 隨機來的 : " + Probability);
-		if (Prob >= Probability) {
+		print ("吸收獲得怪物機率 : " + chance + " , 隨機來的 : " + roll);
+		if (chance >= roll) {
 			// PlayerPack is keyed by monster ID, so owning the same kind adds an evolution count
 			// instead of creating a unit.
-			if (GameMain.Inst.PlayerPack.ContainsKey (pab.ID)) {
-				StartCoroutine (ToRetriveAnimationGetSameMonster (GameMain.Inst.PlayerPack [pab.ID], pab));
+			if (GameMain.Inst.PlayerPack.ContainsKey (caughtMon.ID)) {
+				StartCoroutine (ToRetriveAnimationGetSameMonster (GameMain.Inst.PlayerPack [caughtMon.ID], caughtMon));
 			} else {
-				PlayerBaseUnit NewMons = PlayerBaseUnit.CreatePlayer (pab.MData.ID);
-				StartCoroutine (ToRetriveAnimationGetNewMonster (pab, NewMons));
+				PlayerBaseUnit NewMons = PlayerBaseUnit.CreatePlayer (caughtMon.MData.ID);
+				StartCoroutine (ToRetriveAnimationGetNewMonster (caughtMon, NewMons));
 			}
 		} else {
 			if (!IsLevelUp) {
@@ -1137,18 +1136,18 @@ public class UI012_EatMain : MonoBehaviour {
 				if (UI030_NewLession.Inst != null) {
 					if (!GameMain.saveData.NewTeachIsOvered_7_2) {
 						if (GameMain.saveData.NewTeachIsOvered_7_1) {
-							if (GameMain.saveData.EatMonElement >= 100) {
+							if (GameMain.saveData.EatMonElement >= GameMain.SLIME_MONELEMENT_LIMIT) {
 								UI030_NewLession.Inst.Open ("7_2");
 							}
 						}
 					}
 				}
 			}
-			StartCoroutine (ToRetriveAnimationNoneMon (pab));
+			StartCoroutine (ToRetriveAnimationNoneMon (caughtMon));
 		}
 		// This runs right after the coroutine has started. The coroutine reads only the passed
 		// unit's data, so the unit can be removed from capture storage now.
-		PlayerBaseUnit.DeleteCatchPlayer (pab.Ability.UID);
+		PlayerBaseUnit.DeleteCatchPlayer (caughtMon.Ability.UID);
 	}
 
 	/// <summary>
@@ -1450,12 +1449,12 @@ public class UI012_EatMain : MonoBehaviour {
 			if (materialUIDs [i] == 0) {
 				continue;
 			}
-			ItemUnit temp = ItemManager.Inst.GetItem (materialUIDs [i]);
-			if (temp != null) {
-				LastMaterialItems.Add (temp);
+			ItemUnit item = ItemManager.Inst.GetItem (materialUIDs [i]);
+			if (item != null) {
+				LastMaterialItems.Add (item);
 				// EattedItems drives all the weight calculators below until the next generation
 				// resets it. A material picked twice is counted twice.
-				GameMain.saveData.EattedItems.Add (temp.ID);
+				GameMain.saveData.EattedItems.Add (item.ID);
 			}
 		}
 
@@ -1466,8 +1465,8 @@ public class UI012_EatMain : MonoBehaviour {
 		}
 
 		//天賦  2 增生 素材經驗提升
-		TalentData TD1 = DataTableManager.GetTalentData (2);
-		ExpItem += Mathf.RoundToInt (ExpItem * ((float)(TD1.GetTalentPercect(GameMain.saveData.TalentLevel[2])/100f)));
+		TalentData expTalent = DataTableManager.GetTalentData (2);
+		ExpItem += Mathf.RoundToInt (ExpItem * (expTalent.GetTalentPercect(GameMain.saveData.TalentLevel[2])/100f));
 		
 		var oldLevel = GameMain.Inst.ExpTransLevel(GameMain.saveData.Exp) ;
 		GameMain.Inst.AddSlimeExp ((uint)ExpItem);
@@ -1478,20 +1477,20 @@ public class UI012_EatMain : MonoBehaviour {
 			IsLevelUp = true;
 		}
 
-		int AddElement = GameMain.saveData.EatMonElement;
-		if (GameMain.saveData.EatMonElement + MutationRateItem > 100) {
+		int OldElement = GameMain.saveData.EatMonElement;
+		if (GameMain.saveData.EatMonElement + MutationRateItem > GameMain.SLIME_MONELEMENT_LIMIT) {
 			// Overflow above 100 is cut off, and the amount shown is only what fit. For example,
 			// 85 + 30 gives 100, shown as +15.
-			MutationRateItem = (100 - GameMain.saveData.EatMonElement);
-			GameMain.saveData.EatMonElement = 100;
+			MutationRateItem = (GameMain.SLIME_MONELEMENT_LIMIT - GameMain.saveData.EatMonElement);
+			GameMain.saveData.EatMonElement = GameMain.SLIME_MONELEMENT_LIMIT;
 		} else {
 			GameMain.saveData.EatMonElement += (byte)MutationRateItem; 
 		}
-		if (AddElement < 50 && GameMain.saveData.EatMonElement >= 50) {
+		if (OldElement < 50 && GameMain.saveData.EatMonElement >= 50) {
 			SlimeGetTire ();
 		}
 		//判斷原子
-		MonElementLabel.text = GameMain.saveData.EatMonElement.ToString () + " / " + 100;
+		MonElementLabel.text = GameMain.saveData.EatMonElement.ToString () + " / " + GameMain.SLIME_MONELEMENT_LIMIT;
 		//變化的原子數值
 		PlayLabelAnimation (MonElementPlusValue, "+ " + MutationRateItem);
 
@@ -1511,12 +1510,12 @@ public class UI012_EatMain : MonoBehaviour {
 			if (LastMaterialItems [i].IData.ID == 0) {
 				continue;
 			}
-			GameObject MonD = GameMain.Inst.GetModel ("Models/Item", LastMaterialItems [i].Art3D);
-			if (MonD == null) {
-				MonD = GameMain.Inst.GetModel ("Models/Item", "i_50005");
+			GameObject itemModel = GameMain.Inst.GetModel ("Models/Item", LastMaterialItems [i].Art3D);
+			if (itemModel == null) {
+				itemModel = GameMain.Inst.GetModel ("Models/Item", "i_50005");
 			}
-			ItemObjs.Add (MonD);
-			MonD.SetActive (false);
+			ItemObjs.Add (itemModel);
+			itemModel.SetActive (false);
 		}
 		// The coroutine puts models under fx1 children in list order. fx1 needs at least as many
 		// children as there are models.
@@ -1531,7 +1530,7 @@ public class UI012_EatMain : MonoBehaviour {
 			if (UI030_NewLession.Inst != null) {
 				if (!GameMain.saveData.NewTeachIsOvered_7_2) {
 					if (GameMain.saveData.NewTeachIsOvered_7_1) {
-						if (GameMain.saveData.EatMonElement >= 100) {
+						if (GameMain.saveData.EatMonElement >= GameMain.SLIME_MONELEMENT_LIMIT) {
 							UI030_NewLession.Inst.Open ("7_2");
 						}
 					}
@@ -1566,15 +1565,15 @@ public class UI012_EatMain : MonoBehaviour {
 			var Parent = fx1 != null ? fx1.transform.GetChild (counter) : null;
 			//吸收素材材料動畫 驅除
 			ItemObjs[i].SetActive (true);
-			GameObject MonD = ItemObjs [i];
-			MonD.transform.parent = Parent;
-			MonD.layer = Slime.layer;
-			MonD.transform.localPosition = Vector3.zero;
-			MonD.transform.localScale = Vector3.one;
-			if (MonD == null) {
-				MonD = GameMain.Inst.GetModel ("Models/Item", "i_50005");
+			GameObject itemModel = ItemObjs [i];
+			itemModel.transform.parent = Parent;
+			itemModel.layer = Slime.layer;
+			itemModel.transform.localPosition = Vector3.zero;
+			itemModel.transform.localScale = Vector3.one;
+			if (itemModel == null) {
+				itemModel = GameMain.Inst.GetModel ("Models/Item", "i_50005");
 			}
-			MonD.SetActive (true);
+			itemModel.SetActive (true);
 			counter++;
 		}
 		if (fx != null) {
@@ -1612,8 +1611,8 @@ public class UI012_EatMain : MonoBehaviour {
 	/// </summary>
 	void SlimeGetTire () {
 		// Range(1, 101) gives 1 to 100, so the last else is never reached.
-		int type1 = UnityEngine.Random.Range (1, 101);
-		if (type1 <= 50) {
+		int traitRoll = UnityEngine.Random.Range (1, 101);
+		if (traitRoll <= 50) {
 			int r = GetAttriResult (null);
 			if (r == 0) {
 				GameMain.saveData.SlimeType = 1;
@@ -1635,7 +1634,7 @@ public class UI012_EatMain : MonoBehaviour {
 				GameMain.saveData.SlimeType = 7;
 				print ("50%決定屬性有誤 Result : "+r);
 			}
-		} else if (type1 > 50 && type1 <= 75) {
+		} else if (traitRoll > 50 && traitRoll <= 75) {
 			int body = GetBodyType ();
 			if (body + 1 == 1) {
 				GameMain.saveData.SlimeType = 9;
@@ -1647,7 +1646,7 @@ public class UI012_EatMain : MonoBehaviour {
 				GameMain.saveData.SlimeType = 10;
 				print ("50%決定體型有誤 Result : " + body);
 			}
-		} else if (type1 > 75) {
+		} else if (traitRoll > 75) {
 			int move = GetMoveType ();
 			if (move == 0) {
 				GameMain.saveData.SlimeType = 12;
@@ -1658,7 +1657,7 @@ public class UI012_EatMain : MonoBehaviour {
 				print ("50%決定飛行有誤 Result : " + move);
 			}
 		} else {
-			print ("進行第一階段變化有錯 : ClassA" + type1);
+			print ("進行第一階段變化有錯 : ClassA" + traitRoll);
 			GameMain.saveData.SlimeType = 12;
 		}
 		ChangeSlimeTypeIcon ();
@@ -1675,15 +1674,15 @@ public class UI012_EatMain : MonoBehaviour {
 			return ;
 		}
 		// The shown cost, reduced by the talent, is both checked and subtracted further down.
-		int expLevel = GameMain.Inst.ExpTransLevel (GameMain.saveData.Exp) * 100;
+		int cost = GameMain.Inst.ExpTransLevel (GameMain.saveData.Exp) * 100;
 		TalentData tData = DataTableManager.GetTalentData (1);
-		expLevel -= (int)(expLevel * (tData.GetTalentPercect (GameMain.saveData.TalentLevel [1]) / 100f));
-		if (GameMain.saveData.EatMonElement < 100) {
+		cost -= (int)(cost * (tData.GetTalentPercect (GameMain.saveData.TalentLevel [1]) / 100f));
+		if (GameMain.saveData.EatMonElement < GameMain.SLIME_MONELEMENT_LIMIT) {
 			string tip = DataTableManager.GetTableString (50106);
-			string not = (100 - GameMain.saveData.EatMonElement).ToString ();
-			tip = tip.Replace ("{#a}", not);
+			string missing = (GameMain.SLIME_MONELEMENT_LIMIT - GameMain.saveData.EatMonElement).ToString ();
+			tip = tip.Replace ("{#a}", missing);
 			UI000_Common.Inst.ShowConfirmDialog (tip, null);
-		} else if (GameMain.saveData.Coin < expLevel) {
+		} else if (GameMain.saveData.Coin < cost) {
 			UI000_Common.Inst.ShowConfirmDialog (DataTableManager.GetTableString (50102), null);
 		} else if (GameMain.Inst.CheckPlayerPackFull ()) {
 			UI000_Common.Inst.ShowConfirmDialog (DataTableManager.GetTableString (50096), null);
@@ -1815,7 +1814,7 @@ public class UI012_EatMain : MonoBehaviour {
 				if (GameMain.Inst.PlayerPack.ContainsKey (mData.ID)) {
 					GameMain.saveData.EatMonElement = 0;
 					GameMain.saveData.SlimeType = 0;
-					GameMain.saveData.Coin -= expLevel;
+					GameMain.saveData.Coin -= cost;
 					GameMain.saveData.EattedItems = new List<uint>();
 					//增加進化次數
 					GameMain.Inst.PlayerPack [mData.ID].Ability.EvoCount += 1;
@@ -1841,7 +1840,7 @@ public class UI012_EatMain : MonoBehaviour {
 					if (NewMons != null) {
 						GameMain.saveData.EatMonElement = 0;
 						GameMain.saveData.SlimeType = 0;
-						GameMain.saveData.Coin -= expLevel;
+						GameMain.saveData.Coin -= cost;
 						GameMain.saveData.EattedItems = new List<uint>();
 						//新獲得怪物存入遊戲內  背包中
 						StartCoroutine (ToGenerationAnimationGetNewMonter (NewMons));
@@ -2064,12 +2063,12 @@ public class UI012_EatMain : MonoBehaviour {
 		//進化素材轉換數值
 		for (int i = 0; i < GameMain.saveData.EattedItems.Count; i++) {
 			ItemData traceData = DataTableManager.GetItemData (GameMain.saveData.EattedItems [i]);
-			if (traceData.Rare != 99) {
+			if (traceData.Rare != GameMain.ITEM_EMPTY_VALUE) {
 				// A Rare of 0 gives index -1 and throws. The Rare2 branch below only logs that
 				// case before indexing.
 				RareRates [traceData.Rare - 1] += 0.5f;
 			}
-			if (traceData.Rare2 != 99) {
+			if (traceData.Rare2 != GameMain.ITEM_EMPTY_VALUE) {
 				if (traceData.Rare2 == 0) {
 					print (traceData.ID);
 				}
@@ -2111,7 +2110,7 @@ public class UI012_EatMain : MonoBehaviour {
 
 		for (int i = 0; i < GameMain.saveData.EattedItems.Count; i++) {
 			ItemData traceItem = DataTableManager.GetItemData (GameMain.saveData.EattedItems [i]);
-			if (traceItem.BodyType != 99) {
+			if (traceItem.BodyType != GameMain.ITEM_EMPTY_VALUE) {
 				// The body type is 1-based in item data, with 99 meaning none.
 				BodyRate [traceItem.BodyType - 1] += 0.5f;
 			}
@@ -2151,7 +2150,7 @@ public class UI012_EatMain : MonoBehaviour {
 
 		for (int i = 0; i < GameMain.saveData.EattedItems.Count; i++) {
 			ItemData traceData = DataTableManager.GetItemData (GameMain.saveData.EattedItems [i]);
-			if (traceData.MoveType != 99) {
+			if (traceData.MoveType != GameMain.ITEM_EMPTY_VALUE) {
 				MRate [traceData.MoveType] += 0.5f;
 			}
 		}
@@ -2191,7 +2190,7 @@ public class UI012_EatMain : MonoBehaviour {
 		OccuRate.Add (25f);//獵人
 		for (int i = 0; i < GameMain.saveData.EattedItems.Count; i++) {
 			ItemData traceData = DataTableManager.GetItemData (GameMain.saveData.EattedItems [i]);
-			if (traceData.Occupation != 99) {
+			if (traceData.Occupation != GameMain.ITEM_EMPTY_VALUE) {
 				// Occupation is 1-based in item data, with 99 meaning none.
 				OccuRate [traceData.Occupation - 1] += 0.5f;
 			}
@@ -2232,7 +2231,7 @@ public class UI012_EatMain : MonoBehaviour {
 		AttriRate.Add (1f);
 		for (int i = 0; i < GameMain.saveData.EattedItems.Count; i++) {
 			ItemData traceData = DataTableManager.GetItemData (GameMain.saveData.EattedItems [i]);
-			if (traceData.Attribute != 99) {
+			if (traceData.Attribute != GameMain.ITEM_EMPTY_VALUE) {
 				AttriRate [traceData.Attribute] += 0.5f;
 			}
 		}
@@ -2251,7 +2250,7 @@ public class UI012_EatMain : MonoBehaviour {
 		Dictionary<uint,float> ItemToMonRates = new Dictionary<uint, float> ();
 		for (int i = 0; i < GameMain.saveData.EattedItems.Count; i++) {
 			ItemData traceData = DataTableManager.GetItemData (GameMain.saveData.EattedItems [i]);
-			if (traceData.Race != 99) {
+			if (traceData.Race != GameMain.ITEM_EMPTY_VALUE) {
 				if (ItemToMonRates.ContainsKey (traceData.Race)) {
 					ItemToMonRates [traceData.Race] += 0.5f;
 				} else {
@@ -2296,7 +2295,7 @@ public class UI012_EatMain : MonoBehaviour {
 		}
 		for (int i = 0; i < GameMain.saveData.EattedItems.Count; i++) {
 			ItemData traceData = DataTableManager.GetItemData (GameMain.saveData.EattedItems [i]);
-			if (traceData.Race != 99) {
+			if (traceData.Race != GameMain.ITEM_EMPTY_VALUE) {
 				RaceRate [(int)(traceData.Race-5000)] += 1;
 			}
 		}
@@ -2328,26 +2327,26 @@ public class UI012_EatMain : MonoBehaviour {
 	/// one before and fades after 2 s plus 0.4 s per row.
 	/// </summary>
 	void PlayGetItemAnimation (Dictionary<uint,int> Items) {
-		int tempY = 0;
-		int PartyCharHeight = 80;
+		int row = 0;
+		int RowHeight = 80;
 		foreach (var value in Items) {
-			ItemData tData = DataTableManager.GetItemData (value.Key);
-			GameObject Temp = NGUITools.AddChild (GetItemPool.gameObject, GetItemInst);
-			Temp.SetActive (true);
-			Temp.transform.Find ("Bg").GetComponent<UISprite> ().spriteName = "Item_Color" + tData.Rare;
+			ItemData itemData = DataTableManager.GetItemData (value.Key);
+			GameObject rowObj = NGUITools.AddChild (GetItemPool.gameObject, GetItemInst);
+			rowObj.SetActive (true);
+			rowObj.transform.Find ("Bg").GetComponent<UISprite> ().spriteName = "Item_Color" + itemData.Rare;
 			if (value.Value > 1) {
-				Temp.transform.Find ("Label").GetComponent<UILabel> ().text = DataTableManager.GetTableString (tData.NameID) + " x" + value.Value;
+				rowObj.transform.Find ("Label").GetComponent<UILabel> ().text = DataTableManager.GetTableString (itemData.NameID) + " x" + value.Value;
 			} else {
-				Temp.transform.Find ("Label").GetComponent<UILabel> ().text = DataTableManager.GetTableString (tData.NameID);
+				rowObj.transform.Find ("Label").GetComponent<UILabel> ().text = DataTableManager.GetTableString (itemData.NameID);
 			}
-			Temp.transform.localPosition = new Vector3 (GetItemInst.transform.localPosition.x, GetItemInst.transform.localPosition.y + (tempY * (PartyCharHeight)), 0f);
-			TweenRotation tween = Temp.GetComponent<TweenRotation> ();
+			rowObj.transform.localPosition = new Vector3 (GetItemInst.transform.localPosition.x, GetItemInst.transform.localPosition.y + (row * (RowHeight)), 0f);
+			TweenRotation tween = rowObj.GetComponent<TweenRotation> ();
 			tween.enabled = true;
-			tween.delay = tempY * 0.3f;
-			TweenAlpha tween1 = Temp.GetComponent<TweenAlpha> ();
+			tween.delay = row * 0.3f;
+			TweenAlpha tween1 = rowObj.GetComponent<TweenAlpha> ();
 			tween1.enabled = true;
-			tween1.delay = 2f + tempY * 0.4f;
-			tempY++;
+			tween1.delay = 2f + row * 0.4f;
+			row++;
 		}
 	}
 
@@ -2446,7 +2445,7 @@ public class UI012_EatMain : MonoBehaviour {
 	/// screen.
 	/// </summary>
 	public void AddAllEatValue () {
-		GameMain.saveData.EatMonElement = 100;
+		GameMain.saveData.EatMonElement = GameMain.SLIME_MONELEMENT_LIMIT;
 		Init ();
 	}
 
@@ -2504,7 +2503,7 @@ public class UI012_EatMain : MonoBehaviour {
 		if (UI030_NewLession.Inst != null) {
 			if (!GameMain.saveData.NewTeachIsOvered_7_2) {
 				if (GameMain.saveData.NewTeachIsOvered_7_1) {
-					if (GameMain.saveData.EatMonElement >= 100) {
+					if (GameMain.saveData.EatMonElement >= GameMain.SLIME_MONELEMENT_LIMIT) {
 						UI030_NewLession.Inst.Open ("7_2");
 					}
 				}
