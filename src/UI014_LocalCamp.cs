@@ -768,12 +768,12 @@ public class UI014_LocalCamp : MonoBehaviour {
         {
             // Time left is in ticks of 100 ns, comparable because UseItemEndTime is compared
             // against local DateTime.Now.
-            long leftTime = GameMain.saveData.UseItemEndTime - DateTime.Now.Ticks;
+            long lastTime = GameMain.saveData.UseItemEndTime - DateTime.Now.Ticks;
        
             // After expiry the label keeps its last shown value.
-            if (leftTime > 0)
+            if (lastTime > 0)
             {
-                TimeSpan dt = new TimeSpan(leftTime);
+                TimeSpan dt = new TimeSpan(lastTime);
                 
                 //ＵＩ
                 ItemEffectTimeLabel.text = dt.Minutes.ToString("00") + ":" + dt.Seconds.ToString("00");
