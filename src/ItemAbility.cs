@@ -15,11 +15,11 @@ public class ItemAbility
     /// <summary>
     /// Every new stack gets a new save UID and starts at Amount 1.
     /// </summary>
-    public static ItemAbility ItemAbilityGerarator(ItemData ida)
+    public static ItemAbility ItemAbilityGerarator(ItemData item)
     {
         ItemAbility iAb = new ItemAbility();
         iAb.Uid = GameMain.saveData.GetNewUid();
-        iAb.ID = ida.ID;
+        iAb.ID = item.ID;
         iAb.Amount = 1;
 
         return iAb;

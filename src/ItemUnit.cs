@@ -72,8 +72,8 @@ public class ItemUnit
     /// </summary>
     public byte Combine(byte value)
     {
-        int tempCount = this.StackAmount - this.Abilty.Amount;
-        if(value <= tempCount)
+        int spaceLeft = this.StackAmount - this.Abilty.Amount;
+        if(value <= spaceLeft)
         {
             this.Abilty.Amount += value;
             return 0;
@@ -81,7 +81,7 @@ public class ItemUnit
         else
         {
             this.Abilty.Amount = this.StackAmount;
-            return (byte)(value - tempCount);
+            return (byte)(value - spaceLeft);
         }
     }
 }
